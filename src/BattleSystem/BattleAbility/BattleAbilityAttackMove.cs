@@ -1,0 +1,6 @@
+namespace DalreDex.BattleSystem.BattleAbility
+{
+	public class BattleAbilityAttackMove : BattleAbilityBase
+	{
+	}
+}

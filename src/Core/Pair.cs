@@ -1,0 +1,40 @@
+using System;
+
+namespace DalreDex.Core {
+	public class Pair<TYPE1, TYPE2> {
+		// ===================================================================================================================
+		// Properties
+		public TYPE1 First { get; set; }
+		public TYPE2 Second { get; set; }
+		// ===================================================================================================================
+
+		public Pair(TYPE1 a_First, TYPE2 a_Second) {
+			First = a_First;
+			Second = a_Second;
+		}
+		
+		// ===================================================================================================================
+
+		public override bool Equals(object obj) {
+			if(ReferenceEquals(this, obj)) return true;
+			
+			Pair<TYPE1, TYPE2> objAsIntPair = obj as Pair<TYPE1, TYPE2>;
+			if(objAsIntPair == null) return false;
+			
+			if( !object.Equals(this.First, objAsIntPair.First) ||
+				!object.Equals(this.Second, objAsIntPair.Second))
+				return false;
+				
+			return true;
+		}
+	
+		public override int GetHashCode() {
+			int hash = 17;
+			// Throws if First or Second is null, although Equals handles null members.
+			hash = (hash * 23) + First.GetHashCode(); 
+			hash = (hash * 23) + Second.GetHashCode(); 
+			
+			return hash;
+		}
+	}
+}

@@ -1,0 +1,66 @@
+namespace DalreDex.Saving
+{
+    using DalreDex.Core;
+    using DalreDex.GameState;
+    using UnityEngine;
+
+    public class SaveGameManager : MonoSingleton<SaveGameManager>
+    {
+        /// <summary>
+        /// The dungeon state refreshes its save data first, then the three chunks are written in
+        /// the fixed order player, party, dungeon. LoadGame reads them in that same order.
+        /// </summary>
+        public void SaveGame()
+        {
+            SaveGame saveGame = new SaveGame();
+
+            // Assumes a dungeon game state exists. The cast result is used without a null check.
+            GameStateDungeon gameStateDungeon = (GameStateDungeon)GameStateManager.GetInstance().FindFirstGameStateOfType(EGameStateType.Dungeon);
+            gameStateDungeon.OnWillSaveGame();
+
+            saveGame.DungeonState = gameStateDungeon.DungeonSaveData;
+            saveGame.PartyState = gameStateDungeon.PartySaveData;
+            saveGame.PlayerState = gameStateDungeon.PlayerSaveData;
+
+            SaveGameFile fileLocation = new SaveGameFile();
+            // The relative path resolves against the process working directory.
+            fileLocation.OpenFileForSaving("SaveGame.sav");
+
+            saveGame.PlayerState.SaveTo(fileLocation.Serializer);
+            saveGame.PartyState.SaveTo(fileLocation.Serializer);
+            saveGame.DungeonState.SaveTo(fileLocation.Serializer);
+
+            fileLocation.Close();
+        }
+
+        /// <summary>
+        /// Returns null when the file cannot be opened or its header or version is rejected. The
+        /// file is closed in both cases.
+        /// </summary>
+        public SaveGame LoadGame()
+        {
+            SaveGame saveGame = null;
+
+            SaveGameFile fileLocation = new SaveGameFile();
+            bool saveGameOk = fileLocation.OpenFileForLoading("SaveGame.sav");
+
+            if (saveGameOk)
+            {
+                saveGame = new SaveGame();
+                saveGame.PlayerState = new SaveGameChunkPlayer();
+                saveGame.PartyState = new SaveGameChunkParty();
+                saveGame.DungeonState = new SaveGameChunkDungeonState();
+
+                // Must match the order used in SaveGame, because chunks are read back to back from
+                // one stream.
+                saveGame.PlayerState.LoadFrom(fileLocation.Serializer);
+                saveGame.PartyState.LoadFrom(fileLocation.Serializer);
+                saveGame.DungeonState.LoadFrom(fileLocation.Serializer);
+            }
+
+            fileLocation.Close();
+
+            return saveGame;
+        }
+    }
+}
