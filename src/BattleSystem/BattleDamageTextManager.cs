@@ -4,7 +4,6 @@ namespace DalreDex.BattleSystem
 	using UnityEngine;
 	using System.Collections.Generic;
 
-	using DalreDex.UserInterface.Canvas;
 	using DalreDex.UserInterface.Controller;
 
 	/// <summary>

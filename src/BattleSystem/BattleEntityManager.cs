@@ -49,7 +49,10 @@ namespace DalreDex.BattleSystem
 		private void MarkEntityForDeletion(BattleEntity a_Entity)
 		{
 			//Get all the entities that are this one or a child of this one.
-			a_Entity.DestroyEntity();
+			if (a_Entity.BattleEntityIsAlive)
+			{
+				a_Entity.DestroyEntity();
+			}
 			BattleEntity[] childEntities = a_Entity.GetComponentsInChildren<BattleEntity>();
 			foreach (var child in childEntities)
 			{

@@ -1,6 +1,5 @@
 namespace DalreDex.BattleSystem
 {
-	using Bridge.Core;
 	using Core;
 	using Core.Signal;
 	using Grid;

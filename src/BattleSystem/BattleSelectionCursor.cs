@@ -1,7 +1,5 @@
 namespace DalreDex.BattleSystem
 {
-	using Bridge;
-	using Bridge.Core;
 	using Core;
 	using Grid;
 	using InputSystem;

@@ -3,8 +3,6 @@ using DalreDex.CameraSystem;
 using DalreDex.Core.RealTimeTweak;
 using DalreDex.InputSystem;
 using DalreDex.BattleSystem.Grid;
-using DalreDex.Heroes;
-using DalreDex.World;
 using DalreDex.StaticData;
 using DalreDex.BattleSystem.Messages;
 using DalreDex.Core.Signal;

@@ -1,4 +1,3 @@
-using DalreDex.Achievements;
 using DalreDex.Core.RealTimeTweak;
 using UnityEngine;
 

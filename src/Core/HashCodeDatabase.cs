@@ -4,7 +4,6 @@ using System.IO;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using DalreDex.Core.Serialization;
-using DalreDex.Debugging;
 
 namespace DalreDex.Core {
 	/// <summary>

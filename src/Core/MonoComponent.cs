@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using DalreDex.Debugging;
 
 namespace DalreDex.Core {
 	public class MonoComponent : MonoBehaviour {

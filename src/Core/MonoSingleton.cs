@@ -1,5 +1,4 @@
 using UnityEngine;
-using DalreDex.Debugging;
 
 namespace DalreDex.Core {
 	public class MonoSingleton<T>: MonoBehaviour where T: MonoBehaviour {

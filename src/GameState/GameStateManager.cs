@@ -267,8 +267,8 @@ namespace DalreDex.GameState
     public class GameStateParametersBattle : GameStateParameters
     {
         public GameStateParametersBattle(BattleManager             a_Manager,
-                                         WinLossCondition.WinLossConditionBase a_WinCondition,
-                                         WinLossCondition.WinLossConditionBase a_LossCondition,
+                                         BattleSystem.WinLossCondition.WinLossConditionBase a_WinCondition,
+                                         BattleSystem.WinLossCondition.WinLossConditionBase a_LossCondition,
                                          CameraManipulatorBattle   a_CameraManipulator,
                                          PartyManager              a_PartyManager,
                                          uint                      a_VictoryXPAmount,
@@ -285,8 +285,8 @@ namespace DalreDex.GameState
         }
 
         public BattleManager              BattleManager     { get; private set; }
-        public WinLossCondition.WinLossConditionBase WinCondition      { get; private set; }
-        public WinLossCondition.WinLossConditionBase LossCondition     { get; private set; }
+        public BattleSystem.WinLossCondition.WinLossConditionBase WinCondition      { get; private set; }
+        public BattleSystem.WinLossCondition.WinLossConditionBase LossCondition     { get; private set; }
         public CameraManipulatorBattle    CameraManipulator { get; private set; }
         public PartyManager               PartyManager      { get; private set; }
         public BattleResult               BattleResult      { get; private set; }

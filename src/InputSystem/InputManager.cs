@@ -34,7 +34,7 @@ namespace DalreDex.InputSystem
             EInputHandled inputHandled = SignalEvent(m_GlobalInputHandlerLinks, inputData, true);
 
             // Signal the input link stack, but only if the global link didnt eat the input
-            if (inputHandled != EInputHandled.YesBlockOthersFromProcessingInput)
+            if (inputHandled != EInputHandled.Yes)
             {
                 inputHandled = SignalEvent(m_InputHandlerLinkStack, inputData, false);
             }
@@ -81,6 +81,7 @@ namespace DalreDex.InputSystem
             InputData inputData = new InputData();
             GenerateButtonData(inputData);
             GenerateAxisData(inputData);
+            GeneratePointerData(inputData);
             return inputData;
         }
 
@@ -180,12 +181,14 @@ namespace DalreDex.InputSystem
         {
             bool validCheckFailed = false;
             EInputHandled inputHandled = EInputHandled.No;
-            foreach (InputLink link in a_InputLinkList)
+            // A copy is walked, since a handler may remove itself (or another) from the list; a
+            // removed link is reset, so it fails IsValid below and is not signalled.
+            foreach (InputLink link in a_InputLinkList.ToArray())
             {
                 if (link.IsValid())
                 {
                     EInputHandled linkHandled = link.Signal(a_InputData);
-                    if (linkHandled == EInputHandled.YesBlockOthersFromProcessingInput)
+                    if (linkHandled == EInputHandled.Yes)
                     {
                         inputHandled = linkHandled;
                         if (!a_SignalAll)

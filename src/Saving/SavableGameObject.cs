@@ -79,6 +79,7 @@ namespace DalreDex.Saving
         private void SerializeComponents(SavableObjectSerializer a_Serializer, ESaveType a_SaveType)
         {
             SerializeTransform(a_Serializer);
+            SerializeObject(a_Serializer);
 
             SavableComponent[] savableComponents = GetSavableComponents();
             foreach (var savableComponent in savableComponents)

@@ -72,16 +72,16 @@ namespace DalreDex.Saving
         {
             bool hasData = a_QuickbarData != null;
 
-            // While reading, an instance is created before the flag is known. A slot saved as
-            // empty therefore comes back as a default QuickbarData, not null.
-            if (a_Serializer.SerializationState == ESerializerState.Read && !(a_QuickbarData != null))
-            {
-                a_QuickbarData = new QuickbarData();
-            }
-
             // The flag goes before the payload. On read, hasData is overwritten from the stream,
             // so the local value only matters on write.
             a_Serializer.Serialize(ref hasData);
+
+            // While reading, an instance is created only once the flag says the slot holds data, so
+            // a slot saved as empty comes back as null.
+            if (a_Serializer.SerializationState == ESerializerState.Read)
+            {
+                a_QuickbarData = hasData ? new QuickbarData() : null;
+            }
             if (hasData)
             {
                 // SerializeEnum works through an object reference, so the enum is boxed, passed

@@ -72,7 +72,7 @@ namespace DalreDex.StaticData
 
                 // Property names are parsed into the enum, so renaming an enum member breaks
                 // existing data that uses the old name.
-                ECurveDataPropertyType curveDataPropertyType = (ECurveDataPropertyType)Utility.StringParser.Parse(typeof(ECurveDataPropertyType), propertyID);
+                ECurveDataPropertyType curveDataPropertyType = (ECurveDataPropertyType)StringParser.Parse(typeof(ECurveDataPropertyType), propertyID);
 
                 Type valueType = null;
                 a_Serializer.Serialize(ref valueType);

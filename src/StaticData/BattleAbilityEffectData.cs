@@ -71,7 +71,7 @@ namespace DalreDex.StaticData
 
                     // Attribute names are parsed from text, so enum member renames must be matched
                     // in the data.
-                    EBattleAbilityAttribute battleAbilityAttribute = (EBattleAbilityAttribute)Utility.StringParser.Parse(typeof(EBattleAbilityAttribute), propertyID);
+                    EBattleAbilityAttribute battleAbilityAttribute = (EBattleAbilityAttribute)StringParser.Parse(typeof(EBattleAbilityAttribute), propertyID);
 
                     Type valueType = null;
                     a_Serializer.Serialize(ref valueType);

@@ -210,12 +210,12 @@ namespace DalreDex.StaticData
         {
         }
 
-        private Dictionary<UIElement.EUIElementProperty, object> m_ValueDictionary = new Dictionary<UIElement.EUIElementProperty, object>();
+        private Dictionary<UserInterface.UIElement.EUIElementProperty, object> m_ValueDictionary = new Dictionary<UserInterface.UIElement.EUIElementProperty, object>();
 
         /// <summary>
         /// Asserts that the property exists and holds a T before casting.
         /// </summary>
-        public T GetValue<T>(UIElement.EUIElementProperty a_Index)
+        public T GetValue<T>(UserInterface.UIElement.EUIElementProperty a_Index)
         {
             Assert.Check(HasValue(a_Index), "Could not find value with index " + a_Index + " in ValueDictionary for type " + GetType());
             object value = m_ValueDictionary[a_Index];
@@ -223,7 +223,7 @@ namespace DalreDex.StaticData
             return (T)value;
         }
 
-        public bool HasValue(UIElement.EUIElementProperty a_Index)
+        public bool HasValue(UserInterface.UIElement.EUIElementProperty a_Index)
         {
             return m_ValueDictionary.ContainsKey(a_Index);
         }
@@ -231,7 +231,7 @@ namespace DalreDex.StaticData
         /// <summary>
         /// Leaves a_Value unchanged and returns false when the property is absent.
         /// </summary>
-        public bool TryGetValue<T>(UIElement.EUIElementProperty a_Index, ref T a_Value)
+        public bool TryGetValue<T>(UserInterface.UIElement.EUIElementProperty a_Index, ref T a_Value)
         {
             bool hasValue = false;
             if (HasValue(a_Index))
@@ -245,7 +245,7 @@ namespace DalreDex.StaticData
         /// <summary>
         /// Checks assignability of the stored value's runtime type. The property must exist.
         /// </summary>
-        public bool IsValueOfType(UIElement.EUIElementProperty a_Index, Type a_Type)
+        public bool IsValueOfType(UserInterface.UIElement.EUIElementProperty a_Index, Type a_Type)
         {
             Assert.Check(HasValue(a_Index), "Could not check if value is of type. Value does not exist in ValueDictionary");
             object value = GetValue<object>(a_Index);
@@ -268,7 +268,7 @@ namespace DalreDex.StaticData
                 a_Serializer.Serialize(ref indexString);
                 // The key is parsed from its enum name, so data stays valid across enum reordering
                 // but not across renames.
-                UIElement.EUIElementProperty index = (UIElement.EUIElementProperty)StringParser.Parse(typeof(UIElement.EUIElementProperty), indexString);
+                UserInterface.UIElement.EUIElementProperty index = (UserInterface.UIElement.EUIElementProperty)StringParser.Parse(typeof(UserInterface.UIElement.EUIElementProperty), indexString);
                 Type valueType = null;
                 a_Serializer.Serialize(ref valueType);
                 bool isCollection = false;

@@ -1,4 +1,3 @@
-using DalreDex.EventSystem;
 using DalreDex.Localization;
 using DalreDex.UserInterface;
 using DalreDex.UserInterface.Controller;

@@ -1,4 +1,3 @@
-using DalreDex.EventSystem;
 using DalreDex.Utility;
 using DalreDex.Core;
 using DalreDex.GameState;

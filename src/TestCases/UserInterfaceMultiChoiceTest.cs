@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DalreDex.EventSystem;
 using DalreDex.Localization;
 using DalreDex.UserInterface;
 using DalreDex.UserInterface.Core;

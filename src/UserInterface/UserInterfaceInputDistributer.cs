@@ -9,7 +9,6 @@ using DalreDex.UserInterface.View;
 using DalreDex.StaticData;
 using DalreDex.Core;
 using DalreDex.Core.Signal;
-using DalreDex.DebugTools.DebugPages;
 using DalreDex.InputSystem;
 using DalreDex.Localization;
 

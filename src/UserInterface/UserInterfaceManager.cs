@@ -1,5 +1,4 @@
 using DalreDex.Core;
-using DalreDex.Events;
 using DalreDex.UserInterface.Core;
 using DalreDex.InputSystem;
 using UnityEngine;

@@ -11,6 +11,13 @@ namespace DalreDex.Utility
 	public static class AssemblyUtilities
 	{
 		//*****************************
+		/// <summary>Searches only the calling assembly.</summary>
+		public static Pair<Type, ATTRIBUTE_TYPE>[]		GetAllClassesWithAttribute<ATTRIBUTE_TYPE>()
+		{
+			return GetAllClassesWithAttribute<ATTRIBUTE_TYPE>( false );
+		}
+
+		//*****************************
 		/// <returns>Item1: Found type, Item2: Attribute</returns>
 		public static Pair<Type, ATTRIBUTE_TYPE>[]		GetAllClassesWithAttribute<ATTRIBUTE_TYPE>( bool a_SearchAllLoadedAssemblies )
 		{   

@@ -52,7 +52,7 @@ namespace DalreDex.BattleSystem.AI
 							}
 						}
 					}
-					else
+					else if( !hints.HasHint( unit.GridPosition ) )
 					{
 						hints.AddHint( unit.GridPosition, 4.0f );
 					}

@@ -1,5 +1,4 @@
 using DalreDex.BattleSystem.Grid;
-using DalreDex.BattleSystem.StateMachine;
 using DalreDex.BattleSystem.Unit;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using DalreDex.Core;
-using DalreDex.Core.TypeConversion;
 using DalreDex.StaticData;
 
 namespace DalreDex.BattleSystem.Faction

@@ -10,6 +10,7 @@ using DalreDex.StaticData;
 using DalreDex.BattleSystem.BattleAbility;
 using System;
 using DalreDex.BattleSystem.Faction;
+using DalreDex.BattleSystem.Grid;
 
 namespace DalreDex.BattleSystem.Unit
 {

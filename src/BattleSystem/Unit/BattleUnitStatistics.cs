@@ -339,6 +339,8 @@ namespace DalreDex.BattleSystem.Unit
                     Assert.Fail("Unknown status effect inflicted " + a_Effect);
                     break;
             }
+
+            MonoSingleton<BattleManager>.GetInstance().BattleMessageSignaller.Signal<BattleUnitStatusEffectCuredMessage>(new BattleUnitStatusEffectCuredMessage(a_Effect, BattleUnitComponent));
         }
 
 	    void OnBurnStatusEffectTick()

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using DalreDex.Debugging;
 
 namespace DalreDex.Core.CCoroutine {
     // Custom coroutine type to allow finer grain control over how coroutine operates and 

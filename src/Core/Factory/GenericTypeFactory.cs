@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using DalreDex.Debugging;
 
 namespace DalreDex.Core.Factory {
     /// <summary>

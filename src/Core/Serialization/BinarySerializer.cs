@@ -286,6 +286,23 @@ namespace DalreDex.Core.Serialization
         }
 
         /// <summary>
+        /// Stored as the 16 bytes of Guid.ToByteArray.
+        /// </summary>
+        public void Serialize(ref Guid a_Value)
+        {
+            Assert.Check(m_SerializationState == ESerializerState.Read || m_SerializationState == ESerializerState.Write, "Unknown serialization state");
+
+            if (m_SerializationState == ESerializerState.Read)
+            {
+                a_Value = new Guid(ReadFromStream(0, 16));
+            }
+            else
+            {
+                WriteToStream(a_Value.ToByteArray(), 0, 16);
+            }
+        }
+
+        /// <summary>
         /// Stored as the type's full name and resolved on read by searching loaded types; renaming
         /// a type or moving its namespace breaks old data.
         /// </summary>

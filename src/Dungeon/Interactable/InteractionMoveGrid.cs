@@ -40,8 +40,9 @@ public class InteractionMoveGrid : Grid< InteractionMoveGrid.EGridState >
 		RebuildGridState();
 	}
 
-	private void OnSaveGameRestored()
+	public override void OnSaveStateRestored()
 	{
+		base.OnSaveStateRestored();
 		RebuildGridState();
 	}
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using DalreDex.StaticData;
 using DalreDex.Localization;
 using DalreDex.Dungeon.UtilityAbility.PartyEffect;
-using DalreDex.Dungeon.Navigation;
 
 namespace DalreDex.Dungeon.UtilityAbility {
     public enum EUtilityAbilityGroup {

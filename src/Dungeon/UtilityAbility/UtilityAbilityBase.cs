@@ -1,8 +1,6 @@
 using DalreDex.Core;
-using DalreDex.Dungeon.PartyControls;
 using DalreDex.Localization;
 using DalreDex.StaticData;
-using StaticData;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using DalreDex.Localization;
 using DalreDex.Core;
-using DalreDex.SharedData;
 
 namespace DalreDex.UserInterface.Controller
 {

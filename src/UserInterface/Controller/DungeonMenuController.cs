@@ -1,7 +1,6 @@
 using DalreDex.BattleSystem.Unit;
 using DalreDex.Core;
 using DalreDex.Party;
-using DalreDex.SharedData;
 using DalreDex.UserInterface.Core;
 using DalreDex.UserInterface.View;
 using DalreDex.UserInterface.Widget;
@@ -142,8 +141,8 @@ namespace DalreDex.UserInterface.Controller
             m_CastAbilityDelegate(m_SelectedPartyMemberID, a_AbilityID);
             UpdateAllStatisticsInSelector();
 
-            // Close the menu if the group is "None"
-			if(Singleton<UtilityAbilityManager>.GetInstance().GetAbilityByID(a_AbilityID).AbilityGroup == EUtilityAbilityGroup.None)
+            // Close the menu if the ability is not party-targeted (a dungeon interaction)
+			if(Singleton<UtilityAbilityManager>.GetInstance().GetAbilityByID(a_AbilityID).AbilityGroup == EUtilityAbilityGroup.DungeonInteraction)
             {
                 CloseMenu();
             }

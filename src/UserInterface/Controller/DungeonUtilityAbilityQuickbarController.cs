@@ -2,7 +2,6 @@ using DalreDex.BattleSystem.BattleAbility;
 using DalreDex.BattleSystem.Unit.OrderHandler;
 using DalreDex.Core;
 using DalreDex.StaticData;
-using DalreDex.SharedData;
 using DalreDex.UserInterface.View;
 using DalreDex.Dungeon.UtilityAbility;
 using DalreDex.Saving;
@@ -98,8 +97,8 @@ namespace DalreDex.UserInterface.Controller
         }
 
         /// <summary>
-        /// Returns false and leaves the slot unchanged when the ability's group is not None. Only
-        /// abilities with group None can be placed on the quickbar.
+        /// Returns false and leaves the slot unchanged when the ability's group is not
+        /// DungeonInteraction. Only dungeon-interaction abilities can be placed on the quickbar.
         /// </summary>
         public bool RequestQuickbarAbilityChange(int a_QuickbarID, EPartyMemberID a_PartyMemberID, EUtilityAbilityID a_AbilityID)
         {
@@ -109,7 +108,7 @@ namespace DalreDex.UserInterface.Controller
             UtilityAbilityBase abilityData = Singleton<UtilityAbilityManager>.GetInstance().GetAbilityByID(a_AbilityID);
 
             // Make sure the ability is valid
-			if (abilityData.AbilityGroup == EUtilityAbilityGroup.None)
+			if (abilityData.AbilityGroup == EUtilityAbilityGroup.DungeonInteraction)
             {
                 SetQuickbarData(a_QuickbarID, a_PartyMemberID, a_AbilityID);
 

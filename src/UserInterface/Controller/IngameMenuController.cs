@@ -1,7 +1,6 @@
 using DalreDex.Core;
 using DalreDex.GameState;
 using DalreDex.UserInterface.View;
-using DalreDex.SharedData;
 using DalreDex.Saving;
 
 namespace DalreDex.UserInterface.Controller

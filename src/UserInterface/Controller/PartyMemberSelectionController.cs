@@ -4,7 +4,6 @@ using DalreDex.UserInterface.View;
 using System;
 using DalreDex.Core;
 using DalreDex.Party;
-using DalreDex.SharedData;
 
 namespace DalreDex.UserInterface.Controller
 {

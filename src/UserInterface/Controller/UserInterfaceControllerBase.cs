@@ -3,7 +3,6 @@ using DalreDex.UserInterface.View;
 using DalreDex.UserInterface.Widget;
 using System;
 using System.Collections.Generic;
-using DalreDex.Tests;
 
 namespace DalreDex.UserInterface.Controller
 {

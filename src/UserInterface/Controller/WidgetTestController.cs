@@ -1,5 +1,4 @@
 using DalreDex.UserInterface.Core;
-using DalreDex.UserInterface.Layout;
 using DalreDex.UserInterface.View;
 
 namespace DalreDex.UserInterface.Controller

@@ -52,7 +52,7 @@ namespace DalreDex.UserInterface.Core
 		/// Every matching entry runs, but an entry is skipped once an earlier one has marked the
 		/// event handled.
 		/// </summary>
-		public void RegisterInputEventHandler<EVENT_MESSAGE>(InputEventHandler[] a_InputEvents)
+		public void RegisterInputEventHandler<EVENT_MESSAGE>(params InputEventHandler[] a_InputEvents)
 			where EVENT_MESSAGE : UIInputEvent
 		{
 			RegisterEventHandler<EVENT_MESSAGE>(delegate (EVENT_MESSAGE a_Message)
@@ -88,7 +88,7 @@ namespace DalreDex.UserInterface.Core
 		/// A handler fires only when its pointer event matches and the pointer lies inside this
 		/// element's screen rectangle.
 		/// </summary>
-		public void RegisterPointerEventHandler(PointerEventHandler[] a_PointerEvents)
+		public void RegisterPointerEventHandler(params PointerEventHandler[] a_PointerEvents)
 		{
 			RegisterEventHandler<UIPointerEvent>(delegate (UIPointerEvent a_Message)
 			{

@@ -8,7 +8,6 @@ using DalreDex.UserInterface.Events;
 using DalreDex.StaticData;
 using DalreDex.Core;
 using DalreDex.Core.Signal;
-using DalreDex.DebugTools.DebugPages;
 using DalreDex.InputSystem;
 using DalreDex.Localization;
 

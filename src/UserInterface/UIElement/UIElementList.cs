@@ -10,18 +10,11 @@ using DalreDex.UserInterface.Tweening;
 using DalreDex.UserInterface.Events;
 using DalreDex.Core;
 using DalreDex.Core.Signal;
-using DalreDex.DebugTools.DebugPages;
 using DalreDex.InputSystem;
 using DalreDex.Localization;
 
 namespace DalreDex.UserInterface.UIElement
 {
-    public enum EListLayoutType
-    {
-        Horizontal,
-        Vertical
-    }
-
 	/// <summary>
 	/// Lays out its entries in one row or one column. Each entry is placed in the grid controller
 	/// at its list index, so the grid order always follows the list order.
@@ -140,6 +133,11 @@ namespace DalreDex.UserInterface.UIElement
 			LayoutType = EListLayoutType.Vertical;
         }
 		
+		public void AddToList( UIEventHandler a_Object )
+		{
+			AddToList( a_Object, null, null );
+		}
+
 		public void AddToList( UIEventHandler a_Object, GridController.OnSelectedDelegate a_SelectionChangedHandler )
 		{
 			AddToList( a_Object, a_SelectionChangedHandler, null );

@@ -43,7 +43,13 @@ namespace DalreDex.UserInterface.View
             RegisterInputEventHandler<UIInputEvent>(
                 new UIEventHandler.InputEventHandler(
                     EInputEvent.Cancel,
-                    _Event => CloseDungeonMenu(_Event)));
+                    _Event => CloseDungeonMenu(_Event)),
+                new UIEventHandler.InputEventHandler(
+                    EInputEvent.MenuTabLeft,
+                    OnChangeDungeonMenu),
+                new UIEventHandler.InputEventHandler(
+                    EInputEvent.MenuTabRight,
+                    OnChangeDungeonMenu));
 
             Align = EAnchorAlign.CenterCenter;
             AutoSize = true;

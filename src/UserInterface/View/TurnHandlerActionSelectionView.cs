@@ -8,7 +8,6 @@ namespace DalreDex.UserInterface.View {
     using Widget;
     using UIElement;
     using InputSystem;
-    using Rendering;
     using System;
     using System.Collections.Generic;
 

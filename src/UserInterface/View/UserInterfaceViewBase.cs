@@ -6,8 +6,6 @@ namespace DalreDex.UserInterface.View {
     using Controller;
     using Widget;
     using UIElement;
-    using Input;
-    using Rendering;
 
     /// <summary>
     /// A view stays alive from construction until DestroyView is called; Destroy asserts that

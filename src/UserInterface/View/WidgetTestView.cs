@@ -1,5 +1,4 @@
 namespace DalreDex.UserInterface.View {
-    using Rendering;
     using Widget;
     using Localization;
     using Events;

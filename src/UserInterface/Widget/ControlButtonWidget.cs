@@ -4,7 +4,6 @@ namespace DalreDex.UserInterface.Widget {
     using Core;
     using DalreDex.Core;
     using StaticData;
-    using StaticData.UIElementData;
     using UnityEngine;
     using InputSystem;
 
@@ -18,7 +17,7 @@ namespace DalreDex.UserInterface.Widget {
             m_ButtonImageElement = GetChildByName<UIElementImage>(BUTTON_IMAGE_ELEMENT_NAME, true);
         }
 
-        protected override void ApplyWidgetProperties(WidgetProperties a_WidgetProperties) {
+        protected override void ApplyWidgetProperties(UIElementData.WidgetProperties a_WidgetProperties) {
             base.ApplyWidgetProperties(a_WidgetProperties);
             EInputEvent inputEvent = a_WidgetProperties.GetValue<EInputEvent>(EWidgetProperty.InputEvent);
             SetButtonImage(inputEvent);

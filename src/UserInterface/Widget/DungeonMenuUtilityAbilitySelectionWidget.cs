@@ -5,7 +5,6 @@ using DalreDex.UserInterface;
 using DalreDex.Core;
 using DalreDex.StaticData;
 using DalreDex.Localization;
-using DalreDex.Collections;
 using DalreDex.UserInterface.Core;
 using DalreDex.UserInterface.UIElement;
 using DalreDex.UserInterface.Style;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using DalreDex.Collections; 
 using DalreDex.Core;
 using DalreDex.StaticData;
 using DalreDex.Localization;

@@ -4,14 +4,10 @@ using System.Collections.Generic;
 using DalreDex.UserInterface;
 using DalreDex.UserInterface.UIElement;
 using DalreDex.UserInterface.Core;
-using DalreDex.Player;
 using DalreDex.StaticData;
 using DalreDex.Localization;
 using DalreDex.Utility.ArithmaticHelper;
-using DalreDex.UserInterface.ContextFramework;
 using DalreDex.UserInterface.Style;
-using DalreDex.Battle.Action;
-using DalreDex.Battle;
 using DalreDex.Utility;
 using DalreDex.Core;
 

@@ -11,6 +11,13 @@ namespace DalreDex.Utility.ArithmaticHelper {
     }
 
     /// <summary>
+    /// Non-generic base of every IArithmaticHelper, so helpers for different types share one factory.
+    /// </summary>
+    public interface IArithmaticHelperGeneric
+    {
+    }
+
+    /// <summary>
     /// Arithmetic on a generic T goes through this helper, because C# operators cannot be called on
     /// a generic type.
     /// </summary>

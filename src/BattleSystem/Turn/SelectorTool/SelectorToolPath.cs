@@ -185,7 +185,7 @@ namespace DalreDex.BattleSystem.Turn.SelectorTool
             //Highlight path- We need the waypoints, so we can draw everything using the end points.
             if (m_CurrentCalculatedPath != null)
             {
-                IReadOnlyCollection<TilePathChain.TilePathChainEntry> waypoints = m_CurrentCalculatedPath.GetWaypoints();
+                IEnumerable<TilePathChain.TilePathChainEntry> waypoints = m_CurrentCalculatedPath.GetWaypoints();
 
                 foreach (TilePathChain.TilePathChainEntry waypoint in waypoints)
                 {

@@ -1,9 +1,7 @@
 using DalreDex.Core;
-using DalreDex.Dungeon.PartyControls;
 using DalreDex.Localization;
 using DalreDex.Party;
 using DalreDex.StaticData;
-using StaticData;
 using UnityEngine;
 using UnityEngine.UI;
 

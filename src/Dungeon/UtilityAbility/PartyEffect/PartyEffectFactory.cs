@@ -1,8 +1,6 @@
 using DalreDex.Core.Factory;
-using DalreDex.Dungeon.PartyControls;
 using DalreDex.Localization;
 using DalreDex.Party;
-using StaticData;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,10 +1,8 @@
 using DalreDex.Core;
-using DalreDex.Dungeon.PartyControls;
 using DalreDex.Localization;
 using DalreDex.Party;
 using DalreDex.StaticData;
 using DalreDex.Statistics;
-using StaticData;
 using UnityEngine;
 using UnityEngine.UI;
 

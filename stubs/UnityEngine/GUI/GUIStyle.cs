@@ -1,0 +1,120 @@
+// Stand-in for Unity's GUIStyle/GUIStyleState: plain values plus deterministic text measuring.
+using System;
+
+namespace UnityEngine
+{
+    public class GUIStyleState
+    {
+        public Texture2D background { get; set; }
+        public Color textColor { get; set; } = new Color(0f, 0f, 0f, 1f);
+
+        internal GUIStyleState Copy()
+        {
+            return new GUIStyleState { background = background, textColor = textColor };
+        }
+    }
+
+    /// <summary>
+    /// Measuring rules (fixed so layout repeats): a character is 0.5 x fontSize wide
+    /// (fontSize 0 means 12), a line is round(1.2 x fontSize) high; wordWrap splits on spaces
+    /// (and breaks over-long words); padding is added around the text.
+    /// </summary>
+    public class GUIStyle
+    {
+        public string name { get; set; } = "";
+        public GUIStyleState normal { get; set; } = new GUIStyleState();
+        public GUIStyleState hover { get; set; } = new GUIStyleState();
+        public GUIStyleState active { get; set; } = new GUIStyleState();
+        public Font font { get; set; }
+        public int fontSize { get; set; }
+        public FontStyle fontStyle { get; set; }
+        public TextAnchor alignment { get; set; }
+        public bool wordWrap { get; set; }
+        public RectOffset border { get; set; } = new RectOffset(0, 0, 0, 0);
+        public RectOffset padding { get; set; } = new RectOffset(0, 0, 0, 0);
+        public RectOffset margin { get; set; } = new RectOffset(0, 0, 0, 0);
+        public float fixedWidth { get; set; }
+        public float fixedHeight { get; set; }
+
+        public GUIStyle() { }
+
+        public GUIStyle(GUIStyle other)
+        {
+            name = other.name;
+            normal = other.normal.Copy();
+            hover = other.hover.Copy();
+            active = other.active.Copy();
+            font = other.font;
+            fontSize = other.fontSize;
+            fontStyle = other.fontStyle;
+            alignment = other.alignment;
+            wordWrap = other.wordWrap;
+            border = CopyOffset(other.border);
+            padding = CopyOffset(other.padding);
+            margin = CopyOffset(other.margin);
+            fixedWidth = other.fixedWidth;
+            fixedHeight = other.fixedHeight;
+        }
+
+        private static RectOffset CopyOffset(RectOffset o)
+        {
+            return o == null ? new RectOffset(0, 0, 0, 0) : new RectOffset(o.left, o.right, o.top, o.bottom);
+        }
+
+        private int EffectiveFontSize { get { return fontSize > 0 ? fontSize : 12; } }
+        private float CharWidth { get { return 0.5f * EffectiveFontSize; } }
+
+        /// <summary>Height of one line of text: round(1.2 x fontSize).</summary>
+        public float lineHeight { get { return (float)Math.Round(1.2 * EffectiveFontSize, MidpointRounding.AwayFromZero); } }
+
+        private float PadH { get { return padding == null ? 0 : padding.left + padding.right; } }
+        private float PadV { get { return padding == null ? 0 : padding.top + padding.bottom; } }
+
+        private static string[] Paragraphs(GUIContent content)
+        {
+            string text = content == null || content.text == null ? "" : content.text;
+            return text.Replace("\r", "").Split('\n');
+        }
+
+        /// <summary>Size of the content on unwrapped lines (one per '\n').</summary>
+        public Vector2 CalcSize(GUIContent content)
+        {
+            string[] lines = Paragraphs(content);
+            int maxChars = 0;
+            foreach (string l in lines) maxChars = Math.Max(maxChars, l.Length);
+            float w = fixedWidth > 0 ? fixedWidth : maxChars * CharWidth + PadH;
+            float h = fixedHeight > 0 ? fixedHeight : lines.Length * lineHeight + PadV;
+            return new Vector2(w, h);
+        }
+
+        /// <summary>Height of the content laid out in the given width (wrapped when wordWrap).</summary>
+        public float CalcHeight(GUIContent content, float width)
+        {
+            if (fixedHeight > 0) return fixedHeight;
+            return CountLines(content, width) * lineHeight + PadV;
+        }
+
+        internal int CountLines(GUIContent content, float width)
+        {
+            string[] paragraphs = Paragraphs(content);
+            if (!wordWrap) return paragraphs.Length;
+            float avail = width - PadH;
+            int maxChars = Math.Max(1, (int)Math.Floor(avail / CharWidth + 1e-4));
+            int total = 0;
+            foreach (string p in paragraphs)
+            {
+                int lines = 1;
+                int len = 0;
+                foreach (string word in p.Split(' '))
+                {
+                    if (len == 0) len = word.Length;
+                    else if (len + 1 + word.Length <= maxChars) len += 1 + word.Length;
+                    else { lines++; len = word.Length; }
+                    while (len > maxChars) { lines++; len -= maxChars; }
+                }
+                total += lines;
+            }
+            return total;
+        }
+    }
+}

@@ -1,0 +1,135 @@
+// Stand-in for Unity's CharacterController: a radius*2 x height x radius*2 box moved axis by axis, stopped by solid boxes.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    [System.Flags]
+    public enum CollisionFlags
+    {
+        None = 0,
+        Sides = 1,
+        Above = 2,
+        Below = 4,
+    }
+
+    public class CharacterController : Collider
+    {
+        public float radius = 0.5f;
+        public float height = 2.0f;
+        public Vector3 center = Vector3.zero;
+
+        public bool isGrounded { get; private set; }
+
+        internal override void InternalLocalBox(out Vector3 c, out Vector3 s)
+        {
+            c = center;
+            s = new Vector3(radius * 2f, height, radius * 2f);
+        }
+
+        /// <summary>Moves by the motion one axis at a time (x, z, then y); each axis stops at the
+        /// first solid box in the way. Boxes it already overlaps do not block it.
+        /// Sends OnControllerColliderHit for each box that stopped it.</summary>
+        public CollisionFlags Move(Vector3 motion)
+        {
+            CollisionFlags flags = CollisionFlags.None;
+            if (!InternalIsLive()) return flags;
+
+            var blockers = new List<Collider>();
+            foreach (Object found in Object.FindObjectsOfType(typeof(Collider)))
+            {
+                Collider other = found as Collider;
+                if (other == null || other == this || other.isTrigger || !other.InternalIsLive()) continue;
+                if (Physics.InternalIsUnder(other.transform, transform)) continue;
+                blockers.Add(other);
+            }
+
+            AxisBox box = InternalWorldBox();
+            Vector3 moved = Vector3.zero;
+            var hits = new List<ControllerColliderHit>();
+            bool grounded = false;
+            int[] order = { 0, 2, 1 };
+            foreach (int axis in order)
+            {
+                float step = AxisBox.Get(motion, axis);
+                if (step == 0f) continue;
+                Collider hitCollider = null;
+                foreach (Collider other in blockers)
+                {
+                    AxisBox otherBox = other.InternalWorldBox();
+                    if (box.Overlaps(otherBox)) continue;
+                    // The boxes must overlap on the two other axes to meet along this one.
+                    bool across = true;
+                    for (int a = 0; a < 3; a++)
+                    {
+                        if (a == axis) continue;
+                        if (!(AxisBox.Get(box.min, a) < AxisBox.Get(otherBox.max, a) && AxisBox.Get(otherBox.min, a) < AxisBox.Get(box.max, a)))
+                            across = false;
+                    }
+                    if (!across) continue;
+                    if (step > 0f)
+                    {
+                        float gap = AxisBox.Get(otherBox.min, axis) - AxisBox.Get(box.max, axis);
+                        if (gap >= 0f && gap < step) { step = gap; hitCollider = other; }
+                    }
+                    else
+                    {
+                        float gap = AxisBox.Get(otherBox.max, axis) - AxisBox.Get(box.min, axis);
+                        if (gap <= 0f && gap > step) { step = gap; hitCollider = other; }
+                    }
+                }
+                Vector3 delta = AxisBox.Axis(axis, step);
+                box = box.Offset(delta);
+                moved += delta;
+                if (hitCollider != null)
+                {
+                    float requested = AxisBox.Get(motion, axis);
+                    Vector3 normal = AxisBox.Axis(axis, requested > 0f ? -1f : 1f);
+                    if (axis == 1)
+                    {
+                        if (requested < 0f) { flags |= CollisionFlags.Below; grounded = true; }
+                        else flags |= CollisionFlags.Above;
+                    }
+                    else
+                    {
+                        flags |= CollisionFlags.Sides;
+                    }
+                    // The contact point: the middle of the mover's face that touched.
+                    Vector3 point = AxisBox.Set(box.center, axis, requested > 0f ? AxisBox.Get(box.max, axis) : AxisBox.Get(box.min, axis));
+                    hits.Add(new ControllerColliderHit(this, hitCollider, point, normal, motion));
+                }
+            }
+
+            isGrounded = grounded;
+            transform.position = transform.position + moved;
+            foreach (ControllerColliderHit hit in hits)
+            {
+                if (this == null || gameObject == null) break;
+                gameObject.InternalSendMessage("OnControllerColliderHit", hit);
+            }
+            return flags;
+        }
+    }
+
+    public class ControllerColliderHit
+    {
+        internal ControllerColliderHit(CharacterController controller, Collider collider, Vector3 point, Vector3 normal, Vector3 motion)
+        {
+            this.controller = controller;
+            this.collider = collider;
+            this.point = point;
+            this.normal = normal;
+            moveDirection = motion.normalized;
+            moveLength = motion.magnitude;
+        }
+
+        public CharacterController controller { get; }
+        public Collider collider { get; }
+        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
+        public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
+        public Transform transform { get { return collider != null ? collider.transform : null; } }
+        public Vector3 point { get; }
+        public Vector3 normal { get; }
+        public Vector3 moveDirection { get; }
+        public float moveLength { get; }
+    }
+}
