@@ -1,6 +1,7 @@
 // Stand-in for Unity's legacy Animation: named clips with a length, states whose time advances by speed x deltaTime.
 using System;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -68,30 +69,30 @@ namespace UnityEngine
 
         public WrapMode wrapMode { get; set; }
 
-        // Built from `clips` on first use. The owner check rebuilds them in a copy made by
-        // Instantiate, so a copy never shares its original's states.
-        [NonSerialized] List<AnimationState> m_States;
-        [NonSerialized] Animation m_StatesOwner;
+        // Built from `clips` on first use, kept outside the component so a copy made by
+        // Instantiate builds its own fresh states.
+        static readonly ConditionalWeakTable<Animation, List<AnimationState>> s_States =
+            new ConditionalWeakTable<Animation, List<AnimationState>>();
 
         List<AnimationState> States
         {
             get
             {
-                if (m_States == null || !ReferenceEquals(m_StatesOwner, this))
+                if (!s_States.TryGetValue(this, out List<AnimationState> states))
                 {
-                    m_StatesOwner = this;
-                    m_States = new List<AnimationState>();
+                    states = new List<AnimationState>();
                     if (clips != null)
                     {
                         foreach (Clip entry in clips)
                         {
                             if (entry == null) continue;
                             var clip = new AnimationClip { name = entry.name ?? "", length = entry.length, wrapMode = entry.wrapMode };
-                            m_States.Add(new AnimationState(clip));
+                            states.Add(new AnimationState(clip));
                         }
                     }
+                    s_States.Add(this, states);
                 }
-                return m_States;
+                return states;
             }
         }
 

@@ -1,5 +1,6 @@
 // Stand-in for Unity's rendering types (Light, Renderer, Mesh, Material, RenderTexture, Graphics, Gizmos): values kept, nothing drawn.
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -39,9 +40,10 @@ namespace UnityEngine
     public class Renderer : Component
     {
         bool m_Enabled = true;
-        [SerializeField] Material[] m_Materials = new Material[0];
-        // Set once `material` has handed out this renderer's own copy.
-        [System.NonSerialized] Renderer m_InstancedBy;
+        Material[] m_Materials = new Material[0];
+        // Renderers that hold their own copies of their materials (kept outside the component, so
+        // a copy made by Instantiate makes its own on first read).
+        static readonly ConditionalWeakTable<Renderer, object> s_Instanced = new ConditionalWeakTable<Renderer, object>();
 
         public bool enabled
         {
@@ -71,19 +73,25 @@ namespace UnityEngine
         public Material material
         {
             get { Instance(); return sharedMaterial; }
-            set { sharedMaterial = value; m_InstancedBy = this; }
+            set { sharedMaterial = value; MarkInstanced(); }
         }
 
         public Material[] materials
         {
             get { Instance(); return sharedMaterials; }
-            set { sharedMaterials = value; m_InstancedBy = this; }
+            set { sharedMaterials = value; MarkInstanced(); }
+        }
+
+        void MarkInstanced()
+        {
+            s_Instanced.Remove(this);
+            s_Instanced.Add(this, this);
         }
 
         void Instance()
         {
-            if (ReferenceEquals(m_InstancedBy, this)) return;
-            m_InstancedBy = this;
+            if (s_Instanced.TryGetValue(this, out object unused)) return;
+            MarkInstanced();
             var copies = new Material[m_Materials.Length];
             for (int i = 0; i < copies.Length; i++)
                 copies[i] = m_Materials[i] != null ? new Material(m_Materials[i]) { name = m_Materials[i].name + " (Instance)" } : null;
@@ -97,7 +105,7 @@ namespace UnityEngine
 
     public class MeshFilter : Component
     {
-        [SerializeField] Mesh m_Mesh;
+        Mesh m_Mesh;
 
         public Mesh mesh
         {

@@ -1,0 +1,45 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using DalreDex.StaticData;
+using UnityEngine;
+
+namespace Game.Tests
+{
+    public class StartTests
+    {
+        [Fact]
+        public void MainMenuShowsItsOptionsAndQuitEndsTheRun()
+        {
+            TestScene.Start("--state", "MainMenu");
+
+            string screen = TestScene.Run("wait 2", "screen");
+            Assert.Contains("\"New Game\"", screen);
+            Assert.Contains("\"Load Game\"", screen);
+            Assert.Contains("\"Quit Game\"", screen);
+
+            TestScene.Run("press Down", "press Down", "press Confirm", "wait 1");
+            Assert.True(EngineHost.QuitRequested);
+        }
+
+        [Fact]
+        public void EveryShippedRecordLoadsThroughStaticDataManager()
+        {
+            TestScene.Start("--state", "EmptyDebugState");
+            MethodInfo getAll = typeof(StaticDataManager).GetMethod(nameof(StaticDataManager.GetAllData));
+            string compiled = Path.Combine(AppContext.BaseDirectory, "Resources", "CompiledStaticData");
+            int total = 0;
+            foreach (Type type in typeof(StaticDataManager).Assembly.GetTypes().Where(t => t.GetCustomAttributes(typeof(StaticDataPathAttribute), false).Length == 1))
+            {
+                string folder = Path.Combine(compiled, ((StaticDataPathAttribute)type.GetCustomAttributes(typeof(StaticDataPathAttribute), false)[0]).RootPath);
+                int shipped = Directory.Exists(folder) ? Directory.GetFiles(folder, "*.bytes", SearchOption.AllDirectories).Length : 0;
+                Array records = (Array)getAll.MakeGenericMethod(type).Invoke(null, null);
+                Assert.Equal(shipped, records.Length);
+                total += shipped;
+            }
+            Assert.True(total > 0);
+            Assert.DoesNotContain("[Error]", TestScene.Output.ToString());
+        }
+    }
+}
