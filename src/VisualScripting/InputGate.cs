@@ -2,7 +2,6 @@ using UnityEngine;
 
 using System;
 
-using DalreDex.Core.Primitives;
 
 namespace DalreDex.VisualScripting
 {

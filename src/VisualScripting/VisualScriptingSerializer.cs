@@ -136,8 +136,8 @@ namespace DalreDex.VisualScripting
 
 			if( SerializationState == ESerializerState.Read )
 			{
-				// The label is rebuilt from the enum's integer value.
-				a_Label	= new TextLabel( ((int)enumValue ));
+				// The label is rebuilt from the stored enum value.
+				a_Label	= new TextLabel( ((ELabelID)enumValue ));
 			}
 		}
 

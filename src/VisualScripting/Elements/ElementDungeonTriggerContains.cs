@@ -80,7 +80,7 @@ namespace DalreDex.VisualScripting.Elements
 
             if(m_TargetVolume != null)
             {
-                Collider[] objectsContained = m_TargetVolume.GetContainedObjects();
+                IEnumerable<Collider> objectsContained = m_TargetVolume.GetContainedObjects();
 
                 foreach(Collider collider in objectsContained)
                 {

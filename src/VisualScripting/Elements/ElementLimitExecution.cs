@@ -1,4 +1,3 @@
-using DalreDex.Shared.Preloading;
 
 namespace DalreDex.VisualScripting.Elements
 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -92,9 +91,9 @@ namespace UnityEngine
             Input.Clear();
             Time.s_Time = Time.s_FixedTime = 0;
             Time.s_FrameCount = 0;
-            MethodInfo init = typeof(Random).GetMethod("InitState", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { typeof(int) }, null);
-            if (init != null) init.Invoke(null, new object[] { 0 });
-            else typeof(Random).GetProperty("seed", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)?.SetValue(null, 0, null);
+            Random.InitState(0);
+            IMGUI.BeginFrame();
+            IMGUI.EndFrame();
             Resources.ClearCache();
             ProjectSettings.Reload();
             Application.s_QuitRequested = false;
