@@ -1,6 +1,8 @@
 using DalreDex.Utility;
 using DalreDex.Core;
 using DalreDex.GameState;
+using DalreDex.Party;
+using DalreDex.Saving;
 using DalreDex.UserInterface.Controller;
 using UnityEngine;
 
@@ -33,8 +35,13 @@ namespace DalreDex.TestCases
         private void CreateMenuController()
         {
             m_WidgetTestController = new DungeonMenuController();
-            // All three first arguments are null; only the opening page is set.
-            m_WidgetTestController.Config(null, null, null, EDungeonMenu.Ability);
+            // The party is the one the game builds by default: from an empty party chunk, which
+            // falls back to the configured default members.
+            PartyManager partyManager = new PartyManager();
+            partyManager.CreateFromSaveChunk(new SaveGameChunkParty());
+            // The cast function and the quickbar are null; only the party and the opening page
+            // are set.
+            m_WidgetTestController.Config(null, partyManager, null, EDungeonMenu.Ability);
         }
 
         private void DestroyController()

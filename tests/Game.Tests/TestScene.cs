@@ -1,4 +1,9 @@
 using System.IO;
+using DalreDex.BattleSystem.BattleAbility;
+using DalreDex.BattleSystem.Faction;
+using DalreDex.Core;
+using DalreDex.Dungeon.UtilityAbility;
+using DalreDex.Statistics;
 using Start;
 using UnityEngine;
 
@@ -15,9 +20,25 @@ namespace Game.Tests
         public static void Start(params string[] a_Args)
         {
             EngineHost.Reset();
+            LeaveSingleton<FactionManager>();
+            LeaveSingleton<UtilityAbilityManager>();
+            LeaveSingleton<BattleAbilityManager>();
+            LeaveSingleton<StatusEffectDataManager>();
             Output = new StringWriter();
             EngineHost.Output = Output;
             StartScene.Build(StartOptions.Parse(a_Args));
+        }
+
+        /// <summary>
+        /// The game core state's singletons outlive a scene; a new run of the program starts
+        /// without them.
+        /// </summary>
+        private static void LeaveSingleton<T>() where T : new()
+        {
+            if (Singleton<T>.HasInstance())
+            {
+                Singleton<T>.DestroyInstance();
+            }
         }
 
         /// <summary>Runs the lines and returns what they wrote.</summary>
