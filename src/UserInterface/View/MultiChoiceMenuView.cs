@@ -23,6 +23,7 @@ namespace DalreDex.UserInterface.View
 
         public MultiChoiceMenuView() : base()
         {
+            m_GridController.AutoSize = true;
             AddChild(m_GridController);
 
             m_GridController.RegisterInputEventHandler<UIInputEvent>(
@@ -44,6 +45,8 @@ namespace DalreDex.UserInterface.View
             // Width 128 is replaced by the selection callback, which sets offset 400 when selected
             // and 200 otherwise.
             entry.m_Button.Size = new Dimension(new Vector2(BUTTON_WIDTH, BUTTON_HEIGHT), Vector2.zero);
+            // Each button sits on its own row, one under the other.
+            entry.m_Button.LocalPosition = new Dimension(new Vector2(0, a_CallbackID * BUTTON_HEIGHT), Vector2.zero);
             entry.m_Button.OnButtonPushed = ButtonPushed;
 
             entry.m_Button.RegisterInputEventHandler<UIInputEvent>(

@@ -1,0 +1,127 @@
+using System.Linq;
+using DalreDex.BattleSystem;
+using DalreDex.BattleSystem.Faction;
+using DalreDex.BattleSystem.Grid;
+using DalreDex.BattleSystem.Pathing;
+using DalreDex.BattleSystem.TargetFilter;
+using DalreDex.BattleSystem.Unit;
+using DalreDex.BattleSystem.Unit.OrderHandler;
+using DalreDex.BattleSystem.WinLossCondition;
+using DalreDex.StaticData;
+using static Game.Tests.BattleTests;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The rules the battle jobs rest on, on the battle of the shipped TestEncounter at Alex's
+    /// first turn: Alex (-2,0) and the caster (-2,1) against the bat (2,0) and the crab (2,-1).
+    /// </summary>
+    public class BattleRulesTests
+    {
+        [Fact]
+        public void TheTurnQueueIsOrderedByTurnDelayAndTheLowestDelayActsNext()
+        {
+            StartBattle();
+            var turns = BattleManager.GetInstance().TurnManager;
+            Assert.Equal(new[] { 0, 1, 2, 3 }, new[] { "Alex", "PlayerCaster", "Bat", "CaveCrab" }.Select(u => turns.GetTurnQueuePosition(Unit(u))));
+
+            // Waiting costs half the recharge time: Alex (1.5 s) goes behind the bat (1 s).
+            TestScene.Run(PickWait);
+            TestScene.Run("wait 60");
+            Assert.True(turns.GetTurnQueuePosition(Unit("Alex")) > turns.GetTurnQueuePosition(Unit("Bat")));
+            Assert.Equal(0, turns.GetTurnQueuePosition(Unit("PlayerCaster")));
+            Assert.Contains("\"Cast Ability\"", TestScene.Run("screen"));
+        }
+
+        [Fact]
+        public void ReachableTilesAndPathCostsFollowTheMovementPoints()
+        {
+            StartBattle();
+            TilePathCalculator paths = BattleManager.GetInstance().PathCalculator;
+            AxialCoordinate alex = Unit("Alex").GridPosition;
+
+            Assert.Equal(1, paths.GetPossibleDestinationCoordinates(alex, 0).GetCoordinateCount());
+            Assert.Equal(7, paths.GetPossibleDestinationCoordinates(alex, 1).GetCoordinateCount());
+            CoordinateList four = paths.GetPossibleDestinationCoordinates(alex, 4);
+            Assert.True(four.ContainsCoordinate(new AxialCoordinate(2, 0)));
+            Assert.False(four.ContainsCoordinate(new AxialCoordinate(3, -1)));
+
+            Assert.Equal(4.0f, paths.GetPath(new TilePathChainWaypoints(alex, new AxialCoordinate(2, 0))).TotalPathingCost);
+            TilePathChainWaypoints twoLegs = new TilePathChainWaypoints(alex, new AxialCoordinate(-1, 0));
+            twoLegs.AddWaypoint(new AxialCoordinate(-1, 2));
+            Assert.Equal(3.0f, paths.GetPath(twoLegs).TotalPathingCost);
+            // A cutoff of 2 cuts the second leg after its first tile.
+            TilePathChain cut = paths.GetPath(twoLegs, 2.0f);
+            Assert.Equal(new AxialCoordinate(-1, 1), cut.GetNode(cut.GetEnd()).GridCoordinates);
+        }
+
+        [Fact]
+        public void MeleeDamageIsAttackLessDefenseAndSpellDamageIgnoresDefense()
+        {
+            StartBattle();
+            Assert.Equal(28.0f, BattleDamageCalculator.CalculateMeleeDamage(Unit("Alex"), Unit("Bat")));
+            Assert.Equal(15.0f, BattleDamageCalculator.CalculateMeleeDamage(Unit("Bat"), Unit("Alex")));
+            Assert.Equal(25.0f, BattleDamageCalculator.CalculateSpellDamage(Unit("Alex"), Unit("CaveCrab"), 25.0f));
+        }
+
+        [Fact]
+        public void TargetFiltersPickByFactionRelationLifeAndInversion()
+        {
+            StartBattle();
+            TargetFilterContext fromAlex = new TargetFilterContext(Unit("Alex"));
+            TargetEntry bat = new TargetEntry(Unit("Bat").GridPosition, Unit("Bat"));
+            TargetEntry caster = new TargetEntry(Unit("PlayerCaster").GridPosition, Unit("PlayerCaster"));
+            TargetEntry emptyTile = new TargetEntry(new AxialCoordinate(0, 0), null);
+
+            TargetFilterFactionRelation enemies = new TargetFilterFactionRelation(EFactionRelation.Enemy, false);
+            Assert.True(enemies.Evaluate(fromAlex, bat));
+            Assert.False(enemies.Evaluate(fromAlex, caster));
+            Assert.False(enemies.Evaluate(fromAlex, emptyTile));
+            TargetFilterFactionRelation notEnemies = new TargetFilterFactionRelation(EFactionRelation.Enemy, true);
+            Assert.False(notEnemies.Evaluate(fromAlex, bat));
+            Assert.True(notEnemies.Evaluate(fromAlex, emptyTile));
+
+            // The attack-move's own filters: living enemies only.
+            TargetFilterCollection attackTargets = new TargetFilterCollection();
+            attackTargets.Initialize(StaticDataManager.GetData<AIActionData>("AttackMove").TargetFilters);
+            Assert.True(attackTargets.Evaluate(fromAlex, bat));
+            Unit("Bat").Statistics.DealSpellDamage(Unit("Alex"), 100.0f);
+            Assert.False(attackTargets.Evaluate(fromAlex, bat));
+        }
+
+        [Fact]
+        public void WinWhenNoEnemyOfThePlayerLivesAndLossWhenNoFriendDoes()
+        {
+            StartBattle();
+            EncounterData encounter = StaticDataManager.GetData<EncounterData>("TestEncounter");
+            WinLossConditionBase win = WinLossConditionFactory.CreateFromStaticData(encounter.WinCondition);
+            WinLossConditionBase loss = WinLossConditionFactory.CreateFromStaticData(encounter.LossCondition);
+            Assert.False(win.Evaluate());
+            Assert.False(loss.Evaluate());
+
+            Unit("Bat").Statistics.DealSpellDamage(Unit("Alex"), 100.0f);
+            Assert.False(win.Evaluate());
+            Unit("CaveCrab").Statistics.DealSpellDamage(Unit("Alex"), 100.0f);
+            Assert.True(win.Evaluate());
+            Assert.False(loss.Evaluate());
+
+            Unit("Alex").Statistics.DealSpellDamage(Unit("Alex"), 100.0f);
+            Unit("PlayerCaster").Statistics.DealSpellDamage(Unit("Alex"), 100.0f);
+            Assert.True(loss.Evaluate());
+        }
+
+        [Fact]
+        public void TheAIPicksItsHighestScoredAction()
+        {
+            StartBattle();
+            // Alex is four tiles from the bat, which moves four: the attack-move scores highest.
+            // The crab moves three and reaches no one: moving closer beats waiting.
+            Unit("Bat").Brains.EvaluateAndExecuteHighestPriorityAction();
+            Unit("CaveCrab").Brains.EvaluateAndExecuteHighestPriorityAction();
+            TestScene.Run("wait 1");
+
+            Assert.Equal(EOrderHandlerType.AttackMove, Order("Bat"));
+            Assert.Equal(EOrderHandlerType.DefendMove, Order("CaveCrab"));
+        }
+    }
+}
