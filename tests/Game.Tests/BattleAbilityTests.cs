@@ -1,0 +1,165 @@
+using System;
+using System.IO;
+using System.Linq;
+using DalreDex.BattleSystem;
+using DalreDex.BattleSystem.BattleAbility;
+using DalreDex.BattleSystem.BattleAbility.Effect;
+using DalreDex.BattleSystem.TargetFilter;
+using DalreDex.BattleSystem.Unit;
+using DalreDex.Core;
+using DalreDex.Core.Factory;
+using DalreDex.Core.Serialization;
+using DalreDex.StaticData;
+using DalreDex.Statistics;
+using static Game.Tests.BattleTests;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Abilities, their effects and status effects in the shipped TestEncounter (Alex: Fireball,
+    /// RegeneratingDrop and PoisonVines, which costs more than Alex's 40 mana; the caster: Fireball,
+    /// PoisonVines).
+    /// </summary>
+    public class BattleAbilityTests
+    {
+        private static BattleAbilityBase Ability(EBattleAbilityID a_ID)
+        {
+            return Singleton<BattleAbilityManager>.GetInstance().GetAbilityByID(a_ID);
+        }
+
+        private static int Count(string a_Screen, string a_Text)
+        {
+            return a_Screen.Split('\n').Count(l => l.Contains(a_Text));
+        }
+
+        [Fact]
+        public void CastingFromTheAbilityMenuSpendsManaAndTheEffectsLandAfterTheCastTime()
+        {
+            StartBattle();
+            string screen = TestScene.Run("press Down", "press Down", "press Confirm", "wait 30", "screen");
+            Assert.Contains("\"Poison Vines\" color=(1.00,0.00,0.00,1.00)", screen);
+            // The unaffordable PoisonVines cannot be chosen; Back returns to the action menu.
+            TestScene.Run("press Down", "press Down", "press Confirm", "wait 10");
+            Assert.Contains("\"Back\"", TestScene.Run("screen"));
+            Assert.Contains("\"Cast Ability\"", TestScene.Run("press Down", "press Confirm", "wait 30", "screen"));
+
+            // Fireball, aimed at the bat straight ahead: the projectile hits it for 25.
+            TestScene.Run("press Down", "press Down", "press Confirm", "wait 30", "press Confirm", "mouse 640 536", "wait 10", "press Confirm", "wait 150");
+            Assert.Equal(30.0f, Unit("Alex").Statistics.GetCurrentMana());
+            // The caster's PoisonVines on the crab: the vines hurt the crab and the bat beside it.
+            TestScene.Run("press Down", "press Down", "press Confirm", "wait 30", "press Down", "press Confirm", "mouse 573 508", "wait 10", "press Confirm");
+            Assert.Equal(10.0f, Unit("PlayerCaster").Statistics.GetCurrentMana());
+            screen = TestScene.Run("wait 180", "screen");
+            Assert.Contains("\"35 / 60\"", screen);
+            Assert.Contains("\"25\" color=(1.00,0.00,0.00,1.00)", screen);
+            Assert.True(Unit("CaveCrab").Statistics.GetCurrentHealth() < 80.0f);
+        }
+
+        [Fact]
+        public void ADownedUnitLeavesTheTurnOrderAndComesBackWhenCured()
+        {
+            StartBattle();
+            BattleUnit bat = Unit("Bat");
+            bat.Statistics.DealSpellDamage(Unit("Alex"), 1000.0f);
+            Assert.True(bat.Statistics.HasStatusEffect(EStatusEffectType.Downed));
+            Assert.Equal(-1, BattleManager.GetInstance().TurnManager.GetTurnQueuePosition(bat));
+            Assert.Equal(0, Count(TestScene.Run("wait 1", "screen"), "tex=Bat "));
+
+            bat.Statistics.CureStatusEffect(EStatusEffectType.Downed);
+            Assert.NotEqual(-1, BattleManager.GetInstance().TurnManager.GetTurnQueuePosition(bat));
+            Assert.Equal(2, Count(TestScene.Run("wait 1", "screen"), "tex=Bat "));
+        }
+
+        [Fact]
+        public void EachEffectReachesOnlyItsFilteredTargetsWithinItsArea()
+        {
+            StartBattle();
+            BattleUnit alex = Unit("Alex"), caster = Unit("PlayerCaster"), bat = Unit("Bat"), crab = Unit("CaveCrab");
+
+            // Fireball: damage and burn only on an enemy on the target tile.
+            AbilityEffectEffect.EffectEntry[] fireball = Ability(EBattleAbilityID.Fireball).CalculateRawEffects(alex, bat.GridPosition).GetPredictedEffects().ToArray();
+            Assert.Equal(new[] { bat }, fireball[0].TargetList.Select(t => t.TargetUnit));
+            Assert.Equal(new[] { bat }, fireball[1].TargetList.Select(t => t.TargetUnit));
+            Assert.Empty(Ability(EBattleAbilityID.Fireball).CalculateRawEffects(alex, caster.GridPosition).GetPredictedEffects().First().TargetList);
+
+            // PoisonVines covers the crab's tile and its six neighbours, each tile once; the bat is one of them.
+            TargetList vines = Ability(EBattleAbilityID.PoisonVines).CalculateRawEffects(caster, crab.GridPosition).GetPredictedEffects().Single().TargetList;
+            Assert.Equal(7, vines.Select(t => t.TargetGridCoordinate).Distinct().Count());
+            Assert.Equal(new[] { bat, crab }.OrderBy(u => u.name), vines.Where(t => t.TargetUnit != null).Select(t => t.TargetUnit).OrderBy(u => u.name));
+
+            // RegeneratingDrop lands at once: it heals and cures poison on a friend, not on an enemy.
+            caster.Statistics.DealSpellDamage(bat, 50.0f);
+            float hurt = caster.Statistics.GetCurrentHealth();
+            caster.Statistics.InflictStatusEffect(EStatusEffectType.Poison);
+            bat.Statistics.InflictStatusEffect(EStatusEffectType.Poison);
+            bat.Statistics.DealSpellDamage(alex, 40.0f);
+            float batHurt = bat.Statistics.GetCurrentHealth();
+            Ability(EBattleAbilityID.RegeneratingDrop).CreateInstance(alex, caster.transform.position);
+            Ability(EBattleAbilityID.RegeneratingDrop).CreateInstance(alex, bat.transform.position);
+            Assert.Equal(hurt + 30.0f, caster.Statistics.GetCurrentHealth());
+            Assert.False(caster.Statistics.HasStatusEffect(EStatusEffectType.Poison));
+            Assert.Equal(batHurt, bat.Statistics.GetCurrentHealth());
+            Assert.True(bat.Statistics.HasStatusEffect(EStatusEffectType.Poison));
+        }
+
+        [Fact]
+        public void BurnTicksFivePercentEverySecondAndWearsOffWithItsIcon()
+        {
+            StartBattle();
+            BattleUnit bat = Unit("Bat");
+            bat.Statistics.InflictStatusEffect(EStatusEffectType.Burn);
+            Assert.Contains("tex=Burn ", TestScene.Run("wait 1", "screen"));
+
+            bat.Statistics.UpdateSimulation(1.01f);
+            Assert.Equal(57.0f, bat.Statistics.GetCurrentHealth());
+            for (int i = 0; i < 4; ++i)
+            {
+                bat.Statistics.UpdateSimulation(1.01f);
+            }
+            Assert.Equal(45.0f, bat.Statistics.GetCurrentHealth());
+            Assert.False(bat.Statistics.HasStatusEffect(EStatusEffectType.Burn));
+            Assert.DoesNotContain("tex=Burn ", TestScene.Run("wait 1", "screen"));
+        }
+
+        /// <summary>A DestroyProjectile effect of the given group, written and read as static data.</summary>
+        private static EffectBase DestroyProjectileEffect(EBattleAbilityElementalGroup a_Group)
+        {
+            MemoryStream stream = new MemoryStream();
+            StaticDataSerializer writer = new StaticDataSerializer(stream, ESerializerState.Write);
+            object[] values = { EEffectType.DestroyProjectile, 2, "AreaOfEffect", typeof(int), false, 0,
+                                "ElementalGroup", typeof(EBattleAbilityElementalGroup), false, a_Group, false, false };
+            foreach (object item in values)
+            {
+                object value = item;
+                Type type = item as Type;
+                if (type != null) { writer.Serialize(ref type); } else { writer.Serialize(item.GetType(), ref value); }
+            }
+            stream.Position = 0;
+            BattleAbilityEffectData data = new BattleAbilityEffectData();
+            data.Deserialize(new StaticDataSerializer(stream, ESerializerState.Read));
+            EffectBase effect = AttributeTypeFactory<EffectFactory, EffectTypeAttribute, EEffectType, EffectBase>.Construct(EEffectType.DestroyProjectile);
+            effect.InitializeFromStaticData(data);
+            return effect;
+        }
+
+        [Fact]
+        public void DestroyProjectileRemovesOnlyProjectilesOfItsElementalGroupOnItsTiles()
+        {
+            StartBattle();
+            BattleUnit alex = Unit("Alex");
+            Ability(EBattleAbilityID.Fireball).CreateInstance(alex, Unit("Bat").transform.position);
+            TestScene.Run("wait 1");
+            BattleAbilityInstanceProjectile projectile = BattleManager.GetInstance().EntityManager.GetEntities().OfType<BattleAbilityInstanceProjectile>().Single();
+            TargetList projectileTile = new TargetList(new TargetEntry(alex.GridPosition, alex));
+
+            DestroyProjectileEffect(EBattleAbilityElementalGroup.Water).ApplyEffects(alex, projectileTile);
+            Assert.True(projectile.BattleEntityIsAlive);
+            // RegeneratingDrop's own effect puts out fire, but only on the tiles it is given.
+            EffectBase putOutFire = Ability(EBattleAbilityID.RegeneratingDrop).GetAbilityEffects().Last();
+            putOutFire.ApplyEffects(alex, new TargetList(new TargetEntry(Unit("Bat").GridPosition, null)));
+            Assert.True(projectile.BattleEntityIsAlive);
+            putOutFire.ApplyEffects(alex, projectileTile);
+            Assert.False(projectile.BattleEntityIsAlive);
+        }
+    }
+}
