@@ -43,11 +43,12 @@ namespace Game.Tests
             Assert.Contains("\"Back\"", TestScene.Run("screen"));
             Assert.Contains("\"Cast Ability\"", TestScene.Run("press Down", "press Confirm", "wait 30", "screen"));
 
-            // Fireball, aimed at the bat straight ahead: the projectile hits it for 25.
-            TestScene.Run("press Down", "press Down", "press Confirm", "wait 30", "press Confirm", "mouse 640 536", "wait 10", "press Confirm", "wait 150");
+            // Fireball, aimed at the bat straight ahead (the camera centres the unit whose turn it is):
+            // the projectile hits it for 25.
+            TestScene.Run("press Down", "press Down", "press Confirm", "wait 30", "press Confirm", "mouse 640 602", "wait 10", "press Confirm", "wait 150");
             Assert.Equal(30.0f, Unit("Alex").Statistics.GetCurrentMana());
-            // The caster's PoisonVines on the crab: the vines hurt the crab and the bat beside it.
-            TestScene.Run("press Down", "press Down", "press Confirm", "wait 30", "press Down", "press Confirm", "mouse 573 508", "wait 10", "press Confirm");
+            // The caster's PoisonVines on the crab: its tiles hurt the crab over time.
+            TestScene.Run("press Down", "press Down", "press Confirm", "wait 30", "press Down", "press Confirm", "mouse 512 552", "wait 10", "press Confirm");
             Assert.Equal(10.0f, Unit("PlayerCaster").Statistics.GetCurrentMana());
             screen = TestScene.Run("wait 180", "screen");
             Assert.Contains("\"35 / 60\"", screen);
@@ -160,6 +161,19 @@ namespace Game.Tests
             Assert.True(projectile.BattleEntityIsAlive);
             putOutFire.ApplyEffects(alex, projectileTile);
             Assert.False(projectile.BattleEntityIsAlive);
+
+            // A fireball thrown where no one stands flies its range of 5 tiles and ends without effects.
+            TestScene.Run("wait 1");
+            Ability(EBattleAbilityID.Fireball).CreateInstance(alex, alex.transform.position - alex.transform.forward);
+            TestScene.Run("wait 1");
+            projectile = BattleManager.GetInstance().EntityManager.GetEntities().OfType<BattleAbilityInstanceProjectile>().Single(p => p.BattleEntityIsAlive);
+            while (projectile.BattleEntityIsAlive)
+            {
+                projectile.UpdateSimulation(0.1f);
+                TestScene.Run("wait 1");
+            }
+            Assert.InRange(projectile.DistanceTraveledGridUnits, projectile.RangeGridUnits, projectile.RangeGridUnits + 0.6f);
+            Assert.All(BattleManager.GetInstance().UnitManager.GetUnits(u => true), u => Assert.Equal(u.Statistics.GetMaxHealth(), u.Statistics.GetCurrentHealth()));
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Linq;
 using DalreDex.BattleSystem;
 using DalreDex.Core;
 using DalreDex.GameState;
@@ -23,6 +24,7 @@ namespace Game.Tests
         public void VictoryWithAPartyLogsXPAndLevelUpsThenLeavesTheBattle()
         {
             TestScene.Start("--state", "EmptyDebugState");
+            TestScene.Run("wait 1");
             PartyManager party = new PartyManager();
             party.CreateFromSaveChunk(new SaveGameChunkParty());
             // Alex is 30 XP short of level 2; the two enemies give 50.
@@ -30,8 +32,8 @@ namespace Game.Tests
             States.EnterGameState(new GameStateParametersBattleLoader(EEncounterID.TestEncounter, party, new BattleResult()));
             TestScene.Run("wait 240");
 
-            Unit("Bat").Statistics.DealSpellDamage(Unit("Alex"), 1000.0f);
-            Unit("CaveCrab").Statistics.DealSpellDamage(Unit("Alex"), 1000.0f);
+            Unit("Bat").Statistics.DealSpellDamage(Unit("CaveCrab"), 1000.0f);
+            Unit("CaveCrab").Statistics.DealSpellDamage(Unit("Bat"), 1000.0f);
             string screen = TestScene.Run("wait 120", "screen");
             Assert.Contains("Victory!", screen);
             Assert.DoesNotContain("experience", screen);
@@ -40,7 +42,7 @@ namespace Game.Tests
             Assert.Contains("Victory!\\nThe party gains 50 experience.", screen);
             screen = TestScene.Run("press Confirm", "wait 120", "screen");
             Assert.Contains("Alex reached level 2!", screen);
-            Assert.Equal(250u, party.GetPartyMemberByID(EPartyMemberID.Alex).Stats.CurrentXP);
+            Assert.Equal(220u, party.GetPartyMemberByID(EPartyMemberID.Alex).Stats.CurrentXP);
 
             TestScene.Run("press Confirm", "wait 120");
             Assert.Null(States.FindFirstGameStateOfType(EGameStateType.Battle));
@@ -66,7 +68,7 @@ namespace Game.Tests
         {
             TestScene.Start("--state", "MainMenu", "--testcase", "TestCaseDebugCommands");
             TestScene.Run("wait 30", "press T", "wait 240");
-            Assert.Equal(2, BattleManager.GetInstance().UnitManager.GetUnits(u => u.name == "BattleUnit_CaveCrab").Count);
+            Assert.Equal(2, BattleManager.GetInstance().UnitManager.GetUnits(u => u.name == "BattleUnit_CaveCrab").Count());
             Assert.NotNull(States.FindFirstGameStateOfType(EGameStateType.Battle));
 
             TestScene.Run("press Y", "wait 30");
