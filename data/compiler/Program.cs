@@ -3,10 +3,10 @@
 // StaticDataSerializer in Write state, in the order the record's Deserialize reads them.
 //
 // A source line is `[Key:] TYPE VALUE`; the key only names the field for the reader, `#` starts a
-// comment line. TYPE is int, float, bool, string, Vector2/3/4, Color, Type, TextLabel or an enum
-// (short or full name). Values: numbers separated by spaces for vectors and colours; a type's full
-// name for Type; for TextLabel either "literal text" or a label ID followed by key=value
-// substitutions; a string is the rest of the line ("" for an empty one).
+// comment line. TYPE is int, float, bool, string, Vector3/4, Color, Type, TextLabel or an enum
+// (short or full name). Values: numbers separated by spaces for vectors and colours (r g b a); a
+// type's full name for Type; for TextLabel either "literal text" or a label ID; a string is the rest
+// of the line ("" for an empty one).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -83,10 +83,9 @@ static object ParseValue(Type a_Type, string a_Text)
     if (a_Type == typeof(float)) return float.Parse(a_Text);
     if (a_Type == typeof(bool)) return bool.Parse(a_Text);
     if (a_Type == typeof(string)) return Unquote(a_Text);
-    if (a_Type == typeof(Vector2)) { float[] n = Numbers(); return new Vector2(n[0], n[1]); }
     if (a_Type == typeof(Vector3)) { float[] n = Numbers(); return new Vector3(n[0], n[1], n[2]); }
     if (a_Type == typeof(Vector4)) { float[] n = Numbers(); return new Vector4(n[0], n[1], n[2], n[3]); }
-    if (a_Type == typeof(Color)) { float[] n = Numbers(); return new Color(n[0], n[1], n[2], n.Length > 3 ? n[3] : 1f); }
+    if (a_Type == typeof(Color)) { float[] n = Numbers(); return new Color(n[0], n[1], n[2], n[3]); }
     if (a_Type == typeof(TextLabel)) return ParseTextLabel(a_Text);
     throw new InvalidDataException("No source syntax for values of type " + a_Type.FullName);
 }
@@ -97,19 +96,7 @@ static TextLabel ParseTextLabel(string a_Text)
     {
         return new TextLabel(Unquote(a_Text));
     }
-    string[] parts = a_Text.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-    ELabelID labelID = (ELabelID)Enum.Parse(typeof(ELabelID), parts[0]);
-    if (parts.Length == 1)
-    {
-        return new TextLabel(labelID);
-    }
-    TextSubstitutionList substitutions = new TextSubstitutionList(parts.Length - 1);
-    foreach (string part in parts.Skip(1))
-    {
-        string[] pair = part.Split('=', 2);
-        substitutions.AddSubstitution(new TextSubstitution(pair[0], pair[1]));
-    }
-    return new TextLabel(labelID, substitutions);
+    return new TextLabel((ELabelID)Enum.Parse(typeof(ELabelID), a_Text));
 }
 
 static string Unquote(string a_Text)

@@ -7,14 +7,13 @@ namespace DalreDex.Core {
         /// Only logs and never throws, so code after a failed Check keeps running and can still hit
         /// a null or bad state.
         /// </summary>
-        public static void Check(bool a_Condition) {
-            Check(a_Condition, "Assertion failed");
-        }
-
         public static void Check(bool a_Condition, string a_Message) {
             if(!a_Condition) {
                 Debug.LogError(a_Message);
             }
+        }
+        public static void Check(bool a_Condition) {
+            Check(a_Condition, "Assertion failed");
         }
         /// <summary>
         /// Unlike Check, this throws, so it ends the caller's flow.

@@ -147,7 +147,6 @@ namespace DalreDex.VisualScripting
         {
             foreach (GateBase gate in m_Gates)
             {
-                gate.Element = this;
                 gate.UpdateConnectedGateReferences();
             }
         }

@@ -10,17 +10,14 @@ namespace DamienG.Security.Cryptography
     /// </summary>
     public class Crc64
     {
-        private readonly ulong[] m_Table;
-        private readonly ulong m_Seed;
-
-        public Crc64(ulong polynomial) : this(polynomial, 0UL)
+        // The subclasses' constructors name their polynomial and seed; their hashing goes through
+        // the static members, so an instance holds nothing.
+        public Crc64(ulong polynomial)
         {
         }
 
         public Crc64(ulong polynomial, ulong seed)
         {
-            m_Table = CreateTable(polynomial);
-            m_Seed = seed;
         }
 
         public static ulong[] CreateTable(ulong polynomial)

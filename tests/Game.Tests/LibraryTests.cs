@@ -22,7 +22,8 @@ namespace Game.Tests
         public void HashCodeDatabaseSavesTranslationsAndLoadsThemBack()
         {
             string previous = Directory.GetCurrentDirectory();
-            Directory.SetCurrentDirectory(Directory.CreateTempSubdirectory().FullName);
+            string folder = Directory.CreateTempSubdirectory().FullName;
+            Directory.SetCurrentDirectory(folder);
             try
             {
                 HashCode hash = new HashCode("Player");
@@ -36,6 +37,7 @@ namespace Game.Tests
             finally
             {
                 Directory.SetCurrentDirectory(previous);
+                Directory.Delete(folder, true);
             }
         }
 
