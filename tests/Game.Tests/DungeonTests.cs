@@ -1,7 +1,10 @@
 using System.Linq;
+using System.Reflection;
 using DalreDex.Core;
+using DalreDex.Core.CCoroutine;
 using DalreDex.Dungeon;
 using DalreDex.Dungeon.Interactable;
+using DalreDex.Dungeon.Level;
 using DalreDex.Dungeon.UtilityAbility;
 using DalreDex.Party;
 using DalreDex.Saving;
@@ -205,6 +208,49 @@ namespace Game.Tests
             player.transform.position = grid.GridToPosition(1, 1);
             Assert.False(block.Move(0, 1));
             Assert.True(block.Move(-1, 0));
+        }
+
+        [Fact]
+        public void LoadingASavedLevelKeepsASwitchedOffObjectOffAndRebuildsTheMoveGridCells()
+        {
+            EngineHost.Reset();
+            new GameObject("Coroutines").AddComponent<CCoroutineManager>();
+            DungeonLevelManager level = new DungeonLevelManager(new SaveGameChunkDungeonState());
+            level.LevelLoader.StartLoadingLevel("Cave");
+            EngineHost.Frame();
+
+            // The level's scene, built while the loader waits for it: a 2x1 move grid with a crate on
+            // cell (0,0) and a door, each given its id as the editor does. The crate is no
+            // InteractionMove: a block rebuilds its grid itself when it is restored.
+            GameObject chunk = new GameObject("Cave");
+            InteractionMoveGrid grid = new GameObject("MoveGrid").AddComponent<InteractionMoveGrid>();
+            grid.transform.parent = chunk.transform;
+            grid.ResizeGrid(2, 1);
+            DungeonObject crate = new GameObject("Crate").AddComponent<DungeonObject>();
+            crate.transform.parent = grid.transform;
+            DungeonObject door = new GameObject("Door").AddComponent<DungeonObject>();
+            door.transform.parent = chunk.transform;
+            foreach (DungeonObject placed in chunk.GetComponentsInChildren<DungeonObject>())
+            {
+                typeof(SavableGameObject).GetMethod("OnDrawGizmos", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(placed, null);
+            }
+            chunk.AddComponent<DungeonLevelChunk>();
+            EngineHost.Frame();
+
+            // In play the crate ends on cell (1,0) and the door is switched off; then the game is saved.
+            crate.transform.position = new Vector3(1, 0, 0);
+            grid.NotifyObjectMoved();
+            door.SetObjectActiveState(false);
+            level.SaveDungeonState(ESaveLoadFlags.SaveAll);
+
+            // The dungeon loader loads the save over the level as its scene holds it (all on, crate on (0,0)).
+            crate.transform.position = Vector3.zero;
+            grid.NotifyObjectMoved();
+            level.SetAllObjectsActive(true);
+            level.SavedDungeonObjectManager.LoadAllObjectsInLevel(level.LevelLoader.LoadedLevelChunk, ESaveLoadFlags.SaveAll);
+            Assert.False(door.gameObject.activeSelf);
+            Assert.Equal(InteractionMoveGrid.EGridState.Free, grid.GetGridState(0, 0));
+            Assert.Equal(InteractionMoveGrid.EGridState.InUse, grid.GetGridState(1, 0));
         }
     }
 }
