@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -15,27 +14,21 @@ namespace UnityEngine
 
         public GameObject gameObject { get { return m_GameObject; } }
         public Transform transform { get { return m_GameObject.transform; } }
-        public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
-        public bool CompareTag(string tag) { return m_GameObject.CompareTag(tag); }
+        public string tag { get { return m_GameObject.tag; } }
 
         internal override string InternalGetName() { return m_GameObject != null ? m_GameObject.name : base.InternalGetName(); }
         internal override void InternalSetName(string value) { if (m_GameObject != null) m_GameObject.name = value; else base.InternalSetName(value); }
 
-        public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
         public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(false); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
 
         // Unity 4 shortcuts.
         public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
         public Collider collider { get { return GetComponent<Collider>(); } }
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-        public Animation animation { get { return GetComponent<Animation>(); } }
-        public Camera camera { get { return GetComponent<Camera>(); } }
-        public Light light { get { return GetComponent<Light>(); } }
 
         internal override void InternalDestroyNow()
         {
@@ -54,7 +47,7 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        bool m_Enabled = true;
+        internal bool m_Enabled = true;
         public bool enabled
         {
             get { return m_Enabled; }
@@ -65,7 +58,6 @@ namespace UnityEngine
                 if (this is MonoBehaviour mb) mb.RefreshState();
             }
         }
-        public bool isActiveAndEnabled { get { return m_Enabled && !m_Destroyed && gameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -123,23 +115,11 @@ namespace UnityEngine
             return c;
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine c in m_Coroutines.Where(c => c.m_Root == routine).ToArray()) StopCoroutine(c);
-        }
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine == null) return;
-            routine.m_Done = true;
-            m_Coroutines.Remove(routine);
-        }
         public void StopAllCoroutines()
         {
             foreach (Coroutine c in m_Coroutines) c.m_Done = true;
             m_Coroutines.Clear();
         }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class YieldInstruction { }
@@ -148,7 +128,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour m_Owner;
-        internal readonly IEnumerator m_Root;
         readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         Coroutine m_WaitingFor;
         internal bool m_Done;
@@ -157,7 +136,6 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             m_Owner = owner;
-            m_Root = routine;
             m_Stack.Push(routine);
             m_StartFrame = Time.frameCount;
         }

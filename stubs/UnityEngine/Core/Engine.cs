@@ -45,16 +45,9 @@ namespace UnityEngine
         }
 
         public static void Log(object message) { Write("[Log] ", message); }
-        public static void Log(object message, Object context) { Log(message); }
         public static void LogWarning(object message) { Write("[Warning] ", message); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Write("[Error] ", message); }
-        public static void LogError(object message, Object context) { LogError(message); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-        public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
-        public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
 
-        public static void LogException(Exception exception) { LogException(exception, null); }
         public static void LogException(Exception exception, Object context)
         {
             Write("[Exception] ", exception.GetType().Name + ": " + exception.Message);

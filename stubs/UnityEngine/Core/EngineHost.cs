@@ -60,8 +60,13 @@ namespace UnityEngine
             foreach (EventType t in new[] { EventType.Layout, EventType.Repaint })
             {
                 Event.current = new Event { type = t };
-                Send(withGui, "OnGUI");
+                foreach (MonoBehaviour b in withGui)
+                {
+                    IMGUI.BeginBehaviour();
+                    Send(new[] { b }, "OnGUI");
+                }
             }
+            Event.current = null;
             IMGUI.EndFrame();
 
             while (s_DestroyQueue.Count > 0)
@@ -154,20 +159,16 @@ namespace UnityEngine
             }
             Input.s_Down.Clear();
             Input.s_Held.Remove(name);
-            Input.s_Up.Add(name);
             RunFrames(1);
-            Input.s_Up.Clear();
         }
 
         static void Click(int button, string[] w)
         {
             Input.s_MousePosition = new Vector3(Float(w[1]), Float(w[2]), 0);
-            Input.s_MouseHeld[button] = Input.s_MouseDown[button] = true;
+            Input.s_MouseDown[button] = true;
             RunFrames(1);
-            Input.s_MouseHeld[button] = Input.s_MouseDown[button] = false;
-            Input.s_MouseUp[button] = true;
+            Input.s_MouseDown[button] = false;
             RunFrames(1);
-            Input.s_MouseUp[button] = false;
         }
     }
 }

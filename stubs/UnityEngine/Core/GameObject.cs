@@ -89,8 +89,7 @@ namespace UnityEngine
             if (m_Destroyed) throw new Exception("The object of type 'GameObject' has been destroyed but you are still trying to access it.");
             if (m_Components.Count > 0 && componentType == typeof(Transform)) return transform;
             foreach (RequireComponent rc in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                    if (req != null && GetComponent(req) == null) AddComponent(req);
+                if (GetComponent(rc.m_Type0) == null) AddComponent(rc.m_Type0);
             Component c = InternalCreate(componentType);
             if (c is MonoBehaviour mb)
             {
@@ -181,12 +180,9 @@ namespace UnityEngine
 
         public static GameObject CreatePrimitive(PrimitiveType type)
         {
-            string kind = type.ToString();
-            var go = new GameObject(kind);
+            var go = new GameObject(type.ToString());
             go.AddComponent(typeof(MeshFilter));
-            string collider = kind == "Sphere" ? "SphereCollider" : "BoxCollider";
-            Type ct = typeof(GameObject).Assembly.GetType("UnityEngine." + collider) ?? typeof(BoxCollider);
-            go.AddComponent(ct);
+            go.AddComponent(typeof(BoxCollider));
             go.AddComponent(typeof(MeshRenderer));
             return go;
         }

@@ -12,46 +12,30 @@ namespace UnityEngine
         static readonly StringComparer Cmp = StringComparer.OrdinalIgnoreCase;
         internal static readonly HashSet<string> s_Held = new HashSet<string>(Cmp);
         internal static readonly HashSet<string> s_Down = new HashSet<string>(Cmp);
-        internal static readonly HashSet<string> s_Up = new HashSet<string>(Cmp);
-        internal static readonly bool[] s_MouseHeld = new bool[3], s_MouseDown = new bool[3], s_MouseUp = new bool[3];
+        internal static readonly bool[] s_MouseDown = new bool[3];
         internal static Vector3 s_MousePosition = new Vector3(0, 0, 0);
 
         internal static void Clear()
         {
-            s_Held.Clear(); s_Down.Clear(); s_Up.Clear();
-            for (int i = 0; i < 3; i++) s_MouseHeld[i] = s_MouseDown[i] = s_MouseUp[i] = false;
+            s_Held.Clear(); s_Down.Clear();
+            for (int i = 0; i < 3; i++) s_MouseDown[i] = false;
             s_MousePosition = new Vector3(0, 0, 0);
         }
 
         public static Vector3 mousePosition { get { return s_MousePosition; } }
 
-        public static bool GetMouseButton(int button) { return button >= 0 && button < 3 && s_MouseHeld[button]; }
         public static bool GetMouseButtonDown(int button) { return button >= 0 && button < 3 && s_MouseDown[button]; }
-        public static bool GetMouseButtonUp(int button) { return button >= 0 && button < 3 && s_MouseUp[button]; }
 
         public static bool GetButton(string buttonName) { return s_Held.Contains(buttonName); }
         public static bool GetButtonDown(string buttonName) { return s_Down.Contains(buttonName); }
-        public static bool GetButtonUp(string buttonName) { return s_Up.Contains(buttonName); }
 
         public static float GetAxisRaw(string axisName) { return s_Held.Contains(axisName) ? 1f : 0f; }
-        public static float GetAxis(string axisName) { return GetAxisRaw(axisName); }
 
-        public static bool GetKey(KeyCode key) { return AnyKey(s_Held, key); }
         public static bool GetKeyDown(KeyCode key) { return AnyKey(s_Down, key); }
-        public static bool GetKeyUp(KeyCode key) { return AnyKey(s_Up, key); }
-        public static bool GetKey(string name) { return AnyKeyName(s_Held, name); }
-        public static bool GetKeyDown(string name) { return AnyKeyName(s_Down, name); }
-        public static bool GetKeyUp(string name) { return AnyKeyName(s_Up, name); }
 
         static bool AnyKey(HashSet<string> set, KeyCode key)
         {
             foreach (string s in set) if (ParseKey(s, out KeyCode k) && k == key) return true;
-            return false;
-        }
-        static bool AnyKeyName(HashSet<string> set, string name)
-        {
-            foreach (string s in set)
-                if (Cmp.Equals(s, name) || (ParseKey(s, out KeyCode k) && UnityKeyName(k) == name)) return true;
             return false;
         }
 
@@ -60,29 +44,12 @@ namespace UnityEngine
             key = default(KeyCode);
             return s.Length > 0 && char.IsLetter(s[0]) && Enum.TryParse(s, true, out key) && Enum.IsDefined(typeof(KeyCode), key);
         }
-
-        // Unity's lowercase key names for the string forms of GetKey.
-        static string UnityKeyName(KeyCode k)
-        {
-            string n = k.ToString();
-            if (n.StartsWith("Alpha") && n.Length == 6) return n.Substring(5);
-            if (n.StartsWith("Keypad") && n.Length == 7) return "[" + n.Substring(6) + "]";
-            if (n.EndsWith("Arrow")) return n.Substring(0, n.Length - 5).ToLowerInvariant();
-            if (n.StartsWith("Left") || n.StartsWith("Right"))
-            {
-                string side = n.StartsWith("Left") ? "left" : "right", rest = n.Substring(side.Length).ToLowerInvariant();
-                return side + " " + (rest == "control" ? "ctrl" : rest);
-            }
-            if (n.StartsWith("Mouse")) return "mouse " + n.Substring(5);
-            return n.ToLowerInvariant();
-        }
     }
 
     public struct LayerMask
     {
         int m_Mask;
 
-        public int value { get { return m_Mask; } set { m_Mask = value; } }
         public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
         public static implicit operator LayerMask(int intVal) { return new LayerMask { m_Mask = intVal }; }
 
@@ -90,10 +57,6 @@ namespace UnityEngine
         {
             foreach (var kv in ProjectSettings.Layers) if (kv.Value == layerName) return kv.Key;
             return -1;
-        }
-        public static string LayerToName(int layer)
-        {
-            return ProjectSettings.Layers.TryGetValue(layer, out string n) ? n : "";
         }
         public static int GetMask(params string[] layerNames)
         {

@@ -43,7 +43,7 @@ namespace UnityEngine
             if (node["active"] != null) go.m_ActiveSelf = (bool)node["active"];
             Transform t = go.transform;
             if (node["position"] is JArray pos) t.localPosition = Vec3(pos);
-            if (node["rotation"] is JArray rot) t.localRotation = TMath.Euler(Vec3(rot));
+            if (node["rotation"] is JArray rot) t.localRotation = Quaternion.Euler(Vec3(rot));
             if (node["scale"] is JArray scale) t.localScale = Vec3(scale);
 
             var claimed = new HashSet<Component>();
@@ -125,7 +125,7 @@ namespace UnityEngine
             }
             if (v is JArray arr)
             {
-                if (type == typeof(Quaternion)) return TMath.Euler(Vec3(arr));
+                if (type == typeof(Quaternion)) return Quaternion.Euler(Vec3(arr));
                 if (type.IsValueType && type.Assembly == typeof(Object).Assembly)
                 {
                     ConstructorInfo ctor = type.GetConstructors().FirstOrDefault(c => c.GetParameters().Length == arr.Count);
@@ -219,7 +219,7 @@ namespace UnityEngine
 
         static void CopyComponent(Component src, Component dst, Dictionary<object, object> map)
         {
-            if (src is Behaviour b) ((Behaviour)dst).enabled = b.enabled;
+            if (src is Behaviour b) ((Behaviour)dst).m_Enabled = b.m_Enabled;
             bool engine = src.GetType().Assembly == s_Engine;
             for (Type t = src.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(All))

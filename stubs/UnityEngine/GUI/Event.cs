@@ -21,15 +21,5 @@ namespace UnityEngine
         }
 
         public EventType type;
-
-        private Vector2? m_MousePosition;
-
-        /// <summary>Mouse position in GUI space (origin top-left): the scripted pointer
-        /// (Input.mousePosition.x, Screen.height - Input.mousePosition.y) unless set.</summary>
-        public Vector2 mousePosition
-        {
-            get { return m_MousePosition ?? IMGUI.MouseGUIPoint(); }
-            set { m_MousePosition = value; }
-        }
     }
 }

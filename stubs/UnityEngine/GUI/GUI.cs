@@ -14,20 +14,15 @@ namespace UnityEngine
         public static GUISkin skin
         {
             get { return s_Skin ?? (s_Skin = GUISkin.CreateDefault()); }
-            set { s_Skin = value; }
         }
 
-        public static void Label(Rect position, string text) { Label(position, new GUIContent(text), skin.label); }
         public static void Label(Rect position, string text, GUIStyle style) { Label(position, new GUIContent(text), style); }
-        public static void Label(Rect position, GUIContent content) { Label(position, content, skin.label); }
 
         public static void Label(Rect position, GUIContent content, GUIStyle style)
         {
             IMGUI.Draw(IMGUI.Kind.Label, position, content, style ?? skin.label);
         }
 
-        public static void Box(Rect position, string text) { Box(position, new GUIContent(text), skin.box); }
-        public static void Box(Rect position, string text, GUIStyle style) { Box(position, new GUIContent(text), style); }
         public static void Box(Rect position, GUIContent content) { Box(position, content, skin.box); }
 
         public static void Box(Rect position, GUIContent content, GUIStyle style)
@@ -35,8 +30,6 @@ namespace UnityEngine
             IMGUI.Draw(IMGUI.Kind.Box, position, content, style ?? skin.box);
         }
 
-        public static bool Button(Rect position, string text) { return Button(position, new GUIContent(text), skin.button); }
-        public static bool Button(Rect position, string text, GUIStyle style) { return Button(position, new GUIContent(text), style); }
         public static bool Button(Rect position, GUIContent content) { return Button(position, content, skin.button); }
 
         /// <summary>True in the Repaint pass of the frame where a scripted left click lands in

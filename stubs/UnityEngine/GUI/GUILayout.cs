@@ -10,24 +10,20 @@ namespace UnityEngine
     /// <summary>
     /// Each element takes the next row of the current area (the screen, or the innermost group):
     /// full area width, height from its style's CalcHeight. The cursor restarts at the top for
-    /// every GUI pass, so several behaviours' layouts stack one below the other.
+    /// each behaviour's OnGUI, as in Unity.
     /// </summary>
     public class GUILayout
     {
-        public static void Label(string text, params GUILayoutOption[] options) { Label(new GUIContent(text), GUI.skin.label, options); }
-        public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { Label(new GUIContent(text), style, options); }
-
-        public static void Label(GUIContent content, GUIStyle style, params GUILayoutOption[] options)
+        public static void Label(string text, params GUILayoutOption[] options)
         {
-            GUI.Label(IMGUI.NextLayoutRow(content, style), content, style);
+            var content = new GUIContent(text);
+            GUI.Label(IMGUI.NextLayoutRow(content, GUI.skin.label), content, GUI.skin.label);
         }
 
-        public static bool Button(string text, params GUILayoutOption[] options) { return Button(new GUIContent(text), GUI.skin.button, options); }
-        public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return Button(new GUIContent(text), style, options); }
-
-        public static bool Button(GUIContent content, GUIStyle style, params GUILayoutOption[] options)
+        public static bool Button(string text, params GUILayoutOption[] options)
         {
-            return GUI.Button(IMGUI.NextLayoutRow(content, style), content, style);
+            var content = new GUIContent(text);
+            return GUI.Button(IMGUI.NextLayoutRow(content, GUI.skin.button), content, GUI.skin.button);
         }
 
         /// <summary>Rows already run top to bottom, so a vertical group changes nothing.</summary>

@@ -3,7 +3,6 @@ namespace UnityEngine
 {
     public sealed class GUISkin
     {
-        public Font font { get; set; }
         public GUIStyle label { get; set; }
         public GUIStyle button { get; set; }
         public GUIStyle box { get; set; }
@@ -12,18 +11,16 @@ namespace UnityEngine
         internal static GUISkin CreateDefault()
         {
             var skin = new GUISkin();
-            skin.label = MakeStyle("label", TextAnchor.UpperLeft, true, new RectOffset(2, 2, 1, 2));
-            skin.button = MakeStyle("button", TextAnchor.MiddleCenter, false, new RectOffset(6, 6, 3, 3));
-            skin.box = MakeStyle("box", TextAnchor.UpperCenter, true, new RectOffset(4, 4, 4, 4));
+            skin.label = MakeStyle(TextAnchor.UpperLeft, true, new RectOffset(2, 2, 1, 2));
+            skin.button = MakeStyle(TextAnchor.MiddleCenter, false, new RectOffset(6, 6, 3, 3));
+            skin.box = MakeStyle(TextAnchor.UpperCenter, true, new RectOffset(4, 4, 4, 4));
             return skin;
         }
 
-        private static GUIStyle MakeStyle(string name, TextAnchor alignment, bool wordWrap, RectOffset padding)
+        private static GUIStyle MakeStyle(TextAnchor alignment, bool wordWrap, RectOffset padding)
         {
-            var s = new GUIStyle { name = name, alignment = alignment, wordWrap = wordWrap, padding = padding };
+            var s = new GUIStyle { alignment = alignment, wordWrap = wordWrap, padding = padding };
             s.normal.textColor = new Color(1f, 1f, 1f, 1f);
-            s.hover.textColor = new Color(1f, 1f, 1f, 1f);
-            s.active.textColor = new Color(1f, 1f, 1f, 1f);
             return s;
         }
     }

@@ -7,11 +7,6 @@ namespace UnityEngine
     {
         public Texture2D background { get; set; }
         public Color textColor { get; set; } = new Color(0f, 0f, 0f, 1f);
-
-        internal GUIStyleState Copy()
-        {
-            return new GUIStyleState { background = background, textColor = textColor };
-        }
     }
 
     /// <summary>
@@ -21,45 +16,13 @@ namespace UnityEngine
     /// </summary>
     public class GUIStyle
     {
-        public string name { get; set; } = "";
         public GUIStyleState normal { get; set; } = new GUIStyleState();
-        public GUIStyleState hover { get; set; } = new GUIStyleState();
-        public GUIStyleState active { get; set; } = new GUIStyleState();
         public Font font { get; set; }
         public int fontSize { get; set; }
-        public FontStyle fontStyle { get; set; }
         public TextAnchor alignment { get; set; }
         public bool wordWrap { get; set; }
         public RectOffset border { get; set; } = new RectOffset(0, 0, 0, 0);
         public RectOffset padding { get; set; } = new RectOffset(0, 0, 0, 0);
-        public RectOffset margin { get; set; } = new RectOffset(0, 0, 0, 0);
-        public float fixedWidth { get; set; }
-        public float fixedHeight { get; set; }
-
-        public GUIStyle() { }
-
-        public GUIStyle(GUIStyle other)
-        {
-            name = other.name;
-            normal = other.normal.Copy();
-            hover = other.hover.Copy();
-            active = other.active.Copy();
-            font = other.font;
-            fontSize = other.fontSize;
-            fontStyle = other.fontStyle;
-            alignment = other.alignment;
-            wordWrap = other.wordWrap;
-            border = CopyOffset(other.border);
-            padding = CopyOffset(other.padding);
-            margin = CopyOffset(other.margin);
-            fixedWidth = other.fixedWidth;
-            fixedHeight = other.fixedHeight;
-        }
-
-        private static RectOffset CopyOffset(RectOffset o)
-        {
-            return o == null ? new RectOffset(0, 0, 0, 0) : new RectOffset(o.left, o.right, o.top, o.bottom);
-        }
 
         private int EffectiveFontSize { get { return fontSize > 0 ? fontSize : 12; } }
         private float CharWidth { get { return 0.5f * EffectiveFontSize; } }
@@ -82,15 +45,12 @@ namespace UnityEngine
             string[] lines = Paragraphs(content);
             int maxChars = 0;
             foreach (string l in lines) maxChars = Math.Max(maxChars, l.Length);
-            float w = fixedWidth > 0 ? fixedWidth : maxChars * CharWidth + PadH;
-            float h = fixedHeight > 0 ? fixedHeight : lines.Length * lineHeight + PadV;
-            return new Vector2(w, h);
+            return new Vector2(maxChars * CharWidth + PadH, lines.Length * lineHeight + PadV);
         }
 
         /// <summary>Height of the content laid out in the given width (wrapped when wordWrap).</summary>
         public float CalcHeight(GUIContent content, float width)
         {
-            if (fixedHeight > 0) return fixedHeight;
             return CountLines(content, width) * lineHeight + PadV;
         }
 

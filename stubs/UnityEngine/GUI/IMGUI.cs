@@ -64,6 +64,12 @@ namespace UnityEngine
             GUI.color = new Color(1f, 1f, 1f, 1f);
         }
 
+        /// <summary>Before each behaviour's OnGUI: its GUILayout starts at the top, as in Unity.</summary>
+        internal static void BeginBehaviour()
+        {
+            s_LayoutY = 0f;
+        }
+
         private static bool IsRepaint
         {
             get { return Event.current != null && Event.current.type == EventType.Repaint; }
@@ -188,7 +194,6 @@ namespace UnityEngine
             sb.Append(kind.ToString().PadRight(8)).Append(FormatRect(abs));
             string text = content == null ? null : content.text;
             if (!string.IsNullOrEmpty(text) || kind == Kind.Label) sb.Append(' ').Append(Quote(text));
-            if (content != null && content.image != null) sb.Append(" image=").Append(content.image.name);
             Color tint = GUI.color;
             if (kind == Kind.Label)
             {

@@ -21,9 +21,6 @@ namespace UnityEngine
             s_Rng = new System.Random(seed);
         }
 
-        /// <summary>Used by the host to put the sequence back to a known start.</summary>
-        internal static void Reseed(int seed) { InitState(seed); }
-
         /// <summary>A float in [0, 1], both ends included.</summary>
         public static float value => s_Rng.Next(0, 16777217) / 16777216f;
 

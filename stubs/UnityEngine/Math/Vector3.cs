@@ -189,7 +189,7 @@ namespace UnityEngine
         {
             float unsigned = Angle(from, to);
             Vector3 c = Cross(from, to);
-            float sign = Math.Sign(Dot(axis, c));
+            float sign = Mathf.Sign(Dot(axis, c));
             return unsigned * sign;
         }
 

@@ -5,15 +5,11 @@ namespace UnityEngine
     {
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
 
-        float m_Aspect = -1f;
-
-        /// <summary>Screen.width / Screen.height unless set.</summary>
+        /// <summary>Screen.width / Screen.height.</summary>
         public float aspect
         {
-            get { return m_Aspect > 0f ? m_Aspect : (float)Screen.width / Screen.height; }
-            set { m_Aspect = value; }
+            get { return (float)Screen.width / Screen.height; }
         }
 
         /// <summary>The first enabled camera on an active object tagged "MainCamera".</summary>

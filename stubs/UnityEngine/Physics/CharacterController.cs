@@ -93,9 +93,7 @@ namespace UnityEngine
                     {
                         flags |= CollisionFlags.Sides;
                     }
-                    // The contact point: the middle of the mover's face that touched.
-                    Vector3 point = AxisBox.Set(box.center, axis, requested > 0f ? AxisBox.Get(box.max, axis) : AxisBox.Get(box.min, axis));
-                    hits.Add(new ControllerColliderHit(this, hitCollider, point, normal, motion));
+                    hits.Add(new ControllerColliderHit(hitCollider, normal));
                 }
             }
 
@@ -112,24 +110,16 @@ namespace UnityEngine
 
     public class ControllerColliderHit
     {
-        internal ControllerColliderHit(CharacterController controller, Collider collider, Vector3 point, Vector3 normal, Vector3 motion)
+        readonly Collider m_Collider;
+
+        internal ControllerColliderHit(Collider collider, Vector3 normal)
         {
-            this.controller = controller;
-            this.collider = collider;
-            this.point = point;
+            m_Collider = collider;
             this.normal = normal;
-            moveDirection = motion.normalized;
-            moveLength = motion.magnitude;
         }
 
-        public CharacterController controller { get; }
-        public Collider collider { get; }
-        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
-        public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Vector3 point { get; }
+        public GameObject gameObject { get { return m_Collider != null ? m_Collider.gameObject : null; } }
+        public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
         public Vector3 normal { get; }
-        public Vector3 moveDirection { get; }
-        public float moveLength { get; }
     }
 }

@@ -111,11 +111,6 @@ namespace UnityEngine
                 && min.z < other.max.z && other.min.z < max.z;
         }
 
-        public bool StrictlyContains(Vector3 p)
-        {
-            return p.x > min.x && p.x < max.x && p.y > min.y && p.y < max.y && p.z > min.z && p.z < max.z;
-        }
-
         public AxisBox Offset(Vector3 delta)
         {
             return new AxisBox(min + delta, max + delta);

@@ -9,18 +9,7 @@ namespace UnityEngine
 
         // Playing from creation, as with Unity's default play-on-awake.
         bool m_IsPlaying = true;
-        float m_Time;
-
-        /// <summary>Seconds played, scaled by playbackSpeed.</summary>
-        public float time
-        {
-            get { return m_Time; }
-            set { m_Time = value; }
-        }
-
-        public bool isPlaying { get { return m_IsPlaying; } }
-
-        public bool IsAlive() { return IsAlive(true); }
+        float m_Time; // seconds played, scaled by playbackSpeed
 
         public bool IsAlive(bool withChildren)
         {
@@ -30,16 +19,6 @@ namespace UnityEngine
                 if (child != this && child.m_IsPlaying) return true;
             return false;
         }
-
-        public void Play()
-        {
-            if (!m_IsPlaying) m_Time = 0f;
-            m_IsPlaying = true;
-        }
-
-        public void Stop() { m_IsPlaying = false; }
-
-        public void Clear() { }
 
         /// <summary>Advances every playing system on an active object; one that does not loop
         /// stops once its clock reaches duration.</summary>

@@ -147,8 +147,7 @@ namespace UnityEngine
         }
 
         /// <summary>The collision as the owner of `self` sees it: the normal points from the
-        /// other box towards self along the axis of least overlap; the point is the middle of
-        /// the shared volume.</summary>
+        /// other box towards self along the axis of least overlap.</summary>
         static Collision MakeCollision(Collider self, Collider other)
         {
             AxisBox a = self.InternalWorldBox(), b = other.InternalWorldBox();
@@ -158,7 +157,7 @@ namespace UnityEngine
             for (int i = 1; i < 3; i++)
                 if (AxisBox.Get(depth, i) < AxisBox.Get(depth, axis)) axis = i;
             float sign = AxisBox.Get(a.center, axis) >= AxisBox.Get(b.center, axis) ? 1f : -1f;
-            var contact = new ContactPoint((lo + hi) * 0.5f, AxisBox.Axis(axis, sign), self, other);
+            var contact = new ContactPoint(AxisBox.Axis(axis, sign), self, other);
             return new Collision(other, new[] { contact });
         }
     }
@@ -175,25 +174,22 @@ namespace UnityEngine
             this.distance = distance;
         }
 
-        public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
-        public float distance { get; set; }
+        public Vector3 point { get; }
+        public Vector3 normal { get; }
+        public float distance { get; }
         public Collider collider { get { return m_Collider; } }
         public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
-        public Rigidbody rigidbody { get { return m_Collider != null ? m_Collider.attachedRigidbody : null; } }
     }
 
     public struct ContactPoint
     {
-        internal ContactPoint(Vector3 point, Vector3 normal, Collider thisCollider, Collider otherCollider)
+        internal ContactPoint(Vector3 normal, Collider thisCollider, Collider otherCollider)
         {
-            this.point = point;
             this.normal = normal;
             this.thisCollider = thisCollider;
             this.otherCollider = otherCollider;
         }
 
-        public Vector3 point { get; }
         public Vector3 normal { get; }
         public Collider thisCollider { get; }
         public Collider otherCollider { get; }
@@ -210,7 +206,5 @@ namespace UnityEngine
         public Collider collider { get; }
         public ContactPoint[] contacts { get; }
         public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
     }
 }

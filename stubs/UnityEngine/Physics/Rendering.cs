@@ -39,17 +39,10 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        bool m_Enabled = true;
         Material[] m_Materials = new Material[0];
         // Renderers that hold their own copies of their materials (kept outside the component, so
         // a copy made by Instantiate makes its own on first read).
         static readonly ConditionalWeakTable<Renderer, object> s_Instanced = new ConditionalWeakTable<Renderer, object>();
-
-        public bool enabled
-        {
-            get { return m_Enabled; }
-            set { m_Enabled = value; }
-        }
 
         public Material sharedMaterial
         {
@@ -62,24 +55,12 @@ namespace UnityEngine
             }
         }
 
-        public Material[] sharedMaterials
-        {
-            get { return (Material[])m_Materials.Clone(); }
-            set { m_Materials = value != null ? (Material[])value.Clone() : new Material[0]; }
-        }
-
         /// <summary>As in Unity, the first read makes this renderer its own copies of the shared
         /// materials, so changing them affects this renderer only.</summary>
         public Material material
         {
             get { Instance(); return sharedMaterial; }
             set { sharedMaterial = value; MarkInstanced(); }
-        }
-
-        public Material[] materials
-        {
-            get { Instance(); return sharedMaterials; }
-            set { sharedMaterials = value; MarkInstanced(); }
         }
 
         void MarkInstanced()
@@ -112,12 +93,6 @@ namespace UnityEngine
             get { return m_Mesh; }
             set { m_Mesh = value; }
         }
-
-        public Mesh sharedMesh
-        {
-            get { return m_Mesh; }
-            set { m_Mesh = value; }
-        }
     }
 
     public class Mesh : Object
@@ -126,7 +101,6 @@ namespace UnityEngine
         public int[] triangles { get; set; } = new int[0];
         public Vector2[] uv { get; set; } = new Vector2[0];
         public Vector3[] normals { get; set; } = new Vector3[0];
-        public Color[] colors { get; set; } = new Color[0];
         public Bounds bounds { get; set; }
 
         public void Clear()
@@ -135,14 +109,22 @@ namespace UnityEngine
             triangles = new int[0];
             uv = new Vector2[0];
             normals = new Vector3[0];
-            colors = new Color[0];
         }
 
-        /// <summary>One upward normal per vertex (nothing is lit here).</summary>
+        /// <summary>Per vertex: the normalized sum of the area-weighted normals of the triangles
+        /// using it (clockwise front faces: Cross(b - a, c - a)).</summary>
         public void RecalculateNormals()
         {
             var result = new Vector3[vertices.Length];
-            for (int i = 0; i < result.Length; i++) result[i] = Vector3.up;
+            for (int i = 0; i + 2 < triangles.Length; i += 3)
+            {
+                int a = triangles[i], b = triangles[i + 1], c = triangles[i + 2];
+                Vector3 n = Vector3.Cross(vertices[b] - vertices[a], vertices[c] - vertices[a]);
+                result[a] += n;
+                result[b] += n;
+                result[c] += n;
+            }
+            for (int i = 0; i < result.Length; i++) result[i] = result[i].normalized;
             normals = result;
         }
 
@@ -161,69 +143,29 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        // Property values by name. Copied before the first write in a clone, so a material made
-        // by Instantiate never shares its original's values.
+        // Property values by name (Instantiate's copier gives a clone its own copy).
         Dictionary<string, object> m_Values = new Dictionary<string, object>();
-        Material m_ValuesOwner;
 
         /// <summary>A blank material (what a placeholder asset loads as).</summary>
-        public Material() { m_ValuesOwner = this; }
+        public Material() { }
 
         public Material(Material source)
         {
-            m_ValuesOwner = this;
             if ((object)source == null) return;
             name = source.name;
             m_Values = new Dictionary<string, object>(source.m_Values);
         }
 
-        Dictionary<string, object> Writable()
-        {
-            if (!ReferenceEquals(m_ValuesOwner, this))
-            {
-                m_Values = new Dictionary<string, object>(m_Values);
-                m_ValuesOwner = this;
-            }
-            return m_Values;
-        }
-
-        T Read<T>(string propertyName, T fallback)
-        {
-            return m_Values.TryGetValue(propertyName, out object value) && value is T typed ? typed : fallback;
-        }
-
-        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-
-        public void SetFloat(string propertyName, float value) { Writable()[propertyName] = value; }
-        public float GetFloat(string propertyName) { return Read(propertyName, 0f); }
-        public void SetColor(string propertyName, Color value) { Writable()[propertyName] = value; }
-        public Color GetColor(string propertyName) { return Read(propertyName, Color.white); }
-        public void SetVector(string propertyName, Vector4 value) { Writable()[propertyName] = value; }
-        public Vector4 GetVector(string propertyName) { return Read(propertyName, Vector4.zero); }
-        public void SetTexture(string propertyName, Texture value) { Writable()[propertyName] = value; }
-        public Texture GetTexture(string propertyName) { return Read<Texture>(propertyName, null); }
+        public void SetFloat(string propertyName, float value) { m_Values[propertyName] = value; }
+        public void SetColor(string propertyName, Color value) { m_Values[propertyName] = value; }
+        public void SetVector(string propertyName, Vector4 value) { m_Values[propertyName] = value; }
     }
 
     public class RenderTexture : Texture
     {
-        public RenderTexture() { }
-
-        public RenderTexture(int width, int height, int depth)
-        {
-            this.width = width;
-            this.height = height;
-            this.depth = depth;
-        }
-
-        public int depth { get; set; }
-
-        public bool Create() { return true; }
-        public void Release() { }
-
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0)
         {
-            return new RenderTexture(width, height, depthBuffer);
+            return new RenderTexture();
         }
 
         public static void ReleaseTemporary(RenderTexture temp) { }
@@ -240,7 +182,6 @@ namespace UnityEngine
     public static class Gizmos
     {
         public static Color color { get; set; } = Color.white;
-        public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
 
         public static void DrawSphere(Vector3 center, float radius) { }
         public static void DrawWireSphere(Vector3 center, float radius) { }
