@@ -23,6 +23,11 @@ if (args.Length != 2)
     return 2;
 }
 string sourceRoot = Path.GetFullPath(args[0]);
+// The compiled folder mirrors the sources: a record whose source is gone is gone too.
+if (Directory.Exists(args[1]))
+{
+    Directory.Delete(args[1], true);
+}
 int count = 0;
 foreach (string file in Directory.GetFiles(sourceRoot, "*.txt", SearchOption.AllDirectories))
 {
