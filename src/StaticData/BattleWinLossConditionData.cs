@@ -130,10 +130,12 @@ namespace DalreDex.StaticData
 							int arrayLength = 0;
 							a_Serializer.Serialize( ref arrayLength );
 							attributeValue = Array.CreateInstance( attributeValueType, arrayLength );
-							object[] arrayValue = ( object[] )attributeValue;								
+							Array arrayValue = ( Array )attributeValue;
 							for( int j = 0; j < arrayLength; ++j )
 							{
-								a_Serializer.Serialize( attributeValueType, ref arrayValue[j] );
+								object element = null;
+								a_Serializer.Serialize( attributeValueType, ref element );
+								arrayValue.SetValue( element, j );
 							}																		
 						}
 						else						

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using DalreDex.BattleSystem;
 using DalreDex.BattleSystem.BattleAbility;
@@ -8,7 +6,6 @@ using DalreDex.BattleSystem.TargetFilter;
 using DalreDex.BattleSystem.Unit;
 using DalreDex.Core;
 using DalreDex.Core.Factory;
-using DalreDex.Core.Serialization;
 using DalreDex.StaticData;
 using DalreDex.Statistics;
 using static Game.Tests.BattleTests;
@@ -125,19 +122,9 @@ namespace Game.Tests
         /// <summary>A DestroyProjectile effect of the given group, written and read as static data.</summary>
         private static EffectBase DestroyProjectileEffect(EBattleAbilityElementalGroup a_Group)
         {
-            MemoryStream stream = new MemoryStream();
-            StaticDataSerializer writer = new StaticDataSerializer(stream, ESerializerState.Write);
-            object[] values = { EEffectType.DestroyProjectile, 2, "AreaOfEffect", typeof(int), false, 0,
-                                "ElementalGroup", typeof(EBattleAbilityElementalGroup), false, a_Group, false, false };
-            foreach (object item in values)
-            {
-                object value = item;
-                Type type = item as Type;
-                if (type != null) { writer.Serialize(ref type); } else { writer.Serialize(item.GetType(), ref value); }
-            }
-            stream.Position = 0;
             BattleAbilityEffectData data = new BattleAbilityEffectData();
-            data.Deserialize(new StaticDataSerializer(stream, ESerializerState.Read));
+            data.Deserialize(TestScene.Written(EEffectType.DestroyProjectile, 2, "AreaOfEffect", typeof(int), false, 0,
+                                               "ElementalGroup", typeof(EBattleAbilityElementalGroup), false, a_Group, false, false));
             EffectBase effect = AttributeTypeFactory<EffectFactory, EffectTypeAttribute, EEffectType, EffectBase>.Construct(EEffectType.DestroyProjectile);
             effect.InitializeFromStaticData(data);
             return effect;

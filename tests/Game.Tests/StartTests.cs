@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using DalreDex.BattleSystem.WinLossCondition;
+using DalreDex.Localization;
 using DalreDex.StaticData;
 using UnityEngine;
 
@@ -40,6 +42,18 @@ namespace Game.Tests
             }
             Assert.True(total > 0);
             Assert.DoesNotContain("[Error]", TestScene.Output.ToString());
+        }
+
+        [Fact]
+        public void AttributeTablesReadArraysOfValueTypesAndStrings()
+        {
+            BattleWinLossConditionData.ConditionAttributes condition = new BattleWinLossConditionData.ConditionAttributes();
+            condition.Deserialize(TestScene.Written(1, "FactionRelation", typeof(int), true, 2, 3, 5));
+            Assert.Equal(new[] { 3, 5 }, condition.GetValue<int[]>(EWinLossConditionAttribute.FactionRelation));
+
+            LocalizationData labels = new LocalizationData();
+            labels.Deserialize(TestScene.Written(1, "Label_Invalid", typeof(string), true, 1, "text"));
+            Assert.Equal(new[] { "text" }, labels.GetValue<string[]>(ELabelID.Label_Invalid));
         }
     }
 }

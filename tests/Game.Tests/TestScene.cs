@@ -1,8 +1,11 @@
+using System;
 using System.IO;
 using DalreDex.BattleSystem.BattleAbility;
 using DalreDex.BattleSystem.Faction;
 using DalreDex.Core;
+using DalreDex.Core.Serialization;
 using DalreDex.Dungeon.UtilityAbility;
+using DalreDex.StaticData;
 using DalreDex.Statistics;
 using Start;
 using UnityEngine;
@@ -50,6 +53,21 @@ namespace Game.Tests
                 EngineHost.Execute(line);
             }
             return Output.ToString().Substring(start);
+        }
+
+        /// <summary>The values written as static data, ready to be read back.</summary>
+        public static StaticDataSerializer Written(params object[] a_Values)
+        {
+            MemoryStream stream = new MemoryStream();
+            StaticDataSerializer writer = new StaticDataSerializer(stream, ESerializerState.Write);
+            foreach (object item in a_Values)
+            {
+                object value = item;
+                Type type = item as Type;
+                if (type != null) { writer.Serialize(ref type); } else { writer.Serialize(item.GetType(), ref value); }
+            }
+            stream.Position = 0;
+            return new StaticDataSerializer(stream, ESerializerState.Read);
         }
     }
 }
