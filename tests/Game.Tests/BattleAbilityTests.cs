@@ -6,6 +6,7 @@ using DalreDex.BattleSystem.BattleAbility;
 using DalreDex.BattleSystem.BattleAbility.Effect;
 using DalreDex.BattleSystem.TargetFilter;
 using DalreDex.BattleSystem.Unit;
+using DalreDex.BattleSystem.Unit.OrderHandler;
 using DalreDex.Core;
 using DalreDex.Core.Factory;
 using DalreDex.Core.Serialization;
@@ -174,6 +175,34 @@ namespace Game.Tests
             }
             Assert.InRange(projectile.DistanceTraveledGridUnits, projectile.RangeGridUnits, projectile.RangeGridUnits + 0.6f);
             Assert.All(BattleManager.GetInstance().UnitManager.GetUnits(u => true), u => Assert.Equal(u.Statistics.GetMaxHealth(), u.Statistics.GetCurrentHealth()));
+        }
+
+        /// <summary>
+        /// PlaytestEncounter2 from the start, the players only waiting: the enemy caster spends its
+        /// 50 mana on PoisonVines over the players (5 a tick), the healer spends 10 on
+        /// RegeneratingDrop for the bat the vines hurt beside them, and the caster, without mana,
+        /// walks up instead.
+        /// </summary>
+        [Fact]
+        public void AIUnitsCastByTheirScoresAndWalkUpWhenTheirManaIsGone()
+        {
+            TestScene.Start("--state", "BattleLoader", "--encounter", "PlaytestEncounter2");
+            TestScene.Run("wait 240");
+            Action<int> waitTurns = n => { for (int i = 0; i < n; ++i) { TestScene.Run(PickWait); TestScene.Run("wait 56"); } };
+            waitTurns(5);
+            Assert.Equal(EOrderHandlerType.CastAbility, Order("EnemyCaster"));
+            Assert.Equal(0.0f, Unit("EnemyCaster").Statistics.GetCurrentMana());
+            waitTurns(5);
+            Assert.Equal(95.0f, Unit("Alex").Statistics.GetCurrentHealth());
+
+            waitTurns(10);
+            Assert.Equal(EOrderHandlerType.CastAbility, Order("EnemyHealer"));
+            Assert.Equal(20.0f, Unit("EnemyHealer").Statistics.GetCurrentMana());
+            Assert.Equal(50.0f, Unit("Bat").Statistics.GetCurrentHealth());
+            Assert.Equal(EOrderHandlerType.DefendMove, Order("EnemyCaster"));
+            waitTurns(1);
+            Assert.Equal(60.0f, Unit("Bat").Statistics.GetCurrentHealth());
+            Assert.Equal(EOrderHandlerType.Idle, Order("Alex"));
         }
     }
 }
