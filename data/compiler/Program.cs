@@ -9,6 +9,7 @@
 // of the line ("" for an empty one).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using DalreDex.Core.Serialization;
@@ -82,10 +83,10 @@ static void WriteValue(StaticDataSerializer a_Serializer, string a_Line)
 
 static object ParseValue(Type a_Type, string a_Text)
 {
-    float[] Numbers() => a_Text.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(float.Parse).ToArray();
+    float[] Numbers() => a_Text.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(n => float.Parse(n, CultureInfo.InvariantCulture)).ToArray();
     if (a_Type.IsEnum) return Enum.Parse(a_Type, a_Text);
-    if (a_Type == typeof(int)) return int.Parse(a_Text);
-    if (a_Type == typeof(float)) return float.Parse(a_Text);
+    if (a_Type == typeof(int)) return int.Parse(a_Text, CultureInfo.InvariantCulture);
+    if (a_Type == typeof(float)) return float.Parse(a_Text, CultureInfo.InvariantCulture);
     if (a_Type == typeof(bool)) return bool.Parse(a_Text);
     if (a_Type == typeof(string)) return Unquote(a_Text);
     if (a_Type == typeof(Vector3)) { float[] n = Numbers(); return new Vector3(n[0], n[1], n[2]); }

@@ -48,11 +48,11 @@ namespace DalreDex.BattleSystem
 		/// </summary>
 		private void MarkEntityForDeletion(BattleEntity a_Entity)
 		{
-			//Get all the entities that are this one or a child of this one.
 			if (a_Entity.BattleEntityIsAlive)
 			{
 				a_Entity.DestroyEntity();
 			}
+			//Get all the entities that are this one or a child of this one.
 			BattleEntity[] childEntities = a_Entity.GetComponentsInChildren<BattleEntity>();
 			foreach (var child in childEntities)
 			{

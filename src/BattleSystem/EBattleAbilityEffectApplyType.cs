@@ -9,7 +9,6 @@ namespace DalreDex.BattleSystem
 		{
 			FirstAvailable,
 			AllAvailable,
-			/// <summary>Every target, but each grid position is affected only once.</summary>
 			Position
 		}
 	}

@@ -2,11 +2,14 @@ using System.Linq;
 using DalreDex.BattleSystem;
 using DalreDex.BattleSystem.Faction;
 using DalreDex.BattleSystem.Grid;
+using DalreDex.BattleSystem.Messages;
 using DalreDex.BattleSystem.Pathing;
 using DalreDex.BattleSystem.TargetFilter;
 using DalreDex.BattleSystem.Unit;
 using DalreDex.BattleSystem.Unit.OrderHandler;
+using DalreDex.BattleSystem.Unit.Orders;
 using DalreDex.BattleSystem.WinLossCondition;
+using DalreDex.Core.Signal;
 using DalreDex.StaticData;
 using static Game.Tests.BattleTests;
 
@@ -111,17 +114,30 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheAIPicksItsHighestScoredAction()
+        public void DefendMovesThatMeetStopThereAndCompleteOnce()
         {
             StartBattle();
-            // Alex is four tiles from the bat, which moves four: the attack-move scores highest.
-            // The crab moves three and reaches no one: moving closer beats waiting.
-            Unit("Bat").Brains.EvaluateAndExecuteHighestPriorityAction();
-            Unit("CaveCrab").Brains.EvaluateAndExecuteHighestPriorityAction();
-            TestScene.Run("wait 1");
+            // The crab walks along r = -1 towards Alex's side while Alex defend-moves through
+            // (0,-1) to (0,-2): the crab runs into Alex on (0,-1), and both stop where they are.
+            var finished = new System.Collections.Generic.List<string>();
+            SignalLink alexLink = new SignalLink(), crabLink = new SignalLink();
+            Unit("Alex").UnitMessageSignaller.Link<BattleOrderFinishedMessage>(ref alexLink, m => finished.Add(m.Unit.name));
+            Unit("CaveCrab").UnitMessageSignaller.Link<BattleOrderFinishedMessage>(ref crabLink, m => finished.Add(m.Unit.name));
+            Unit("CaveCrab").OrderManager.SendOrder(new OrderDefendMove(new TilePathChainWaypoints(Unit("CaveCrab").GridPosition, new AxialCoordinate(-1, -1))),
+                                                    BattleUnitOrderManager.EOrderQueuePlacement.ReplaceQueue);
+            BattleSelectionCursor cursor = BattleManager.GetInstance().SelectionManager;
+            TestScene.Run("press Down", "press Confirm", "wait 5");
+            cursor.SetSelectedCoordinates(new AxialCoordinate(0, -1));
+            TestScene.Run("press Confirm", "wait 5");
+            cursor.SetSelectedCoordinates(new AxialCoordinate(0, -2));
+            TestScene.Run("press Confirm", "wait 5", "press Confirm", "wait 60");
+            TestScene.Run(PickWait);
+            TestScene.Run("wait 80");
 
-            Assert.Equal(EOrderHandlerType.AttackMove, Order("Bat"));
-            Assert.Equal(EOrderHandlerType.DefendMove, Order("CaveCrab"));
+            Assert.Equal(new AxialCoordinate(0, -1), Unit("Alex").GridPosition);
+            Assert.Equal(new AxialCoordinate(1, -1), Unit("CaveCrab").GridPosition);
+            Assert.Equal(new[] { "BattleUnit_CaveCrab", "BattleUnit_Alex" }, finished);
+            System.GC.KeepAlive(new[] { alexLink, crabLink });
         }
     }
 }

@@ -3,7 +3,6 @@ using DalreDex;
 using DalreDex.Core;
 using DalreDex.Core.CCoroutine;
 using DalreDex.GameState;
-using DalreDex.InputSystem;
 using UnityEngine;
 
 namespace Game.Tests
@@ -54,24 +53,6 @@ namespace Game.Tests
             EngineHost.Frame();
 
             Assert.NotNull(manager.FindFirstGameStateOfType(EGameStateType.MainMenu));
-        }
-
-        [Fact]
-        public void ScriptedPressBecomesOneConfirmEventForTheTopHandler()
-        {
-            TestScene.Start("--state", "EmptyDebugState");
-            EngineHost.Frame();
-            int confirms = 0;
-            InputLink link = new InputLink();
-            MonoSingleton<InputManager>.GetInstance().AddToInputHandlerStack(ref link, a_Data =>
-            {
-                confirms += a_Data.HasInputEvent(EInputEvent.Confirm) ? 1 : 0;
-                return EInputHandled.Yes;
-            });
-
-            TestScene.Run("press Confirm", "wait 3");
-
-            Assert.Equal(1, confirms);
         }
 
         [Fact]

@@ -6,6 +6,7 @@ using DalreDex;
 using DalreDex.BattleSystem.AI;
 using DalreDex.BattleSystem.Grid;
 using DalreDex.Core;
+using DalreDex.Localization;
 using DalreDex.Messages;
 using DalreDex.Saving;
 using DalreDex.Utility;
@@ -207,6 +208,15 @@ namespace Game.Tests
         {
             Assert.Equal(2f, AxialCoordinate.Distance(new AxialCoordinate(0, 0), new AxialCoordinate(2, -1)));
             Assert.Equal(3f, AxialCoordinate.Distance(new AxialCoordinate(1, 1), new AxialCoordinate(-2, 1)));
+        }
+
+        [Fact]
+        public void StringParserReadsVectorsHexColoursAndLabelsAndFallsBackToTypeConverters()
+        {
+            Assert.Equal(new Vector3(1, -2, 3), StringParser.Parse(typeof(Vector3), "1,-2,3"));
+            Assert.Equal(new Color(1, 128 / 255f, 0, 1), StringParser.Parse(typeof(Color), "FF8000,1"));
+            Assert.Equal(ELabelID.Label_Invalid, ((TextLabel)StringParser.Parse(typeof(TextLabel), "Label_Invalid")).LabelID);
+            Assert.Equal(2.5f, StringParser.Parse(typeof(float), "2.5"));
         }
 
         [Fact]

@@ -68,19 +68,13 @@ namespace Game.Tests
         [Theory]
         [InlineData("TestCaseClosureGarbage")]
         [InlineData("TestCaseSoftDataArray")]
+        [InlineData("TestCaseBattleAI")]
         public void DebugStateTestCasesEnterTheEmptyDebugStateAndRun(string a_TestCase)
         {
             TestScene.Start("--testcase", a_TestCase);
             string output = TestScene.Run("wait 3");
             Assert.NotNull(GameStateManager.GetInstance().FindFirstGameStateOfType(EGameStateType.EmptyDebugState));
             Assert.DoesNotContain("[E", output);
-        }
-
-        [Fact]
-        public void BattleAICreatesTheAttackMoveActionFromData()
-        {
-            TestScene.Start("--testcase", "TestCaseBattleAI");
-            Assert.DoesNotContain("[E", TestScene.Run("wait 2"));
         }
 
         [Fact]

@@ -2,7 +2,11 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using DalreDex.Core.CCoroutine;
 using DalreDex.Core.Serialization;
+using DalreDex.Dungeon;
+using DalreDex.Dungeon.Level;
+using DalreDex.Dungeon.VisualScriptingPrimitives;
 using DalreDex.Saving;
 using DalreDex.VisualScripting;
 using DalreDex.VisualScripting.Elements;
@@ -75,6 +79,71 @@ namespace Game.Tests
             // The input arrives again, but the restored count of one is already the limit.
             Assert.True(Output<ElementLogicAnd>(restored, "Output"));
             Assert.False(Output<ElementLimitExecution>(restored, "OutputGate"));
+        }
+
+        // The dungeon path: a level holding a trigger volume and the executor, whose system (the
+        // volume's "Trigger Entered" into a LimitExecution of two) is the level's VSData asset,
+        // written by the system's own save; the executor creates it when the level has loaded.
+        [Fact]
+        public void TheLevelsSystemPulsesOnTwoEntriesOfItsTriggerVolumeAndDropsTheThird()
+        {
+            EngineHost.Reset();
+            new GameObject("Coroutines").AddComponent<CCoroutineManager>();
+            DungeonLevelManager level = new DungeonLevelManager(new SaveGameChunkDungeonState());
+            level.LevelLoader.StartLoadingLevel("Hall");
+            EngineHost.Frame();
+
+            GameObject chunk = new GameObject("Hall");
+            GameObject volume = new GameObject("Volume");
+            volume.transform.parent = chunk.transform;
+            volume.AddComponent<BoxCollider>();
+            GameObject scripts = new GameObject("Scripts");
+            scripts.transform.parent = chunk.transform;
+            VisualScriptingDataComponent data = scripts.AddComponent<VisualScriptingDataComponent>();
+            scripts.AddComponent<DungeonVisualScriptingExecutor>();
+
+            var system = new VisualScriptingSystem("Doors");
+            var enter = system.CreateElement<ElementDungeonTriggerEnter>(new Vector2(0, 0));
+            var limit = system.CreateElement<ElementLimitExecution>(new Vector2(200, 0));
+            PropertyInfo target = typeof(ElementDungeonTriggerEnter).GetProperty("TargetVolume", BindingFlags.Instance | BindingFlags.NonPublic);
+            new ExposedProperty(enter, target, "TargetVolume", true).SetValue(volume.AddComponent<DungeonTriggerVolume>());
+            FieldInfo maximum = typeof(ElementLimitExecution).GetField("m_MaxExecutions", BindingFlags.Instance | BindingFlags.NonPublic);
+            new ExposedField(limit, maximum, "MaxExecutions", true).SetValue(2);
+            Connect(enter, "Trigger Entered", limit, "InputGate");
+            // The asset is test data: no level scene runs outside the tests.
+            string folder = Path.Combine(AppContext.BaseDirectory, "Resources", "Levels", "VSData_Hall");
+            Directory.CreateDirectory(folder);
+            File.WriteAllBytes(Path.Combine(folder, "Doors.bytes"), Write(system.SaveStaticDataTo));
+            try
+            {
+                chunk.AddComponent<DungeonLevelChunk>();
+                EngineHost.Frame();
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+            Assert.Equal(1, data.GetSystemCount());
+            VisualScriptingSystem loaded = data.GetSystemByIndex(0);
+            Assert.Equal("Doors", loaded.SystemName);
+
+            GameObject body = new GameObject("Body");
+            body.tag = "Player";
+            body.AddComponent<BoxCollider>();
+            body.AddComponent<Rigidbody>();
+            var outputs = new System.Collections.Generic.List<bool>();
+            for (int i = 0; i < 3; ++i)
+            {
+                body.transform.position = new Vector3(0, 0, 0);
+                EngineHost.Frame();
+                level.UpdateDungeon();
+                outputs.Add(Output<ElementLimitExecution>(loaded, "OutputGate"));
+                level.UpdateDungeon();
+                outputs.Add(Output<ElementLimitExecution>(loaded, "OutputGate"));
+                body.transform.position = new Vector3(10, 0, 0);
+                EngineHost.Frame();
+            }
+            Assert.Equal(new[] { true, false, true, false, false, false }, outputs);
         }
 
         static void SetConstant(ElementBase a_Constant, int a_Value)

@@ -17,6 +17,8 @@ namespace DalreDex.BattleSystem.Unit.OrderHandler
 
         private OrderDefendMove m_OrderMessage;
 
+        private SignalLink m_UnitCollidedSignalLink = new SignalLink();
+
         /// <summary>
         /// A single instance is kept, so the same object is applied on activation and removed on
         /// deactivation. A value of -0.5 halves incoming damage.
@@ -35,6 +37,7 @@ namespace DalreDex.BattleSystem.Unit.OrderHandler
         {
             ParentUnit.MovementComponent.MoveAlongPath(m_OrderMessage.Path);
             ParentUnit.MovementComponent.RegisterOnMoveFinishedHandler(OnMoveFinishedCallback);
+            ParentUnit.UnitMessageSignaller.Link<BattleUnitCollided>(ref m_UnitCollidedSignalLink, OnUnitCollided);
 
             ParentUnit.Statistics.ApplyIncomingDamageModifier(m_IncomingDamageModifier);
         }
@@ -46,6 +49,7 @@ namespace DalreDex.BattleSystem.Unit.OrderHandler
             // already stopped.
             ParentUnit.MovementComponent.DeregisterOnMoveFinishedHandler(OnMoveFinishedCallback);
             ParentUnit.Statistics.RemoveIncomingDamageModifier(m_IncomingDamageModifier);
+            ParentUnit.UnitMessageSignaller.Unlink<BattleUnitCollided>(ref m_UnitCollidedSignalLink);
         }
 
         private void OnMoveFinishedCallback(MoveResult a_MoveResult)
