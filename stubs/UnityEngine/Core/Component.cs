@@ -27,13 +27,12 @@ namespace UnityEngine
         // Unity 4 shortcuts.
         public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
         public Collider collider { get { return GetComponent<Collider>(); } }
-        public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 
         internal override void InternalDestroyNow()
         {
             if (m_Destroyed) return;
-            if (this is Transform) throw new Exception("Destroying the transform component is not allowed.");
+            if (this is Transform) throw new Exception("A Transform goes only with its GameObject; destroy that instead.");
             if (this is MonoBehaviour mb)
             {
                 mb.SendDisable();
@@ -45,27 +44,14 @@ namespace UnityEngine
         }
     }
 
-    public class Behaviour : Component
-    {
-        internal bool m_Enabled = true;
-        public bool enabled
-        {
-            get { return m_Enabled; }
-            set
-            {
-                if (m_Enabled == value) return;
-                m_Enabled = value;
-                if (this is MonoBehaviour mb) mb.RefreshState();
-            }
-        }
-    }
+    public class Behaviour : Component { }
 
     public class MonoBehaviour : Behaviour
     {
         internal bool m_Awoken, m_Started, m_EnableSent;
         internal readonly List<Coroutine> m_Coroutines = new List<Coroutine>();
 
-        // Awake on first activation, then OnEnable/OnDisable to follow enabled && activeInHierarchy.
+        // Awake on first activation, then OnEnable/OnDisable to follow activeInHierarchy.
         internal void RefreshState()
         {
             if (m_Destroyed) return;
@@ -77,7 +63,7 @@ namespace UnityEngine
                 if (m_Destroyed) return;
                 active = gameObject.activeInHierarchy;
             }
-            bool should = active && enabled && m_Awoken;
+            bool should = active && m_Awoken;
             if (should && !m_EnableSent) { m_EnableSent = true; Messages.Call(this, "OnEnable"); }
             else if (!should && m_EnableSent) { m_EnableSent = false; Messages.Call(this, "OnDisable"); }
             if (!active) StopAllCoroutines();
@@ -105,7 +91,7 @@ namespace UnityEngine
             if (routine == null) throw new NullReferenceException("routine is null");
             if (!gameObject.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+                Debug.LogError("StartCoroutine on '" + name + "', which is inactive: the coroutine does not run.");
                 return null;
             }
             var c = new Coroutine(this, routine);

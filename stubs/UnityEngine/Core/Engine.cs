@@ -11,7 +11,6 @@ namespace UnityEngine
 
         public static float deltaTime { get { return Step; } }
         public static float fixedDeltaTime { get { return Step; } }
-        public static float time { get { return s_Time; } }
         public static float realtimeSinceStartup { get { return s_Time; } }
         public static int frameCount { get { return s_FrameCount; } }
     }
@@ -32,8 +31,7 @@ namespace UnityEngine
         // There are no scenes in the stand-in: every level is one that is not in the build.
         public static void LoadLevelAdditive(string name)
         {
-            Debug.LogError("Level '" + name + "' (-1) couldn't be loaded because it has not been added to the build settings.\n" +
-                           "To add a level to the build settings use the menu File->Build Settings...");
+            Debug.LogError("Level '" + name + "' is not in the build: the stand-in has no scenes to load.");
         }
     }
 

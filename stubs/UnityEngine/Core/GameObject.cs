@@ -16,7 +16,6 @@ namespace UnityEngine
         string m_Tag = "Untagged";
         int m_Layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, new Type[0]) { }
         public GameObject(string name, params Type[] components)
         {
@@ -25,8 +24,6 @@ namespace UnityEngine
             AddComponent(typeof(Transform));
             foreach (Type t in components) AddComponent(t);
         }
-
-        internal static IEnumerable<GameObject> InternalAll { get { return s_All.Where(g => !g.m_Destroyed).ToArray(); } }
 
         public Transform transform { get { return (Transform)m_Components[0]; } }
         public GameObject gameObject { get { return this; } }
@@ -37,7 +34,7 @@ namespace UnityEngine
             get { return m_Tag; }
             set
             {
-                if (!ProjectSettings.IsTag(value)) throw new Exception("Tag: " + value + " is not defined.");
+                if (!ProjectSettings.IsTag(value)) throw new Exception("Unknown tag '" + value + "': not in the project settings.");
                 m_Tag = value;
             }
         }
@@ -48,7 +45,7 @@ namespace UnityEngine
             get { return m_Layer; }
             set
             {
-                if (value < 0 || value > 31) throw new ArgumentException("A game object can only be in one layer. The layer needs to be in the range [0...31]");
+                if (value < 0 || value > 31) throw new ArgumentException("Layer " + value + " is outside 0 to 31.");
                 m_Layer = value;
             }
         }
@@ -86,10 +83,10 @@ namespace UnityEngine
 
         public Component AddComponent(Type componentType)
         {
-            if (m_Destroyed) throw new Exception("The object of type 'GameObject' has been destroyed but you are still trying to access it.");
+            if (m_Destroyed) throw new Exception("AddComponent on the destroyed object '" + name + "'.");
             if (m_Components.Count > 0 && componentType == typeof(Transform)) return transform;
             foreach (RequireComponent rc in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-                if (GetComponent(rc.m_Type0) == null) AddComponent(rc.m_Type0);
+                if (GetComponent(rc.Required) == null) AddComponent(rc.Required);
             Component c = InternalCreate(componentType);
             if (c is MonoBehaviour mb)
             {
@@ -147,11 +144,11 @@ namespace UnityEngine
                 child.gameObject.CollectInChildren(list, includeInactive);
         }
 
-        // Calls the named method (0 or 1 parameter, public or not) on every enabled MonoBehaviour.
+        // Calls the named method (0 or 1 parameter, public or not) on every MonoBehaviour.
         internal void InternalSendMessage(string methodName, object arg)
         {
             foreach (Component c in m_Components.ToArray())
-                if (c is MonoBehaviour mb && !mb.m_Destroyed && mb.enabled)
+                if (c is MonoBehaviour mb && !mb.m_Destroyed)
                     Messages.Send(mb, methodName, arg);
         }
 
@@ -174,7 +171,7 @@ namespace UnityEngine
         public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
-            if (!ProjectSettings.IsTag(tag)) throw new Exception("Tag: " + tag + " is not defined.");
+            if (!ProjectSettings.IsTag(tag)) throw new Exception("Unknown tag '" + tag + "': not in the project settings.");
             return s_All.Where(g => g.activeInHierarchy && g.m_Tag == tag).ToArray();
         }
 

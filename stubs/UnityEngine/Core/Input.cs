@@ -66,10 +66,10 @@ namespace UnityEngine
         }
     }
 
-    // The project's tags and layers, from ProjectSettings.json next to the Resources root.
+    // The project's tags and layers, from ProjectSettings.json next to the Resources root; every
+    // object starts "Untagged".
     internal static class ProjectSettings
     {
-        static readonly string[] BuiltInTags = { "Untagged", "Respawn", "Finish", "EditorOnly", "MainCamera", "Player", "GameController" };
         static SortedDictionary<int, string> s_Layers;
         static HashSet<string> s_Tags;
 
@@ -81,8 +81,8 @@ namespace UnityEngine
         static void Load()
         {
             if (s_Layers != null) return;
-            s_Layers = new SortedDictionary<int, string> { { 0, "Default" }, { 1, "TransparentFX" }, { 2, "Ignore Raycast" }, { 4, "Water" }, { 5, "UI" } };
-            s_Tags = new HashSet<string>(BuiltInTags);
+            s_Layers = new SortedDictionary<int, string>();
+            s_Tags = new HashSet<string> { "Untagged" };
             string file = Path.Combine(Path.GetDirectoryName(Resources.Root.TrimEnd('/', '\\')) ?? ".", "ProjectSettings.json");
             if (!File.Exists(file)) return;
             JObject o = JObject.Parse(File.ReadAllText(file));

@@ -41,7 +41,6 @@ namespace UnityEngine
             return ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) { return !(a == b); }
-        public static implicit operator bool(Object o) { return !IsNull(o); }
 
         public override bool Equals(object other)
         {
@@ -109,7 +108,7 @@ namespace UnityEngine
 
         static Object InternalInstantiate(Object original, Vector3? position, Quaternion? rotation)
         {
-            if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
+            if (IsNull(original)) throw new ArgumentException("Instantiate was given no object, or a destroyed one.");
             if (original is GameObject go)
                 return ObjectCopier.CopyGameObject(go, position, rotation);
             if (original is Component comp)
@@ -145,8 +144,8 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0;
-        public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
+        internal readonly Type Required;
+        public RequireComponent(Type requiredComponent) { Required = requiredComponent; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]

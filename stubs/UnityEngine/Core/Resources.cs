@@ -8,18 +8,12 @@ namespace UnityEngine
 {
     public static class Resources
     {
-        static readonly string[] TextExtensions = { ".bytes", ".txt", ".json", ".xml", ".csv", ".html", ".htm", ".yaml", ".fnt" };
+        // The text assets the game loads: compiled static data and visual scripting data.
+        const string TextExtension = ".bytes";
         const string PrefabExtension = ".prefab.json";
         static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>();
 
-        internal static string Root
-        {
-            get
-            {
-                string env = Environment.GetEnvironmentVariable("GAME_RESOURCES");
-                return string.IsNullOrEmpty(env) ? Path.Combine(AppContext.BaseDirectory, "Resources") : env;
-            }
-        }
+        internal static string Root { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
 
         internal static void ClearCache() { s_Cache.Clear(); }
 
@@ -33,7 +27,7 @@ namespace UnityEngine
             path = path.Replace('\\', '/').Trim('/');
             List<string> files = FilesFor(path);
             string prefab = files.FirstOrDefault(f => f.EndsWith(PrefabExtension, StringComparison.OrdinalIgnoreCase));
-            string text = files.FirstOrDefault(f => TextExtensions.Contains(Extension(f)));
+            string text = files.FirstOrDefault(f => Extension(f) == TextExtension);
             string art = files.FirstOrDefault(f => f != prefab && f != text);
 
             if (prefab != null && (type.IsAssignableFrom(typeof(GameObject)) || typeof(Component).IsAssignableFrom(type)))

@@ -219,7 +219,6 @@ namespace UnityEngine
 
         static void CopyComponent(Component src, Component dst, Dictionary<object, object> map)
         {
-            if (src is Behaviour b) ((Behaviour)dst).m_Enabled = b.m_Enabled;
             bool engine = src.GetType().Assembly == s_Engine;
             for (Type t = src.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(All))

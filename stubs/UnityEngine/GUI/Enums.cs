@@ -1,22 +1,17 @@
-// Stand-in for Unity's IMGUI enums (TextAnchor, EventType), with Unity's names and order.
+// Stand-in for Unity's IMGUI enums: TextAnchor (the anchors the UI style data names) and EventType (the two GUI passes).
 namespace UnityEngine
 {
     public enum TextAnchor
     {
-        UpperLeft = 0,
-        UpperCenter = 1,
-        UpperRight = 2,
-        MiddleLeft = 3,
-        MiddleCenter = 4,
-        MiddleRight = 5,
-        LowerLeft = 6,
-        LowerCenter = 7,
-        LowerRight = 8,
+        UpperLeft,
+        MiddleLeft,
+        MiddleCenter,
+        MiddleRight,
     }
 
     public enum EventType
     {
-        Repaint = 7,
-        Layout = 8,
+        Layout,
+        Repaint,
     }
 }

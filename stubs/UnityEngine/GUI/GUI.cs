@@ -1,7 +1,7 @@
 // Stand-in for Unity's GUI: immediate-mode calls that are recorded (see IMGUI), not drawn.
 namespace UnityEngine
 {
-    public class GUI
+    public static class GUI
     {
         private static GUISkin s_Skin;
 

@@ -1,18 +1,15 @@
 // Stand-in for Unity's GUILayout: a plain top-to-bottom layout over the GUI recorder.
 namespace UnityEngine
 {
-    /// <summary>Layout option (none of Unity's options are needed by the game; kept for signatures).</summary>
-    public sealed class GUILayoutOption
-    {
-        internal GUILayoutOption() { }
-    }
+    /// <summary>Layout option: the game passes none; the type is there for the signatures.</summary>
+    public sealed class GUILayoutOption { }
 
     /// <summary>
     /// Each element takes the next row of the current area (the screen, or the innermost group):
     /// full area width, height from its style's CalcHeight. The cursor restarts at the top for
     /// each behaviour's OnGUI, as in Unity.
     /// </summary>
-    public class GUILayout
+    public static class GUILayout
     {
         public static void Label(string text, params GUILayoutOption[] options)
         {

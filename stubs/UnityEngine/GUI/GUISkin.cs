@@ -11,15 +11,15 @@ namespace UnityEngine
         internal static GUISkin CreateDefault()
         {
             var skin = new GUISkin();
-            skin.label = MakeStyle(TextAnchor.UpperLeft, true, new RectOffset(2, 2, 1, 2));
-            skin.button = MakeStyle(TextAnchor.MiddleCenter, false, new RectOffset(6, 6, 3, 3));
-            skin.box = MakeStyle(TextAnchor.UpperCenter, true, new RectOffset(4, 4, 4, 4));
+            skin.label = MakeStyle(true, new RectOffset(2, 2, 1, 2));
+            skin.button = MakeStyle(false, new RectOffset(6, 6, 3, 3));
+            skin.box = MakeStyle(true, new RectOffset(4, 4, 4, 4));
             return skin;
         }
 
-        private static GUIStyle MakeStyle(TextAnchor alignment, bool wordWrap, RectOffset padding)
+        private static GUIStyle MakeStyle(bool wordWrap, RectOffset padding)
         {
-            var s = new GUIStyle { alignment = alignment, wordWrap = wordWrap, padding = padding };
+            var s = new GUIStyle { wordWrap = wordWrap, padding = padding };
             s.normal.textColor = new Color(1f, 1f, 1f, 1f);
             return s;
         }

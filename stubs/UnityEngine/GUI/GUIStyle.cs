@@ -16,12 +16,14 @@ namespace UnityEngine
     /// </summary>
     public class GUIStyle
     {
-        public GUIStyleState normal { get; set; } = new GUIStyleState();
+        public GUIStyleState normal { get; } = new GUIStyleState();
         public Font font { get; set; }
         public int fontSize { get; set; }
-        public TextAnchor alignment { get; set; }
+        /// <summary>Not used in measuring or recording.</summary>
+        public TextAnchor alignment { set { } }
         public bool wordWrap { get; set; }
-        public RectOffset border { get; set; } = new RectOffset(0, 0, 0, 0);
+        /// <summary>Not used in measuring or recording.</summary>
+        public RectOffset border { set { } }
         public RectOffset padding { get; set; } = new RectOffset(0, 0, 0, 0);
 
         private int EffectiveFontSize { get { return fontSize > 0 ? fontSize : 12; } }

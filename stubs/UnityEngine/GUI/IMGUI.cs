@@ -117,7 +117,7 @@ namespace UnityEngine
         internal static void EndGroup()
         {
             if (s_Groups.Count > 0) s_Groups.Pop();
-            else Debug.LogError("GUI Error: You are popping more GUIClips than you are pushing. Make sure they are balanced.");
+            else Debug.LogError("GUI.EndGroup without a matching BeginGroup.");
         }
 
         // ---- layout -------------------------------------------------------------------------

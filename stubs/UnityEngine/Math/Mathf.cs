@@ -1,192 +1,46 @@
-// Stand-in for Unity's Mathf: float math helpers written from Unity's documented behaviour.
+// Stand-in for Unity's Mathf: the float helpers the game calls, on top of System.Math.
 using System;
 
 namespace UnityEngine
 {
-    public struct Mathf
+    public static class Mathf
     {
         public const float PI = (float)Math.PI;
         public const float Infinity = float.PositiveInfinity;
-        public const float NegativeInfinity = float.NegativeInfinity;
-        public const float Deg2Rad = PI * 2f / 360f;
-        public const float Rad2Deg = 1f / Deg2Rad;
-        /// <summary>The smallest positive float (Unity's value on desktop platforms).</summary>
-        public static readonly float Epsilon = float.Epsilon;
 
-        public static float Sin(float f) => (float)Math.Sin(f);
-        public static float Cos(float f) => (float)Math.Cos(f);
-        public static float Tan(float f) => (float)Math.Tan(f);
-        public static float Asin(float f) => (float)Math.Asin(f);
-        public static float Acos(float f) => (float)Math.Acos(f);
-        public static float Atan(float f) => (float)Math.Atan(f);
-        public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
+        public static float Sin(float radians) => (float)Math.Sin(radians);
+        public static float Cos(float radians) => (float)Math.Cos(radians);
         public static float Sqrt(float f) => (float)Math.Sqrt(f);
-        public static float Abs(float f) => Math.Abs(f);
-        public static int Abs(int value) => Math.Abs(value);
         public static float Pow(float f, float p) => (float)Math.Pow(f, p);
-        public static float Exp(float power) => (float)Math.Exp(power);
-        public static float Log(float f, float p) => (float)Math.Log(f, p);
-        public static float Log(float f) => (float)Math.Log(f);
-        public static float Log10(float f) => (float)Math.Log10(f);
+        public static float Abs(float f) => Math.Abs(f);
+        public static int Abs(int i) => Math.Abs(i);
 
         public static float Min(float a, float b) => a < b ? a : b;
-
-        public static float Min(params float[] values)
-        {
-            if (values.Length == 0) return 0f;
-            float m = values[0];
-            for (int i = 1; i < values.Length; i++)
-                if (values[i] < m) m = values[i];
-            return m;
-        }
-
         public static int Min(int a, int b) => a < b ? a : b;
-
-        public static int Min(params int[] values)
-        {
-            if (values.Length == 0) return 0;
-            int m = values[0];
-            for (int i = 1; i < values.Length; i++)
-                if (values[i] < m) m = values[i];
-            return m;
-        }
-
         public static float Max(float a, float b) => a > b ? a : b;
-
-        public static float Max(params float[] values)
-        {
-            if (values.Length == 0) return 0f;
-            float m = values[0];
-            for (int i = 1; i < values.Length; i++)
-                if (values[i] > m) m = values[i];
-            return m;
-        }
-
         public static int Max(int a, int b) => a > b ? a : b;
 
-        public static int Max(params int[] values)
-        {
-            if (values.Length == 0) return 0;
-            int m = values[0];
-            for (int i = 1; i < values.Length; i++)
-                if (values[i] > m) m = values[i];
-            return m;
-        }
-
-        /// <summary>Rounds to the nearest integer; halves go to the even neighbour (as .NET's Math.Round).</summary>
+        /// <summary>To the nearest whole number; a half goes to the even one.</summary>
         public static float Round(float f) => (float)Math.Round(f);
         public static int RoundToInt(float f) => (int)Math.Round(f);
         public static float Floor(float f) => (float)Math.Floor(f);
         public static int FloorToInt(float f) => (int)Math.Floor(f);
-        public static float Ceil(float f) => (float)Math.Ceiling(f);
         public static int CeilToInt(float f) => (int)Math.Ceiling(f);
 
-        /// <summary>1 for zero or positive values, -1 for negative ones.</summary>
+        /// <summary>1 for zero and up, -1 below zero.</summary>
         public static float Sign(float f) => f >= 0f ? 1f : -1f;
 
-        public static float Clamp(float value, float min, float max)
-        {
-            if (value < min) value = min;
-            else if (value > max) value = max;
-            return value;
-        }
+        public static float Clamp01(float f) => f < 0f ? 0f : f > 1f ? 1f : f;
 
-        public static int Clamp(int value, int min, int max)
-        {
-            if (value < min) value = min;
-            else if (value > max) value = max;
-            return value;
-        }
-
-        public static float Clamp01(float value)
-        {
-            if (value < 0f) return 0f;
-            if (value > 1f) return 1f;
-            return value;
-        }
-
+        /// <summary>From a (t = 0) to b (t = 1); t is clamped to 0..1.</summary>
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-        public static float LerpUnclamped(float a, float b, float t) => a + (b - a) * t;
 
-        /// <summary>Lerp that goes the short way around 360 degrees.</summary>
-        public static float LerpAngle(float a, float b, float t)
-        {
-            float delta = Repeat(b - a, 360f);
-            if (delta > 180f) delta -= 360f;
-            return a + delta * Clamp01(t);
-        }
-
-        public static float InverseLerp(float a, float b, float value)
-        {
-            if (a != b)
-                return Clamp01((value - a) / (b - a));
-            return 0f;
-        }
-
-        public static float MoveTowards(float current, float target, float maxDelta)
-        {
-            if (Math.Abs(target - current) <= maxDelta)
-                return target;
-            return current + Sign(target - current) * maxDelta;
-        }
-
-        public static float MoveTowardsAngle(float current, float target, float maxDelta)
-        {
-            float deltaAngle = DeltaAngle(current, target);
-            if (-maxDelta < deltaAngle && deltaAngle < maxDelta)
-                return target;
-            target = current + deltaAngle;
-            return MoveTowards(current, target, maxDelta);
-        }
-
-        /// <summary>Hermite ease between from and to, t clamped to 0..1.</summary>
-        public static float SmoothStep(float from, float to, float t)
-        {
-            t = Clamp01(t);
-            t = -2f * t * t * t + 3f * t * t;
-            return to * t + from * (1f - t);
-        }
-
-        /// <summary>t wrapped into 0..length (never above length).</summary>
-        public static float Repeat(float t, float length)
-            => Clamp(t - (float)Math.Floor(t / length) * length, 0f, length);
-
-        /// <summary>t bounced back and forth between 0 and length.</summary>
+        /// <summary>Goes up from 0 to length and back down as t grows, again and again.</summary>
         public static float PingPong(float t, float length)
         {
-            t = Repeat(t, length * 2f);
-            return length - Math.Abs(t - length);
-        }
-
-        /// <summary>Shortest signed difference between two angles in degrees (-180..180).</summary>
-        public static float DeltaAngle(float current, float target)
-        {
-            float delta = Repeat(target - current, 360f);
-            if (delta > 180f) delta -= 360f;
-            return delta;
-        }
-
-        /// <summary>True when the two floats differ by less than a relative 1e-6 (or 8 x Epsilon).</summary>
-        public static bool Approximately(float a, float b)
-            => Math.Abs(b - a) < Math.Max(0.000001f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
-
-        public static bool IsPowerOfTwo(int value) => value > 0 && (value & (value - 1)) == 0;
-
-        public static int NextPowerOfTwo(int value)
-        {
-            if (value <= 0) return 0;
-            int p = 1;
-            while (p < value && p > 0) p <<= 1;
-            return p;
-        }
-
-        public static int ClosestPowerOfTwo(int value)
-        {
-            if (value <= 0) return 0;
-            int next = NextPowerOfTwo(value);
-            int prev = next >> 1;
-            if (next <= 0) return prev;
-            return (next - value) <= (value - prev) ? next : prev;
+            float period = 2f * length;
+            float phase = t - (float)Math.Floor(t / period) * period;
+            return length - Math.Abs(phase - length);
         }
     }
 }

@@ -1,171 +1,22 @@
-// Stand-in for Unity's Rect: a 2D rectangle (x, y, width, height) written from Unity's documented behaviour.
-using System;
-using System.Globalization;
-
+// Stand-in for Unity's Rect: a GUI rectangle, x and y its top-left corner, written from the callers.
 namespace UnityEngine
 {
-    [Serializable]
-    public struct Rect : IEquatable<Rect>
+    public struct Rect
     {
-        [SerializeField] private float m_XMin;
-        [SerializeField] private float m_YMin;
-        [SerializeField] private float m_Width;
-        [SerializeField] private float m_Height;
-
         public Rect(float x, float y, float width, float height)
         {
-            m_XMin = x; m_YMin = y; m_Width = width; m_Height = height;
+            this.x = x; this.y = y; this.width = width; this.height = height;
         }
 
-        public Rect(Vector2 position, Vector2 size)
-        {
-            m_XMin = position.x; m_YMin = position.y; m_Width = size.x; m_Height = size.y;
-        }
+        public Rect(Rect source) : this(source.x, source.y, source.width, source.height) { }
 
-        public Rect(Rect source)
-        {
-            m_XMin = source.m_XMin; m_YMin = source.m_YMin; m_Width = source.m_Width; m_Height = source.m_Height;
-        }
+        public float x { get; set; }
+        public float y { get; set; }
+        public float width { get; set; }
+        public float height { get; set; }
 
-        public static Rect zero => new Rect(0f, 0f, 0f, 0f);
-
-        public static Rect MinMaxRect(float xmin, float ymin, float xmax, float ymax)
-            => new Rect(xmin, ymin, xmax - xmin, ymax - ymin);
-
-        public void Set(float x, float y, float width, float height)
-        {
-            m_XMin = x; m_YMin = y; m_Width = width; m_Height = height;
-        }
-
-        public float x { get => m_XMin; set => m_XMin = value; }
-        public float y { get => m_YMin; set => m_YMin = value; }
-        public float width { get => m_Width; set => m_Width = value; }
-        public float height { get => m_Height; set => m_Height = value; }
-
-        public Vector2 position
-        {
-            get => new Vector2(m_XMin, m_YMin);
-            set { m_XMin = value.x; m_YMin = value.y; }
-        }
-
-        public Vector2 size
-        {
-            get => new Vector2(m_Width, m_Height);
-            set { m_Width = value.x; m_Height = value.y; }
-        }
-
-        /// <summary>Moving the centre keeps the size.</summary>
-        public Vector2 center
-        {
-            get => new Vector2(m_XMin + m_Width / 2f, m_YMin + m_Height / 2f);
-            set { m_XMin = value.x - m_Width / 2f; m_YMin = value.y - m_Height / 2f; }
-        }
-
-        public Vector2 min
-        {
-            get => new Vector2(xMin, yMin);
-            set { xMin = value.x; yMin = value.y; }
-        }
-
-        public Vector2 max
-        {
-            get => new Vector2(xMax, yMax);
-            set { xMax = value.x; yMax = value.y; }
-        }
-
-        /// <summary>Setting xMin keeps xMax where it is (the width changes).</summary>
-        public float xMin
-        {
-            get => m_XMin;
-            set { float oldXMax = xMax; m_XMin = value; m_Width = oldXMax - m_XMin; }
-        }
-
-        public float yMin
-        {
-            get => m_YMin;
-            set { float oldYMax = yMax; m_YMin = value; m_Height = oldYMax - m_YMin; }
-        }
-
-        public float xMax
-        {
-            get => m_Width + m_XMin;
-            set => m_Width = value - m_XMin;
-        }
-
-        public float yMax
-        {
-            get => m_Height + m_YMin;
-            set => m_Height = value - m_YMin;
-        }
-
-        /// <summary>True when the point lies inside: min edges included, max edges excluded.</summary>
+        /// <summary>Inside: from x (included) to x + width (excluded), the same for y.</summary>
         public bool Contains(Vector2 point)
-            => point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-
-        public bool Contains(Vector3 point)
-            => point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-
-        public bool Contains(Vector3 point, bool allowInverse)
-        {
-            if (!allowInverse)
-                return Contains(point);
-            bool xOk = (width < 0f && point.x <= xMin && point.x > xMax) || (width >= 0f && point.x >= xMin && point.x < xMax);
-            bool yOk = (height < 0f && point.y <= yMin && point.y > yMax) || (height >= 0f && point.y >= yMin && point.y < yMax);
-            return xOk && yOk;
-        }
-
-        private static Rect OrderMinMax(Rect rect)
-        {
-            if (rect.xMin > rect.xMax)
-            {
-                float t = rect.xMin; rect.xMin = rect.xMax; rect.xMax = t;
-            }
-            if (rect.yMin > rect.yMax)
-            {
-                float t = rect.yMin; rect.yMin = rect.yMax; rect.yMax = t;
-            }
-            return rect;
-        }
-
-        public bool Overlaps(Rect other)
-            => other.xMax > xMin && other.xMin < xMax && other.yMax > yMin && other.yMin < yMax;
-
-        public bool Overlaps(Rect other, bool allowInverse)
-        {
-            Rect self = this;
-            if (allowInverse)
-            {
-                self = OrderMinMax(self);
-                other = OrderMinMax(other);
-            }
-            return self.Overlaps(other);
-        }
-
-        public static Vector2 NormalizedToPoint(Rect rectangle, Vector2 normalizedRectCoordinates)
-            => new Vector2(Mathf.Lerp(rectangle.x, rectangle.xMax, normalizedRectCoordinates.x),
-                           Mathf.Lerp(rectangle.y, rectangle.yMax, normalizedRectCoordinates.y));
-
-        public static Vector2 PointToNormalized(Rect rectangle, Vector2 point)
-            => new Vector2(Mathf.InverseLerp(rectangle.x, rectangle.xMax, point.x),
-                           Mathf.InverseLerp(rectangle.y, rectangle.yMax, point.y));
-
-        public static bool operator ==(Rect lhs, Rect rhs)
-            => lhs.x == rhs.x && lhs.y == rhs.y && lhs.width == rhs.width && lhs.height == rhs.height;
-
-        public static bool operator !=(Rect lhs, Rect rhs) => !(lhs == rhs);
-
-        public override bool Equals(object other) => other is Rect r && Equals(r);
-        public bool Equals(Rect other) => this == other;
-
-        public override int GetHashCode()
-            => x.GetHashCode() ^ (width.GetHashCode() << 2) ^ (y.GetHashCode() >> 2) ^ (height.GetHashCode() >> 1);
-
-        public override string ToString() => ToString("F2");
-
-        public string ToString(string format)
-            => "(x:" + x.ToString(format, CultureInfo.InvariantCulture)
-             + ", y:" + y.ToString(format, CultureInfo.InvariantCulture)
-             + ", width:" + width.ToString(format, CultureInfo.InvariantCulture)
-             + ", height:" + height.ToString(format, CultureInfo.InvariantCulture) + ")";
+            => point.x >= x && point.x < x + width && point.y >= y && point.y < y + height;
     }
 }

@@ -104,7 +104,7 @@ namespace UnityEngine
             target.enabled = true;
         }
 
-        /// <summary>Advances every enabled state of every enabled Animation on an active object.
+        /// <summary>Advances every enabled state of every Animation on an active object.
         /// Every clip plays once: one that has reached its end stays there (normalizedTime >= 1)
         /// for one frame and stops (disabled, rewound to 0) on the next advance.</summary>
         internal static void InternalAdvanceAll(float deltaTime)
@@ -112,7 +112,7 @@ namespace UnityEngine
             foreach (Object found in Object.FindObjectsOfType(typeof(Animation)))
             {
                 Animation animation = found as Animation;
-                if (animation == null || !animation.enabled) continue;
+                if (animation == null) continue;
                 foreach (AnimationState state in animation.States)
                 {
                     if (!state.enabled) continue;

@@ -3,8 +3,8 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public float fieldOfView { get; set; } = 60f;
-        public float nearClipPlane { get; set; } = 0.3f;
+        public float fieldOfView { get; } = 60f;
+        public float nearClipPlane { get; } = 0.3f;
 
         /// <summary>Screen.width / Screen.height.</summary>
         public float aspect
@@ -12,7 +12,7 @@ namespace UnityEngine
             get { return (float)Screen.width / Screen.height; }
         }
 
-        /// <summary>The first enabled camera on an active object tagged "MainCamera".</summary>
+        /// <summary>The first camera on an active object tagged "MainCamera".</summary>
         public static Camera main
         {
             get
@@ -20,13 +20,13 @@ namespace UnityEngine
                 foreach (Object found in Object.FindObjectsOfType(typeof(Camera)))
                 {
                     Camera camera = found as Camera;
-                    if (camera != null && camera.enabled && camera.gameObject.CompareTag("MainCamera")) return camera;
+                    if (camera != null && camera.gameObject.CompareTag("MainCamera")) return camera;
                 }
                 return null;
             }
         }
 
-        float TanHalfFov { get { return Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad); } }
+        float TanHalfFov { get { return (float)System.Math.Tan(fieldOfView * System.Math.PI / 360.0); } }
 
         /// <summary>Pixels from the bottom-left corner; z is the distance along the camera's forward.</summary>
         public Vector3 WorldToScreenPoint(Vector3 position)

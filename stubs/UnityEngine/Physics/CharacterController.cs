@@ -3,15 +3,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    [System.Flags]
-    public enum CollisionFlags
-    {
-        None = 0,
-        Sides = 1,
-        Above = 2,
-        Below = 4,
-    }
-
     public class CharacterController : Collider
     {
         public float radius = 0.5f;
@@ -28,11 +19,11 @@ namespace UnityEngine
 
         /// <summary>Moves by the motion one axis at a time (x, z, then y); each axis stops at the
         /// first solid box in the way. Boxes it already overlaps do not block it.
-        /// Sends OnControllerColliderHit for each box that stopped it.</summary>
-        public CollisionFlags Move(Vector3 motion)
+        /// Sends OnControllerColliderHit for each box that stopped it; grounded when a box below
+        /// stopped it. No collision flags are returned: the game does not read them.</summary>
+        public void Move(Vector3 motion)
         {
-            CollisionFlags flags = CollisionFlags.None;
-            if (!InternalIsLive()) return flags;
+            if (!InternalIsLive()) return;
 
             var blockers = new List<Collider>();
             foreach (Object found in Object.FindObjectsOfType(typeof(Collider)))
@@ -84,15 +75,7 @@ namespace UnityEngine
                 {
                     float requested = AxisBox.Get(motion, axis);
                     Vector3 normal = AxisBox.Axis(axis, requested > 0f ? -1f : 1f);
-                    if (axis == 1)
-                    {
-                        if (requested < 0f) { flags |= CollisionFlags.Below; grounded = true; }
-                        else flags |= CollisionFlags.Above;
-                    }
-                    else
-                    {
-                        flags |= CollisionFlags.Sides;
-                    }
+                    if (axis == 1 && requested < 0f) grounded = true;
                     hits.Add(new ControllerColliderHit(hitCollider, normal));
                 }
             }
@@ -104,7 +87,6 @@ namespace UnityEngine
                 if (this == null || gameObject == null) break;
                 gameObject.InternalSendMessage("OnControllerColliderHit", hit);
             }
-            return flags;
         }
     }
 

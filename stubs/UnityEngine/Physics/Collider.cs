@@ -3,14 +3,6 @@ namespace UnityEngine
 {
     public class Collider : Component
     {
-        bool m_Enabled = true;
-
-        public bool enabled
-        {
-            get { return m_Enabled; }
-            set { m_Enabled = value; }
-        }
-
         public bool isTrigger { get; set; }
 
         /// <summary>The world-space box: local box scaled by lossyScale, moved by position.</summary>
@@ -54,17 +46,17 @@ namespace UnityEngine
             return new AxisBox(worldCenter - half, worldCenter + half);
         }
 
-        /// <summary>Takes part in queries and contacts: alive, enabled, on an active object.</summary>
+        /// <summary>Takes part in queries and contacts: alive, on an active object.</summary>
         internal bool InternalIsLive()
         {
-            return this != null && m_Enabled && gameObject != null && gameObject.activeInHierarchy;
+            return this != null && gameObject != null && gameObject.activeInHierarchy;
         }
     }
 
     public class BoxCollider : Collider
     {
         public Vector3 center = Vector3.zero;
-        public Vector3 size = Vector3.one;
+        public Vector3 size = new Vector3(1f, 1f, 1f);
 
         internal override void InternalLocalBox(out Vector3 c, out Vector3 s)
         {
@@ -123,13 +115,11 @@ namespace UnityEngine
 
         /// <summary>Slab test of a ray (unit direction) against the box. A ray starting inside
         /// the box does not hit it, as in Unity.</summary>
-        public bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, out float distance, out Vector3 normal)
+        public bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, out float distance)
         {
             distance = 0f;
-            normal = Vector3.zero;
             float enter = float.NegativeInfinity;
             float exit = float.PositiveInfinity;
-            int enterAxis = -1;
             for (int axis = 0; axis < 3; axis++)
             {
                 float o = Get(origin, axis), d = Get(direction, axis);
@@ -141,13 +131,12 @@ namespace UnityEngine
                 }
                 float t1 = (lo - o) / d, t2 = (hi - o) / d;
                 if (t1 > t2) { float swap = t1; t1 = t2; t2 = swap; }
-                if (t1 > enter) { enter = t1; enterAxis = axis; }
+                if (t1 > enter) enter = t1;
                 if (t2 < exit) exit = t2;
                 if (enter > exit) return false;
             }
-            if (enterAxis < 0 || enter < 0f || enter > maxDistance) return false;
+            if (enter < 0f || enter > maxDistance) return false;
             distance = enter;
-            normal = Axis(enterAxis, Get(direction, enterAxis) > 0f ? -1f : 1f);
             return true;
         }
     }

@@ -13,7 +13,7 @@ namespace UnityEngine
         {
             hitInfo = new RaycastHit();
             Vector3 dir = direction.normalized;
-            if (dir == Vector3.zero) return false;
+            if (dir.sqrMagnitude == 0f) return false;
 
             bool hit = false;
             float best = maxDistance;
@@ -22,11 +22,11 @@ namespace UnityEngine
                 Collider c = found as Collider;
                 if (c == null || !c.InternalIsLive()) continue;
                 if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
-                if (!c.InternalWorldBox().Raycast(origin, dir, best, out float distance, out Vector3 normal)) continue;
+                if (!c.InternalWorldBox().Raycast(origin, dir, best, out float distance)) continue;
                 if (hit && distance >= best) continue;
                 hit = true;
                 best = distance;
-                hitInfo = new RaycastHit(c, origin + dir * distance, normal, distance);
+                hitInfo = new RaycastHit(c, origin + dir * distance, distance);
             }
             return hit;
         }
@@ -166,16 +166,14 @@ namespace UnityEngine
     {
         Collider m_Collider;
 
-        internal RaycastHit(Collider collider, Vector3 point, Vector3 normal, float distance)
+        internal RaycastHit(Collider collider, Vector3 point, float distance)
         {
             m_Collider = collider;
             this.point = point;
-            this.normal = normal;
             this.distance = distance;
         }
 
         public Vector3 point { get; }
-        public Vector3 normal { get; }
         public float distance { get; }
         public Collider collider { get { return m_Collider; } }
         public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's rendering types (Light, Renderer, Mesh, Material, RenderTexture, Graphics, Gizmos): values kept, nothing drawn.
+// Stand-in for Unity's rendering types (Light, Renderer, Mesh, Material, RenderTexture, Graphics, Gizmos): calls taken, nothing drawn.
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 
@@ -6,35 +6,28 @@ namespace UnityEngine
 {
     public enum PrimitiveType
     {
-        Sphere = 0,
-        Capsule = 1,
-        Cylinder = 2,
-        Cube = 3,
-        Plane = 4,
-        Quad = 5,
+        Cube,
+        Sphere,
     }
 
     public enum LightType
     {
-        Spot = 0,
-        Directional = 1,
-        Point = 2,
-        Area = 3,
+        Directional,
     }
 
+    // The shadow types the battle grid's light definitions name.
     public enum LightShadows
     {
-        None = 0,
-        Hard = 1,
-        Soft = 2,
+        None,
     }
 
+    /// <summary>The game sets up its lights; nothing is lit, so nothing is kept.</summary>
     public class Light : Behaviour
     {
-        public LightType type { get; set; } = LightType.Point;
-        public Color color { get; set; } = Color.white;
-        public float intensity { get; set; } = 1f;
-        public LightShadows shadows { get; set; }
+        public LightType type { set { } }
+        public Color color { set { } }
+        public float intensity { set { } }
+        public LightShadows shadows { set { } }
     }
 
     public class Renderer : Component
@@ -84,61 +77,22 @@ namespace UnityEngine
     {
     }
 
+    /// <summary>Nothing is drawn, so the mesh given is not kept.</summary>
     public class MeshFilter : Component
     {
-        Mesh m_Mesh;
-
-        public Mesh mesh
-        {
-            get { return m_Mesh; }
-            set { m_Mesh = value; }
-        }
+        public Mesh mesh { set { } }
     }
 
+    /// <summary>Mesh data feeds only drawing, and nothing reads it back, so none is kept.</summary>
     public class Mesh : Object
     {
-        public Vector3[] vertices { get; set; } = new Vector3[0];
-        public int[] triangles { get; set; } = new int[0];
-        public Vector2[] uv { get; set; } = new Vector2[0];
-        public Vector3[] normals { get; set; } = new Vector3[0];
-        public Bounds bounds { get; set; }
+        public Vector3[] vertices { set { } }
+        public int[] triangles { set { } }
+        public Vector2[] uv { set { } }
 
-        public void Clear()
-        {
-            vertices = new Vector3[0];
-            triangles = new int[0];
-            uv = new Vector2[0];
-            normals = new Vector3[0];
-        }
-
-        /// <summary>Per vertex: the normalized sum of the area-weighted normals of the triangles
-        /// using it (clockwise front faces: Cross(b - a, c - a)).</summary>
-        public void RecalculateNormals()
-        {
-            var result = new Vector3[vertices.Length];
-            for (int i = 0; i + 2 < triangles.Length; i += 3)
-            {
-                int a = triangles[i], b = triangles[i + 1], c = triangles[i + 2];
-                Vector3 n = Vector3.Cross(vertices[b] - vertices[a], vertices[c] - vertices[a]);
-                result[a] += n;
-                result[b] += n;
-                result[c] += n;
-            }
-            for (int i = 0; i < result.Length; i++) result[i] = result[i].normalized;
-            normals = result;
-        }
-
-        public void RecalculateBounds()
-        {
-            if (vertices.Length == 0) { bounds = new Bounds(Vector3.zero, Vector3.zero); return; }
-            Vector3 lo = vertices[0], hi = vertices[0];
-            foreach (Vector3 v in vertices)
-            {
-                lo = Vector3.Min(lo, v);
-                hi = Vector3.Max(hi, v);
-            }
-            bounds = new Bounds((lo + hi) * 0.5f, hi - lo);
-        }
+        public void Clear() { }
+        public void RecalculateNormals() { }
+        public void RecalculateBounds() { }
     }
 
     public class Material : Object

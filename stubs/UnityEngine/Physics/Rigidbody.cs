@@ -1,4 +1,4 @@
-// Stand-in for Unity's Rigidbody: values kept; SweepTest sweeps its collider boxes. Physics does not move it.
+// Stand-in for Unity's Rigidbody: SweepTest sweeps its collider boxes; detectCollisions is kept. Physics does not move it.
 using System;
 using System.Collections.Generic;
 
@@ -7,23 +7,21 @@ namespace UnityEngine
     [Flags]
     public enum RigidbodyConstraints
     {
-        None = 0,
-        FreezePositionX = 2,
-        FreezePositionY = 4,
-        FreezePositionZ = 8,
-        FreezeRotationX = 16,
-        FreezeRotationY = 32,
-        FreezeRotationZ = 64,
-        FreezePosition = 14,
-        FreezeRotation = 112,
-        FreezeAll = 126,
+        FreezePositionX = 1,
+        FreezePositionY = 2,
+        FreezePositionZ = 4,
+        FreezeRotationX = 8,
+        FreezeRotationY = 16,
+        FreezeRotationZ = 32,
+        FreezeAll = 63,
     }
 
     public class Rigidbody : Component
     {
-        public bool useGravity { get; set; } = true;
+        // Nothing moves a body, so gravity and constraints are not kept.
+        public bool useGravity { set { } }
         public bool detectCollisions { get; set; } = true;
-        public RigidbodyConstraints constraints { get; set; }
+        public RigidbodyConstraints constraints { set { } }
 
         /// <summary>Sweeps this body's solid collider boxes along the direction; the nearest
         /// other solid box met within maxDistance is the hit. Boxes it already overlaps are not hit.</summary>
@@ -31,7 +29,7 @@ namespace UnityEngine
         {
             hitInfo = new RaycastHit();
             Vector3 dir = direction.normalized;
-            if (dir == Vector3.zero) return false;
+            if (dir.sqrMagnitude == 0f) return false;
 
             var own = new List<Collider>();
             var others = new List<Collider>();
@@ -54,14 +52,14 @@ namespace UnityEngine
                 {
                     AxisBox otherBox = other.InternalWorldBox();
                     if (box.Overlaps(otherBox)) continue;
-                    if (!otherBox.Grow(half).Raycast(origin, dir, best, out float distance, out Vector3 normal)) continue;
+                    if (!otherBox.Grow(half).Raycast(origin, dir, best, out float distance)) continue;
                     if (hit && distance >= best) continue;
                     hit = true;
                     best = distance;
                     // The point on the other box's face where the swept box meets it.
                     Vector3 centre = origin + dir * distance;
                     Vector3 point = Vector3.Max(otherBox.min, Vector3.Min(otherBox.max, centre));
-                    hitInfo = new RaycastHit(other, point, normal, distance);
+                    hitInfo = new RaycastHit(other, point, distance);
                 }
             }
             return hit;
