@@ -24,7 +24,6 @@ namespace Start
         public string Encounter;
         public string Level;
         public List<string> TestCases = new List<string>();
-        public int Seed;
         public string ScriptPath;
 
         public static StartOptions Parse(string[] a_Args)
@@ -39,7 +38,6 @@ namespace Start
                     case "--encounter": options.Encounter = value; break;
                     case "--level": options.Level = value; break;
                     case "--testcase": options.TestCases.Add(value); break;
-                    case "--seed": options.Seed = int.Parse(value); break;
                     case "--script": options.ScriptPath = value; break;
                     default: throw new ArgumentException("Unknown option " + a_Args[i]);
                 }
@@ -57,8 +55,6 @@ namespace Start
     {
         public static void Build(StartOptions a_Options)
         {
-            UnityEngine.Random.InitState(a_Options.Seed);
-
             GameObject camera = new GameObject("Main Camera");
             camera.tag = "MainCamera";
             camera.AddComponent<Camera>();
