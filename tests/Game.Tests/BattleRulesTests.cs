@@ -138,6 +138,10 @@ namespace Game.Tests
             Assert.Equal(new AxialCoordinate(1, -1), Unit("CaveCrab").GridPosition);
             Assert.Equal(new[] { "BattleUnit_CaveCrab", "BattleUnit_Alex" }, finished);
             System.GC.KeepAlive(new[] { alexLink, crabLink });
+            // Their next orders take over from the finished defend-moves without complaint.
+            Unit("Alex").OrderManager.SendOrder(new OrderIdle(0.5f), BattleUnitOrderManager.EOrderQueuePlacement.ReplaceQueue);
+            Unit("CaveCrab").OrderManager.SendOrder(new OrderIdle(0.5f), BattleUnitOrderManager.EOrderQueuePlacement.ReplaceQueue);
+            Assert.DoesNotContain("[Error]", TestScene.Output.ToString());
         }
     }
 }

@@ -45,15 +45,15 @@ namespace DalreDex.BattleSystem.Unit.OrderHandler
         protected override void OnDeactivate()
         {
             StopMovement();
-            // Deregisters again here because StopMovement skips deregistration when the unit has
-            // already stopped.
-            ParentUnit.MovementComponent.DeregisterOnMoveFinishedHandler(OnMoveFinishedCallback);
             ParentUnit.Statistics.RemoveIncomingDamageModifier(m_IncomingDamageModifier);
             ParentUnit.UnitMessageSignaller.Unlink<BattleUnitCollided>(ref m_UnitCollidedSignalLink);
         }
 
         private void OnMoveFinishedCallback(MoveResult a_MoveResult)
         {
+            // StopMovement deregisters only while the unit moves; a move that ended by itself
+            // deregisters here.
+            ParentUnit.MovementComponent.DeregisterOnMoveFinishedHandler(OnMoveFinishedCallback);
             SignalOrderComplete(EOrderCompletionState.Success);
         }
 
