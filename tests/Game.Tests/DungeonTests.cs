@@ -210,14 +210,21 @@ namespace Game.Tests
             Assert.True(block.Move(-1, 0));
         }
 
-        [Fact]
-        public void LoadingASavedLevelKeepsASwitchedOffObjectOffAndRebuildsTheMoveGridCells()
+        /// <summary>A fresh scene whose dungeon has asked for the level and waits for its scene.</summary>
+        internal static DungeonLevelManager StartLoadingLevel(string a_LevelID)
         {
             EngineHost.Reset();
             new GameObject("Coroutines").AddComponent<CCoroutineManager>();
             DungeonLevelManager level = new DungeonLevelManager(new SaveGameChunkDungeonState());
-            level.LevelLoader.StartLoadingLevel("Cave");
+            level.LevelLoader.StartLoadingLevel(a_LevelID);
             EngineHost.Frame();
+            return level;
+        }
+
+        [Fact]
+        public void LoadingASavedLevelKeepsASwitchedOffObjectOffAndRebuildsTheMoveGridCells()
+        {
+            DungeonLevelManager level = StartLoadingLevel("Cave");
 
             // The level's scene, built while the loader waits for it: a 2x1 move grid with a crate on
             // cell (0,0) and a door, each given its id as the editor does. The crate is no

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using DalreDex.Core.CCoroutine;
 using DalreDex.Core.Serialization;
 using DalreDex.Dungeon;
 using DalreDex.Dungeon.Level;
@@ -87,11 +86,7 @@ namespace Game.Tests
         [Fact]
         public void TheLevelsSystemPulsesOnTwoEntriesOfItsTriggerVolumeAndDropsTheThird()
         {
-            EngineHost.Reset();
-            new GameObject("Coroutines").AddComponent<CCoroutineManager>();
-            DungeonLevelManager level = new DungeonLevelManager(new SaveGameChunkDungeonState());
-            level.LevelLoader.StartLoadingLevel("Hall");
-            EngineHost.Frame();
+            DungeonLevelManager level = DungeonTests.StartLoadingLevel("Hall");
 
             GameObject chunk = new GameObject("Hall");
             GameObject volume = new GameObject("Volume");
