@@ -64,7 +64,9 @@ namespace DalreDex.BattleSystem.AI.Action
 				}
 			}
 
-			// If no weighted entry passes, this divides zero by zero and yields NaN.
+			// If no weighted entry passes, there is no mean to take and the priority is zero.
+			if ( totalConsiderationStrength == 0.0f )
+				return 0.0f;
 			return ( resultSum / totalConsiderationStrength ) * multiplier;
 		}
 	}
