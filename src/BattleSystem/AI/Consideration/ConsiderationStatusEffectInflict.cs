@@ -71,9 +71,8 @@ namespace DalreDex.BattleSystem.AI.Consideration
 				{
 					foreach( BattleAbility.Effect.RawAbilityEffect.StatusEffectEntry status in effect.RawEffects.GetInflictedStatusEffects() )
 					{
-						// The check reads the context's target unit, not the unit of the effect
-						// being summed.
-						if( a_Context.Target.TargetUnit.Statistics.HasStatusEffect( status.StatusEffect ) == false )
+						// The check reads the unit of the effect being summed.
+						if( effect.BattleUnit.Statistics.HasStatusEffect( status.StatusEffect ) == false )
 						{
 							priority += status.Chance;
 						}
