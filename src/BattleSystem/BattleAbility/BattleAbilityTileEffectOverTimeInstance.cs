@@ -153,24 +153,34 @@ namespace DalreDex.BattleSystem.BattleAbility
         //! any order and we want to ensure that things that happene in one frame are balanced out.
         void ProcessEnteredAndLeftLists()
         {
-            // A unit that both entered and left in one frame cancels out and is neither registered
-            // nor deregistered.
+            // Entries and leaves of a unit in one frame are balanced against each other; only the
+            // net result registers or deregisters it.
+            Dictionary<BattleUnit, int> netCounts = new Dictionary<BattleUnit, int>();
             foreach (BattleUnit unit in m_BattleUnitsEntered)
             {
-                if (!m_BattleUnitsLeft.Contains(unit))
-                {
-                    RegisterActiveUnit(unit);
-                }
+                int count;
+                netCounts.TryGetValue(unit, out count);
+                netCounts[unit] = count + 1;
             }
             foreach (BattleUnit unit in m_BattleUnitsLeft)
             {
-                if (!m_BattleUnitsEntered.Contains(unit))
+                int count;
+                netCounts.TryGetValue(unit, out count);
+                netCounts[unit] = count - 1;
+            }
+            foreach (KeyValuePair<BattleUnit, int> pair in netCounts)
+            {
+                if (pair.Value > 0)
                 {
-                    DeregisterActiveUnit(unit);
+                    RegisterActiveUnit(pair.Key);
+                }
+                else if (pair.Value < 0)
+                {
+                    DeregisterActiveUnit(pair.Key);
                 }
             }
 
-            // Both lists must be cleared together, because each loop above reads the other list.
+            // Both lists are cleared together once the frame's events have been balanced.
             m_BattleUnitsEntered.Clear();
             m_BattleUnitsLeft.Clear();
         }
