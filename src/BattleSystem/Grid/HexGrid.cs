@@ -143,11 +143,14 @@ namespace DalreDex.BattleSystem.Grid
         {
             m_MapDefinition = a_MapDefinition;
 
-            // A grid that already exists is torn down first. DestroyGrid also destroys this
-            // GameObject, so calling CreateGrid a second time removes the object doing the call.
+            // The tiles of a grid that already exists are torn down first. This GameObject is
+            // kept, and CreateLights clears the old lights.
             if (m_GridList != null)
             {
-                DestroyGrid();
+                foreach (var tile in m_GridList.Values)
+                {
+                    tile.Destroy();
+                }
             }
 
             // The collision map must exist before the loop, because CreateTile adds a FREE entry
@@ -410,8 +413,8 @@ namespace DalreDex.BattleSystem.Grid
         public HexTileEnumerator GetAdjacentTiles(AxialCoordinate a_Position)
         {
             Assert.Check(IsWithinGridBounds(a_Position), "Trying to get adjacency data for tile that is not within grid");
-            // This relies on RebuildAdjacecyLists having run. Tiles added later with CreateTile or
-            // ReplaceTile get no cached list, and neither do their neighbours.
+            // This relies on RebuildAdjacecyLists having run. Tiles added later with CreateTile
+            // get no cached list, and neither do their neighbours.
             HexTile targetTile = GetTileForGridPosition(a_Position);
 
             return new HexTileEnumerator(targetTile.AdjacentTiles);
@@ -706,9 +709,17 @@ namespace DalreDex.BattleSystem.Grid
                 // DestroyTileAtGridPosition calls GetTileForGridPosition, which asserts when no
                 // tile exists.
                 DestroyTileAtGridPosition(a_GridPosition);
-                // The new tile's collision entry starts FREE whatever its walkability, and any
+                // The new tile's collision entry is FREE or BLOCKED by its walkability, and any
                 // occupant recorded in the old entry is lost.
-                CreateTile(a_GridPosition, a_NewType);
+                HexTile newTile = CreateTile(a_GridPosition, a_NewType);
+
+                if (!newTile.IsWalkable)
+                {
+                    m_CollisionMap.EraseGridState(a_GridPosition);
+                    m_CollisionMap.AddGridState(a_GridPosition, EGridState.BLOCKED);
+                }
+
+                RebuildAdjacecyLists();
             }
         }
 
