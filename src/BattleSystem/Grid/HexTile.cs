@@ -121,11 +121,12 @@ namespace DalreDex.BattleSystem.Grid
         private ETileHighlightType m_CurrentHighlightType;
 
         /// <summary>
-        /// The highlight is applied to the shared material. CurrentHighlightType is never updated
-        /// here, so it stays at its default.
+        /// The highlight is applied to the shared material. CurrentHighlightType is updated
+        /// here to the applied highlight.
         /// </summary>
         public void SetHighlight(ETileHighlightType a_HighlightType, HexGridHighlightManager a_HighlightManager)
         {
+            m_CurrentHighlightType = a_HighlightType;
             if (Model != null)
             {
                 Model.renderer.sharedMaterial = a_HighlightManager.GetHighlightMaterial(a_HighlightType, this);
