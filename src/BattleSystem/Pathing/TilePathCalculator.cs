@@ -72,11 +72,11 @@ namespace DalreDex.BattleSystem.Pathing {
 			for( int i = 1; i < a_Waypoints.GetWaypointCount(); ++i ) {
 				var currentPoint = a_Waypoints.GetWaypointByIndex( i );
 				var newPath = TryCalculatePath( startPoint, currentPoint, a_Waypoints.PathingHints );
-				// On failure the chain is marked invalid, but a null leg is still added after the
-				// assert.
+				// On failure the chain is marked invalid and returned with the legs found so far.
 				if( newPath == null ) {
 					tilePath.SetValid( false );
 					Assert.Fail( "Could not calculate path from " + startPoint + " to " + currentPoint );
+					return tilePath;
 				}
 				tilePath.AddWaypoint( startPoint, currentPoint, newPath );
 				startPoint = currentPoint;
