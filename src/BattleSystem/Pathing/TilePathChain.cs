@@ -160,9 +160,9 @@ namespace DalreDex.BattleSystem.Pathing
 				}
 				else
 				{
-					// An earlier segment counts its full length minus the start index. From (0,1)
-					// to (1,2) over two segments of length 4 gives 3 + 2 = 5.
-					numnodes += m_WaypointList[i].m_Path.GetPathLength() - startindex;
+					// An earlier segment counts its last index minus the start index. From (0,1)
+					// to (1,2) over two segments of length 4 gives 2 + 2 = 4.
+					numnodes += m_WaypointList[i].m_Path.GetPathLength() - 1 - startindex;
 				}
 
 				// Only the first segment starts partway in.
