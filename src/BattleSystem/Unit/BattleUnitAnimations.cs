@@ -166,8 +166,8 @@ namespace DalreDex.BattleSystem.Unit
 				{
 					if (entry.m_AnimationRequest.AnimationID == a_AnimationID)
 					{
-						// Only entries other than the current one reach this call, and those go to
-						// the assert branch.
+						// Only entries other than the current one reach this call, and those are
+						// removed from the stack.
 						StopAnimation(entry, EAnimationStopReason.UserRequestedStop);
 						break;
 					}
@@ -185,13 +185,17 @@ namespace DalreDex.BattleSystem.Unit
 			}
 			else
 			{
-				Assert.Fail("StopAnimation. What do");
+				List<AnimationPlaybackEntry> remaining = new List<AnimationPlaybackEntry>(m_AnimationStack);
+				remaining.Remove(a_Animation);
+				remaining.Reverse();
+				m_AnimationStack = new Stack<AnimationPlaybackEntry>(remaining);
 			}
 		}
 
 		private void SetPlayingAnimation(AnimationPlaybackEntry a_Animation)
 		{
 			m_CurrentAnimation = a_Animation;
+			a_Animation.m_AnimationState.wrapMode = a_Animation.m_AnimationRequest.IsLooping ? WrapMode.Loop : WrapMode.Once;
 
 			// The animations are set to WrapMode.Once in the 3D model, this indicates 
 			// That when the animation reaches its end it should just stop and the last frame will persist until something happens

@@ -5,6 +5,13 @@ using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
+    /// <summary>What a state does when its time reaches the clip's end.</summary>
+    public enum WrapMode
+    {
+        Once = 1,
+        Loop = 2
+    }
+
     public class AnimationClip : Object
     {
         public float length { get; set; }
@@ -24,6 +31,7 @@ namespace UnityEngine
         public float length { get { return clip.length; } }
         public bool enabled { get; set; }
         public float speed { get; set; } = 1f;
+        public WrapMode wrapMode { get; set; } = WrapMode.Once;
 
         public float time
         {
@@ -105,8 +113,9 @@ namespace UnityEngine
         }
 
         /// <summary>Advances every enabled state of every Animation on an active object.
-        /// Every clip plays once: one that has reached its end stays there (normalizedTime >= 1)
-        /// for one frame and stops (disabled, rewound to 0) on the next advance.</summary>
+        /// A looping state runs on past its end (normalizedTime above 1). Any other state plays
+        /// once: having reached its end it stays there (normalizedTime >= 1) for one frame and
+        /// stops (disabled, rewound to 0) on the next advance.</summary>
         internal static void InternalAdvanceAll(float deltaTime)
         {
             foreach (Object found in Object.FindObjectsOfType(typeof(Animation)))
@@ -116,7 +125,7 @@ namespace UnityEngine
                 foreach (AnimationState state in animation.States)
                 {
                     if (!state.enabled) continue;
-                    if (state.time >= state.length)
+                    if (state.wrapMode != WrapMode.Loop && state.time >= state.length)
                     {
                         state.enabled = false;
                         state.time = 0f;
