@@ -66,8 +66,11 @@ namespace DalreDex.BattleSystem.Unit
             // This is true for every placement, including an unknown one after Assert.Fail.
             retVal = true;
 
-            // Check the order queue
-            CheckOrderQueue();
+            // Check the order queue; an appended order waits behind a running order.
+            if (a_OrderPlacement != EOrderQueuePlacement.AppendEndOfQueue || !HasActiveOrder())
+            {
+                CheckOrderQueue();
+            }
             return retVal;
         }
 
