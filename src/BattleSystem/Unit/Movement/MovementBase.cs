@@ -262,7 +262,7 @@ namespace DalreDex.BattleSystem.Unit.Movement
 
             m_CurrentPathNodeProgress += a_Movement;
 
-            if (m_CurrentPathNodeProgress >= 1.0f)
+            if (m_CurrentPathNodeProgress >= 1.0f && (m_MoveHasOccupiedMovingToNode || m_MovingToGridPosition == m_GridPosition))
             {
                 m_CurrentPathPosition.PathNodeIndex++;
                 // Leftover progress is carried over, e.g. 1.3 becomes 0.3 into the next node. Only
