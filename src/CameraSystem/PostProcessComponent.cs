@@ -23,8 +23,8 @@ namespace DalreDex.CameraSystem {
         private List<PostProcessEffectBase> m_ActivePostProcessEffects = new List<PostProcessEffectBase>();
         // ====================================================================================================================
 
-        public PostProcessComponent() {
-            // Built in the constructor, so the transition effect is always first in the chain and
+        private void Awake() {
+            // Built in Awake, so the transition effect is always first in the chain and
             // is present before any frame renders.
             TransitionEffects = new PostProcessTransitionEffects();
             AddEffect(TransitionEffects);
