@@ -119,7 +119,9 @@ namespace DalreDex.Core.CCoroutine {
                         m_CurrentState == CoroutineState.WaitingForNested, 
                         "Nested routine is finished but coroutine was not waiting for nested");
             // Start updating self again
-            m_CurrentState = CoroutineState.Running;
+            if (m_CurrentState != CoroutineState.Stopped) {
+                m_CurrentState = CoroutineState.Running;
+            }
             m_RunningNestedRoutine = null;
         }
     }
