@@ -30,9 +30,9 @@ namespace DalreDex.Core {
 	
 		public override int GetHashCode() {
 			int hash = 17;
-			// Throws if First or Second is null, although Equals handles null members.
-			hash = (hash * 23) + First.GetHashCode(); 
-			hash = (hash * 23) + Second.GetHashCode(); 
+			// Null members hash to 0, as Equals handles null members.
+			hash = (hash * 23) + (First == null ? 0 : First.GetHashCode()); 
+			hash = (hash * 23) + (Second == null ? 0 : Second.GetHashCode()); 
 			
 			return hash;
 		}
