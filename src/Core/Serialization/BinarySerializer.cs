@@ -119,12 +119,12 @@ namespace DalreDex.Core.Serialization
         }
 
         /// <summary>
-        /// Compares against Length - 1, so this reports true with one byte still unread: for a
-        /// 10-byte stream it is true at position 9.
+        /// Compares against Length, so this reports true only once every byte has been read: for a
+        /// 10-byte stream it is true at position 10.
         /// </summary>
         public bool ReachedEndOfStream()
         {
-            return m_Stream.Position >= m_Stream.Length - 1;
+            return m_Stream.Position >= m_Stream.Length;
         }
 
         private void WriteToStream(byte[] a_Buffer, int a_Offset, int a_NumberOfBytes)
