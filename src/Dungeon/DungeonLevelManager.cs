@@ -130,8 +130,8 @@ namespace DalreDex.Dungeon
         /// <param name="a_SaveFlags">The save type flag</param>
         public void SaveDungeonState(ESaveLoadFlags a_SaveFlags)
         {
-            // The save always uses the SaveAll flag, whatever flag is passed in.
-            SavedDungeonObjectManager.SaveAllObjectsInLevel(LevelLoader.LoadedLevelChunk, ESaveLoadFlags.SaveAll);
+            // The save uses the flag that is passed in.
+            SavedDungeonObjectManager.SaveAllObjectsInLevel(LevelLoader.LoadedLevelChunk, a_SaveFlags);
         }
 
         /// <summary>
