@@ -45,7 +45,7 @@ namespace DalreDex.Dungeon
         public void UpdateObjects()
         {
             // Inactive objects stay in the list but are skipped.
-            foreach (DungeonObject obj in m_ObjectList)
+            foreach (DungeonObject obj in m_ObjectList.ToArray())
             {
                 if (obj.ObjectIsActive)
                 {
