@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Reflection;
+using DalreDex;
 using DalreDex.Core;
 using DalreDex.Core.CCoroutine;
 using DalreDex.Dungeon;
@@ -174,17 +175,23 @@ namespace Game.Tests
             EngineHost.Reset();
             DungeonLevelManager level = new DungeonLevelManager(new SaveGameChunkDungeonState());
 
-            // As a level holds them: a 3x2 move grid with cell (2,0) blocked, a block on cell (0,0)
-            // as the grid's child, and the player outside the grid.
+            // As a level holds them: a 3x2 move grid with cell (2,0) blocked and a floor under its
+            // first row only, a block with a body on cell (0,0) as the grid's child, and the
+            // player outside the grid.
             GameObject player = new GameObject("Player");
             player.tag = "Player";
             player.transform.position = new Vector3(10, 0, 10);
             InteractionMoveGrid grid = new GameObject("MoveGrid").AddComponent<InteractionMoveGrid>();
             grid.ResizeGrid(3, 2);
             grid.ToggleGridBlockedState(2, 0);
+            new GameObject("Layers").AddComponent<LayerManager>();
+            GameObject floor = new GameObject("Floor");
+            floor.transform.position = new Vector3(1, -0.5f, 0);
+            floor.AddComponent<BoxCollider>().size = new Vector3(3, 1, 1);
             GameObject blockObject = new GameObject("Block");
             blockObject.transform.parent = grid.transform;
             blockObject.transform.position = new Vector3(0, 0.5f, 0);
+            blockObject.AddComponent<Rigidbody>();
             InteractionMove block = blockObject.AddComponent<InteractionMove>();
             grid.GetComponent<DungeonObject>().SetDungeonManager(level);
             blockObject.GetComponent<DungeonObject>().SetDungeonManager(level);
@@ -208,6 +215,24 @@ namespace Game.Tests
             player.transform.position = grid.GridToPosition(1, 1);
             Assert.False(block.Move(0, 1));
             Assert.True(block.Move(-1, 0));
+
+            // Pushed onto a cell with nothing below, the block falls: it leaves the grid, frees
+            // the cell and can no longer be moved.
+            player.transform.position = new Vector3(10, 0, 10);
+            for (int i = 0; i < 70; ++i)
+            {
+                EngineHost.Frame();
+                level.UpdateDungeon();
+            }
+            Assert.True(block.Move(0, 1));
+            for (int i = 0; i < 70; ++i)
+            {
+                EngineHost.Frame();
+                level.UpdateDungeon();
+            }
+            Assert.NotSame(grid.transform, blockObject.transform.parent);
+            Assert.Equal(InteractionMoveGrid.EGridState.Free, grid.GetGridState(0, 1));
+            Assert.False(block.Move(0, -1));
         }
 
         /// <summary>A fresh scene whose dungeon has asked for the level and waits for its scene.</summary>

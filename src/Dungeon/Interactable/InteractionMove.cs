@@ -145,10 +145,10 @@ namespace DalreDex.Dungeon.Interactable
 				RaycastHit rcThisUnused;
 				// The short upward offset keeps the ray from starting inside the floor the block
 				// rests on.
-				Physics.Raycast( transform.position + Vector3.up * RAYCAST_HEIGHT_OFFSET_EPSILON, Vector3.down, out rcThisUnused );
+				bool hasFloorBelow = Physics.Raycast( transform.position + Vector3.up * RAYCAST_HEIGHT_OFFSET_EPSILON, Vector3.down, out rcThisUnused );
 
-				// If the ray hits nothing, the distance stays 0 and the block counts as supported.
-				if( rcThisUnused.distance < MINIMUM_FALL_DISTANCE )
+				// If the ray hits nothing, the block is unsupported and falls.
+				if( hasFloorBelow && rcThisUnused.distance < MINIMUM_FALL_DISTANCE )
 				{
 					m_ParentGrid.NotifyObjectMoved();
 				}
@@ -266,7 +266,7 @@ namespace DalreDex.Dungeon.Interactable
 			base.OnCollisionStay( a_Collision );
 
 			//Check for player collision while interactable :)
-			if( IsPlayerObject( a_Collision.gameObject ) )
+			if( m_IsMoving && IsPlayerObject( a_Collision.gameObject ) )
 			{
 				Vector3 dirToObjectTarget = ( ( m_DestinationPosition - m_SourcePosition ).normalized );
 				Vector3 dirToPlayer = ( a_Collision.gameObject.transform.position - transform.position );
@@ -289,8 +289,8 @@ namespace DalreDex.Dungeon.Interactable
 			{
 				Vector3 movementVector = transform.position - m_LastPosition;
 				// Moves the other collider one step at a time until the bounds separate; a zero
-				// movement vector would never end this loop.
-				while( a_ThisCollider.bounds.Intersects( a_OtherCollider.bounds ) )
+				// movement vector skips this loop.
+				while( movementVector != Vector3.zero && a_ThisCollider.bounds.Intersects( a_OtherCollider.bounds ) )
 				{
 					a_OtherCollider.gameObject.transform.position += movementVector;
 				}

@@ -52,5 +52,10 @@ namespace UnityEngine
         public static Vector3 operator -(Vector3 v) => new Vector3(-v.x, -v.y, -v.z);
         public static Vector3 operator *(Vector3 v, float f) => new Vector3(v.x * f, v.y * f, v.z * f);
         public static Vector3 operator /(Vector3 v, float f) => new Vector3(v.x / f, v.y / f, v.z / f);
+
+        /// <summary>Nearly equal: the vectors lie less than 1e-5 apart.</summary>
+        public static bool operator ==(Vector3 a, Vector3 b) => (a - b).sqrMagnitude < 1e-10f;
+
+        public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
     }
 }
