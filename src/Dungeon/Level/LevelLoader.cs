@@ -48,11 +48,11 @@ public class LevelLoader
 	}
 
 	/// <summary>
-	/// Returns true when the coroutine has stopped, the reverse of what the name says.
+	/// Returns true while the coroutine is still running.
 	/// </summary>
 	public bool IsLoadingLevel()
 	{
-		return m_LoadLevelCoroutine.IsStopped;
+		return !m_LoadLevelCoroutine.IsStopped;
 	}
 
 	private System.Collections.IEnumerator LoadLevelAsync( string a_LevelID )
