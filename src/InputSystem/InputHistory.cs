@@ -99,7 +99,7 @@ namespace DalreDex.InputSystem
         {
             float startTime = Time.realtimeSinceStartup - a_StartSecondsAgo;
             float endTime = Time.realtimeSinceStartup - a_EndSecondsAgo;
-            return m_HistoryList.FindAll(obj => obj.TimeCaptured >= endTime && obj.TimeCaptured <= startTime);
+            return m_HistoryList.FindAll(obj => obj.TimeCaptured >= startTime && obj.TimeCaptured <= endTime);
         }
 
         public InputHistoryEntry GetLastHistoryEntry()
