@@ -178,9 +178,11 @@ namespace DalreDex.Saving
 
                 SavableGameObject parentSaveObject = dungeonObject.AttachedDungeonManager.SavedDungeonObjectManager.FindSavableGameObjectInSceneByGuid(m_LastRestoredHeader.ParentObjectID);
                 Assert.Check(parentSaveObject != null, "Could not restore savable object transform parent state. Could not find parent by guid");
-                // Setting the parent this way keeps the world position, rotation and scale that
-                // were already loaded.
+                // Setting the parent this way keeps the world position and rotation that were
+                // already loaded; the loaded local scale is applied again afterwards.
+                Vector3 localScale = transform.localScale;
                 transform.parent = parentSaveObject.transform;
+                transform.localScale = localScale;
             }
         }
     }
