@@ -52,9 +52,9 @@ namespace DalreDex.Statistics
             base.OnModifiedBaseValueChanged(a_OldValue, a_NewValue);
 
             // Keeps the current value at the same fraction of the maximum. Example: 30 of 60
-            // becomes 40 when the maximum rises to 80. If the old maximum is 0, the division gives
-            // NaN or infinity.
-            float percentage = m_CurrentValue/a_OldValue;
+            // becomes 40 when the maximum rises to 80. If the old maximum is 0, the statistic is
+            // treated as full.
+            float percentage = a_OldValue != 0f ? m_CurrentValue/a_OldValue : 1f;
             m_CurrentValue = a_NewValue*percentage;
         }
 
