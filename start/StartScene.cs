@@ -86,12 +86,7 @@ namespace Start
             foreach (string testCase in a_Options.TestCases)
             {
                 Type type = typeof(GameStateManager).Assembly.GetTypes().Single(t => t.Name == testCase && typeof(MonoBehaviour).IsAssignableFrom(t));
-                Component component = new GameObject(testCase).AddComponent(type);
-                if (testCase == "TestCaseIntersection")
-                {
-                    // The scene's value: the script's equal default speeds divide by zero.
-                    SetField(component, "m_ObjectBSpeed", 2.0f);
-                }
+                new GameObject(testCase).AddComponent(type);
             }
         }
 

@@ -132,7 +132,15 @@ namespace DalreDex.TestCases
             float insideSqrt = (b * b) - (4.0f * a * c);
             // A negative discriminant means the pursuer can never catch the target, and the time
             // stays 0.
-            if (insideSqrt >= 0.0f)
+            if (a == 0.0f)
+            {
+                // Equal speeds leave a linear equation b * t + c = 0.
+                if (b != 0.0f)
+                {
+                    intersectionTime = -c / b;
+                }
+            }
+            else if (insideSqrt >= 0.0f)
             {
                 // Calculate possible intersecton times either by using the plus or minus outcome of the square root operation
                 // only the positive case is of interest.

@@ -54,12 +54,12 @@ namespace Game.Tests
         public void IntersectionBodiesMeetAndResetRestartsThem()
         {
             TestScene.Start("--state", "EmptyDebugState", "--testcase", "TestCaseIntersection");
-            // A runs along +z at 1 unit/s from (0,0,-10); B at 2 units/s from (5,0,-5) meets it
-            // after 2.74 s (165 frames) at (0,0,-7.26).
-            TestScene.Run("wait 165");
+            // A runs along +z from (0,0,-10); B, as fast at the default 1 unit/s, from (5,0,-5)
+            // meets it after 5 s (300 frames) at (0,0,-5).
+            TestScene.Run("wait 300");
             Vector3 a = GameObject.Find("Cube").transform.position;
             Assert.True(Vector3.Distance(a, GameObject.Find("Sphere").transform.position) < 0.1f);
-            Assert.Equal(-7.26f, a.z, 1);
+            Assert.Equal(-5f, a.z, 1);
             TestScene.Run("click 20 710", "wait 1");
             Assert.True(GameObject.Find("Cube").transform.position.z < -9.9f);
             Assert.True(GameObject.Find("Sphere").transform.position.x > 4.9f);
