@@ -103,9 +103,11 @@ namespace DalreDex.UserInterface.Core
 
         public static bool operator ==(Dimension lhs, Dimension rhs)
         {
-            // A null left-hand side is never equal to anything, including another null, so a null
-            // Dimension compared with == null gives false.
-            return (object)lhs != null && lhs.Equals(rhs);
+            // A null left-hand side is equal only to another null, so a null Dimension compared
+            // with == null gives true.
+            if ((object)lhs == null)
+                return (object)rhs == null;
+            return lhs.Equals(rhs);
         }
 
         public static bool operator !=(Dimension lhs, Dimension rhs)
