@@ -230,7 +230,7 @@ namespace DalreDex.UserInterface.Core
                     // The grown size replaces any scale with a plain pixel offset. The second
                     // DoTransform moves this object, but its children keep the positions worked
                     // out against the old size.
-                    Size = new Dimension(new Vector2(childrenMaxBounds.x, childrenMaxBounds.y), Vector2.zero);
+                    Size = new Dimension(new Vector2(Mathf.Max(childrenMaxBounds.x, ScreenSizeAbsolute.x), Mathf.Max(childrenMaxBounds.y, ScreenSizeAbsolute.y)), Vector2.zero);
                     DoTransform(a_Parent);
                 }
             }
