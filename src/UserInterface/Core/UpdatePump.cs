@@ -16,7 +16,7 @@ namespace DalreDex.UserInterface.Core
 		public void Update(float a_DeltaTime)
 		{
 			// Removal happens before the loop because removing an item while iterating the list
-			// would break the foreach.
+			// would break the loop.
 			if (m_DeadUpdateableList.Count > 0)
 			{
 				foreach (var deadUpdateable in m_DeadUpdateableList)
@@ -26,9 +26,10 @@ namespace DalreDex.UserInterface.Core
 				m_DeadUpdateableList.Clear();
 			}
 
-			foreach (var updateable in m_UpdateableList)
+			int count = m_UpdateableList.Count;
+			for (int i = 0; i < count; i++)
 			{
-				updateable.Update(a_DeltaTime);
+				m_UpdateableList[i].Update(a_DeltaTime);
 			}
 		}
 
