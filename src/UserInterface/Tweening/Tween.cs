@@ -97,6 +97,7 @@ namespace DalreDex.UserInterface.Tweening
 		/// </summary>
 		public void ReverseDirection()
 		{
+			Stop();
 			m_DirectionIsForward = !m_DirectionIsForward;
 
 			if (m_DirectionIsForward)
