@@ -197,7 +197,10 @@ namespace DalreDex.UserInterface.Widget
 							UserInterfaceWidgetBase l_FoundWidget	= l_FoundElement as UserInterfaceWidgetBase;
 							Assert.Check( l_FoundWidget != null, "Found widget properties in static data but element is not a widget" );
 
-							l_FoundWidget.ApplyWidgetProperties( l_ChildData.GetValue<UIElementData.WidgetProperties>( EUIElementProperty.WidgetProperties ) );
+							if( l_FoundWidget != null )
+							{
+								l_FoundWidget.ApplyWidgetProperties( l_ChildData.GetValue<UIElementData.WidgetProperties>( EUIElementProperty.WidgetProperties ) );
+							}
 						}
 
 						if( l_FoundElement != null )
