@@ -72,11 +72,16 @@ namespace DalreDex.Utility
 			Assembly[]	l_LoadedAssemblyList	= AppDomain.CurrentDomain.GetAssemblies();
 			foreach( Assembly l_Assembly in l_LoadedAssemblyList  )
 			{
-				l_FoundType						= l_Assembly.GetType( a_FullName, a_ThrowOnError, a_IgnoreCase );
+				l_FoundType						= l_Assembly.GetType( a_FullName, false, a_IgnoreCase );
 				if( l_FoundType != null )
 				{
 					break;
 				}
+			}
+
+			if( l_FoundType == null && a_ThrowOnError )
+			{
+				throw new TypeLoadException( "Could not find type " + a_FullName );
 			}
 
 			return l_FoundType;
