@@ -74,7 +74,7 @@ namespace DalreDex.Utility
 
         public Vector2 GetPoint(int a_Point)
         {
-            return m_Tangent[a_Point];
+            return m_ControlPoints[a_Point];
         }
     }
 }
