@@ -40,9 +40,8 @@ namespace DalreDex.VisualScripting.Elements
 
         protected override EElementUpdateResult OnUpdate()
         {
-            // Recomputes only when Input changed, so a change to Compare alone leaves the outputs
-            // stale until Input changes.
-            if(m_InputFloat.ValueChanged)
+            // Recomputes when Input or Compare changed.
+            if(m_InputFloat.ValueChanged || m_CompareFloat.ValueChanged)
             {
                 m_BiggerThan.SetValue(m_InputFloat.GetValue<float>() > m_CompareFloat.GetValue<float>());
                 m_Equals.SetValue(m_InputFloat.GetValue<float>() == m_CompareFloat.GetValue<float>());
