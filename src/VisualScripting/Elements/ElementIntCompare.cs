@@ -38,8 +38,8 @@ namespace DalreDex.VisualScripting.Elements
 
         protected override EElementUpdateResult OnUpdate()
         {
-            // Only changes on Input recompute; changing just Compare leaves the outputs untouched.
-            if(m_InputInt.ValueChanged)
+            // Changes on Input or Compare recompute the outputs.
+            if(m_InputInt.ValueChanged || m_CompareInt.ValueChanged)
             {
                 m_BiggerThan.SetValue(m_InputInt.GetValue<int>() > m_CompareInt.GetValue<int>());
                 m_Equals.SetValue(m_InputInt.GetValue<int>() == m_CompareInt.GetValue<int>());
