@@ -320,10 +320,13 @@ namespace DalreDex.VisualScripting
             // Pulsing the current value does nothing and is not reset later, so it never fires.
             if (a_Value.Equals(m_Value.GetValue<T>()) == false)
             {
+                // Keeps the value from before the first pulse so ResetPostPulseValue can restore
+                // it; a pulse of false then resets back to true.
+                if (!m_ValueIsPulsed)
+                {
+                    m_PostPulseValue = m_Value;
+                }
                 m_ValueIsPulsed = true;
-                // Keeps the earlier value so ResetPostPulseValue can restore it; a pulse of false
-                // then resets back to true.
-                m_PostPulseValue = m_Value;
                 m_Value = new GateValue(a_Value, ValueType);
                 NotifyValueChanged();
             }
