@@ -74,6 +74,8 @@ namespace DalreDex.VisualScripting
 			// The element is torn down before it leaves the list.
 			a_Element.Destroy();
 			m_ElementList.Remove( a_Element );
+			m_QueuedExecutionList.Remove( a_Element );
+			m_ExecutionList.Remove( a_Element );
 		}
 
 		public ElementBase FindElement( ElementGuid a_Element )
@@ -83,7 +85,13 @@ namespace DalreDex.VisualScripting
 
 		private void DestroyAllElements()
 		{
+			foreach( var element in m_ElementList )
+			{
+				element.Destroy();
+			}
 			m_ElementList.Clear();
+			m_QueuedExecutionList.Clear();
+			m_ExecutionList.Clear();
 		}
 
 		public IList<ElementBase> GetElementList()
