@@ -158,9 +158,9 @@ namespace DalreDex.BattleSystem.Grid
             m_CollisionMap = new HexGridCollision(m_MapDefinition.GetTileCount());
             m_GridList = new Dictionary<AxialCoordinate, HexTile>();
 
-            for (int a_TileIndex = 0; a_TileIndex < m_MapDefinition.GetTileCount(); ++a_TileIndex)
+            for (int tileIndex = 0; tileIndex < m_MapDefinition.GetTileCount(); ++tileIndex)
             {
-                TileDefinition tileDefinition = m_MapDefinition.GetTileByIndex(a_TileIndex);
+                TileDefinition tileDefinition = m_MapDefinition.GetTileByIndex(tileIndex);
                 CreateTile(tileDefinition.m_TilePosition, tileDefinition.m_TileType);
             }
 

@@ -108,14 +108,14 @@ namespace DalreDex.BattleSystem.Grid
             return m_Lights;
         }
 
-        public void AddLight(LightDefinition a_SpawnPoint)
+        public void AddLight(LightDefinition a_Light)
         {
-            m_Lights.Add(a_SpawnPoint);
+            m_Lights.Add(a_Light);
         }
 
-        public void RemoveLight(LightDefinition a_SpawnPoint)
+        public void RemoveLight(LightDefinition a_Light)
         {
-            m_Lights.Remove(a_SpawnPoint);
+            m_Lights.Remove(a_Light);
         }
     }
 }

@@ -124,14 +124,14 @@ namespace DalreDex.BattleSystem.Unit
 		public override void UpdateSimulation(float a_DeltaTime)
 		{
 			// The scaled time is the delta time when taking the current state into consideration. It scales the incoming time depending on the state
-			float scaledDeltaTime = m_Statistics.GetTimeMultiplierValue();
+			float timeMultiplier = m_Statistics.GetTimeMultiplierValue();
 
 			// Update all components
-			m_Movement.UpdateSimulation(a_DeltaTime * scaledDeltaTime);
-			m_OrderManager.UpdateSimulation(a_DeltaTime * scaledDeltaTime);
-			m_Statistics.UpdateSimulation(a_DeltaTime * scaledDeltaTime);
-			m_Faction.UpdateSimulation(a_DeltaTime * scaledDeltaTime);
-			m_Animations.UpdateSimulation(a_DeltaTime * scaledDeltaTime);
+			m_Movement.UpdateSimulation(a_DeltaTime * timeMultiplier);
+			m_OrderManager.UpdateSimulation(a_DeltaTime * timeMultiplier);
+			m_Statistics.UpdateSimulation(a_DeltaTime * timeMultiplier);
+			m_Faction.UpdateSimulation(a_DeltaTime * timeMultiplier);
+			m_Animations.UpdateSimulation(a_DeltaTime * timeMultiplier);
 
 			// Update the cooldown time last to get accurate values for the current frame
 			m_Statistics.UpdateSimulationNonScaledTime(a_DeltaTime);
@@ -140,10 +140,10 @@ namespace DalreDex.BattleSystem.Unit
 		public void UpdateTurnTime(float a_DeltaTime)
 		{
 			// The scaled time is the delta time when taking the current state into consideration. It scales the incoming time depending on the state
-			float scaledDeltaTime = m_Statistics.GetTimeMultiplierValue();
+			float timeMultiplier = m_Statistics.GetTimeMultiplierValue();
 
 			// Update the action delay timers
-			m_Statistics.UpdateTurnTime(a_DeltaTime * scaledDeltaTime);
+			m_Statistics.UpdateTurnTime(a_DeltaTime * timeMultiplier);
 		}
 
 		public void RefreshComponentLinks()

@@ -88,11 +88,11 @@ namespace DalreDex.BattleSystem.AI.Action
 				foreach( TargetEntry entry in a_TargetList )
 				{
 					HexTileEnumerator areaEnumerator= grid.GetTilesInArea( entry.TargetGridCoordinate, areaOfEffect );
-					foreach( HexTile area in areaEnumerator )
+					foreach( HexTile tile in areaEnumerator )
 					{
-						if( HexGrid.GetHexDistance( area.GridPosition, a_Context.SourceUnit.GridPosition ) <= a_Context.Ability.StaticData.Range )
+						if( HexGrid.GetHexDistance( tile.GridPosition, a_Context.SourceUnit.GridPosition ) <= a_Context.Ability.StaticData.Range )
 						{
-							resultList.AddTarget( new TargetEntry( area.GridPosition, entry.TargetUnit ) );
+							resultList.AddTarget( new TargetEntry( tile.GridPosition, entry.TargetUnit ) );
 						}
 					}
 				}

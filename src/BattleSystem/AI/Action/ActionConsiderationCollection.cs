@@ -47,18 +47,18 @@ namespace DalreDex.BattleSystem.AI.Action
 			float totalConsiderationStrength = 0.0f;
 			float multiplier = 1.0f;
 
-			foreach ( ConsiderationEntry entrie in m_ConsiderationList )
+			foreach ( ConsiderationEntry entry in m_ConsiderationList )
 			{
-				if ( entrie.Condition.Evaluate ( a_Context ) )
+				if ( entry.Condition.Evaluate ( a_Context ) )
 				{
-					ConsiderationResult result = entrie.Consideration.Evaluate ( a_Context );
+					ConsiderationResult result = entry.Consideration.Evaluate ( a_Context );
 
 					// Multiplier-only entries add no weight, so they cannot dilute the mean; they
 					// only scale it.
-					if ( !entrie.Consideration.MultiplierOnly )
+					if ( !entry.Consideration.MultiplierOnly )
 					{
-						resultSum += result.BasePriority * entrie.ConsiderationStrength;
-						totalConsiderationStrength += entrie.ConsiderationStrength;
+						resultSum += result.BasePriority * entry.ConsiderationStrength;
+						totalConsiderationStrength += entry.ConsiderationStrength;
 					}
 					multiplier *= result.PriorityMultiplier;
 				}

@@ -11,32 +11,31 @@ namespace DalreDex.BattleSystem.AI.Consideration
 
 
 		/// <summary>
-		/// Ranks this ability's cast time among all the unit's abilities. Despite the names,
-		/// maxCastTime ends as the shortest and minCastTime as the longest. Example: casts 1 and 3,
+		/// Ranks this ability's cast time among all the unit's abilities. Example: casts 1 and 3,
 		/// this ability 1, gives 1 - (1-1)/(3-1) = 1.
 		/// </summary>
 		public override ConsiderationResult Evaluate ( DecisionContext a_Context )
 		{
-			float maxCastTime = 1e+25f;
-			float minCastTime = 0.0f;
+			float minCastTime = 1e+25f;
+			float maxCastTime = 0.0f;
 			foreach ( BattleAbilityBase curAbility in a_Context.SourceUnit.Abilities.GetAbilities() )
 			{
 				float thisCastTime = curAbility.StaticData.CastTime;
-				if ( thisCastTime > minCastTime )
-				{
-					minCastTime = thisCastTime;
-				}
-				if ( thisCastTime < maxCastTime )
+				if ( thisCastTime > maxCastTime )
 				{
 					maxCastTime = thisCastTime;
+				}
+				if ( thisCastTime < minCastTime )
+				{
+					minCastTime = thisCastTime;
 				}
 			}
 
 			float castTimeUnit = 1.0f;
 			// With one distinct cast time the range is zero; skip the division and use 1.
-			if ( maxCastTime != minCastTime )
+			if ( minCastTime != maxCastTime )
 			{
-				castTimeUnit = 1.0f - ( ( a_Context.Ability.StaticData.CastTime - maxCastTime ) / ( minCastTime - maxCastTime ) );
+				castTimeUnit = 1.0f - ( ( a_Context.Ability.StaticData.CastTime - minCastTime ) / ( maxCastTime - minCastTime ) );
 			}
 
 			return new ConsiderationResult ( ValueCurve.Evaluate( castTimeUnit ), 1.0f );

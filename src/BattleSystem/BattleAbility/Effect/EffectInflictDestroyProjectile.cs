@@ -45,9 +45,9 @@ namespace DalreDex.BattleSystem.BattleAbility.Effect
                     // Projectiles are matched by the hex containing their current world position,
                     // not by any grid position they store.
                     AxialCoordinate projectileCellPos = grid.GetGridPositionForWorldPosition(abilityInstance.transform.position);
-                    foreach (TargetEntry priform in a_TargetList)
+                    foreach (TargetEntry target in a_TargetList)
                     {
-                        if (projectileCellPos == priform.TargetGridCoordinate)
+                        if (projectileCellPos == target.TargetGridCoordinate)
                         {
                             abilityInstance.DestroyEntity();
                             // Break after destroying, because one match is enough and the entity

@@ -119,9 +119,9 @@ namespace DalreDex.BattleSystem.Turn.SelectorTool
             //Clear highlights.
             grid.HighlightAllTiles(ETileHighlightType.None);
 
-            foreach (HexTile position in m_TilesWithinRange)
+            foreach (HexTile tile in m_TilesWithinRange)
             {
-                grid.HighlightTile(position.GridPosition, ETileHighlightType.ValidMoveDestination);
+                grid.HighlightTile(tile.GridPosition, ETileHighlightType.ValidMoveDestination);
             }
 
             // An area of zero or less shows no attack preview.
@@ -129,9 +129,9 @@ namespace DalreDex.BattleSystem.Turn.SelectorTool
             {
                 AxialCoordinate selectedPosition = GetGridSelector().SelectedGridCoordinate;
 
-                foreach (HexTile position in grid.GetTilesInArea(selectedPosition, m_AreaOfEffect))
+                foreach (HexTile tile in grid.GetTilesInArea(selectedPosition, m_AreaOfEffect))
                 {
-                    grid.HighlightTile(position.GridPosition, ETileHighlightType.AttackableTile);
+                    grid.HighlightTile(tile.GridPosition, ETileHighlightType.AttackableTile);
                 }
             }
         }

@@ -44,18 +44,18 @@ namespace DalreDex.BattleSystem.Turn.SelectorTool
             //Clear highlights.
             grid.HighlightAllTiles(ETileHighlightType.None);
 
-            foreach(HexTile position in m_TilesWithinRange)
+            foreach(HexTile tile in m_TilesWithinRange)
             {
-                grid.HighlightTile(position.GridPosition, ETileHighlightType.ValidMoveDestination);
+                grid.HighlightTile(tile.GridPosition, ETileHighlightType.ValidMoveDestination);
             }
 
             AxialCoordinate selectedPosition = GetGridSelector().SelectedGridCoordinate;
 
             // Area preview around the selected tile. This is drawn after the range highlight so it
             // overrides it on overlapping tiles.
-            foreach (HexTile position in grid.GetTilesInArea(selectedPosition, m_Area))
+            foreach (HexTile tile in grid.GetTilesInArea(selectedPosition, m_Area))
             {
-                grid.HighlightTile(position.GridPosition, ETileHighlightType.AttackableTile);
+                grid.HighlightTile(tile.GridPosition, ETileHighlightType.AttackableTile);
             }
         }
 

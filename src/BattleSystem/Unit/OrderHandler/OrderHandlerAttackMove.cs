@@ -16,7 +16,7 @@ namespace DalreDex.BattleSystem.Unit.OrderHandler
     {
         private OrderAttackMove m_OrderMessage;
 
-        private SignalLink m_UnitDamagedSignalLink = new SignalLink();
+        private SignalLink m_UnitCollidedSignalLink = new SignalLink();
 
         private int m_NumAllowedAttacks;
 
@@ -37,7 +37,7 @@ namespace DalreDex.BattleSystem.Unit.OrderHandler
             ParentUnit.MovementComponent.MoveAlongPath(m_OrderMessage.Path);
             ParentUnit.MovementComponent.RegisterOnMoveFinishedHandler(OnMoveFinishedCallback);
 
-            ParentUnit.UnitMessageSignaller.Link<BattleUnitCollided>(ref m_UnitDamagedSignalLink, OnUnitCollided);
+            ParentUnit.UnitMessageSignaller.Link<BattleUnitCollided>(ref m_UnitCollidedSignalLink, OnUnitCollided);
             // Reset on every activation so each attack-move grants exactly one strike, however
             // many collisions follow.
             m_NumAllowedAttacks = 1;
@@ -49,7 +49,7 @@ namespace DalreDex.BattleSystem.Unit.OrderHandler
         protected override void OnDeactivate()
         {
             StopMovement();
-            ParentUnit.UnitMessageSignaller.Unlink<BattleUnitCollided>(ref m_UnitDamagedSignalLink);
+            ParentUnit.UnitMessageSignaller.Unlink<BattleUnitCollided>(ref m_UnitCollidedSignalLink);
         }
 
         private void OnMoveFinishedCallback(MoveResult a_MoveResult)

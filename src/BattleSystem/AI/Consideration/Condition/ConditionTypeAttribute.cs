@@ -9,9 +9,9 @@ namespace DalreDex.BattleSystem.AI.Consideration.Condition
 	[AttributeUsage ( AttributeTargets.Class, AllowMultiple = false )]
 	public class ConditionTypeAttribute : System.Attribute
 	{
-		public ConditionTypeAttribute ( EConditionType a_ConsiderationType )
+		public ConditionTypeAttribute ( EConditionType a_ConditionType )
 		{
-			ConditionType = a_ConsiderationType;
+			ConditionType = a_ConditionType;
 		}
 
 		public EConditionType ConditionType { get; private set; }

@@ -24,11 +24,11 @@ namespace DalreDex.BattleSystem.AI.Consideration.Curve
 			// fires.
 			Core.Pair<Type, CurveTypeAttribute>[] allClassesWithAttribute = AssemblyUtilities.GetAllClassesWithAttribute<CurveTypeAttribute>( false );
 
-			foreach( Core.Pair<Type, CurveTypeAttribute> type in allClassesWithAttribute )
+			foreach( Core.Pair<Type, CurveTypeAttribute> curPair in allClassesWithAttribute )
 			{
-				Core.Assert.Check( typeof(CurveBase).IsAssignableFrom( type.First ) , "ConsiderationCurve must derive from CurveBase" );
+				Core.Assert.Check( typeof(CurveBase).IsAssignableFrom( curPair.First ) , "ConsiderationCurve must derive from CurveBase" );
 
-				factory.RegisterType( type.Second.CurveType , type.First );
+				factory.RegisterType( curPair.Second.CurveType , curPair.First );
 			}
 
 			return factory;
