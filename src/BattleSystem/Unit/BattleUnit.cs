@@ -109,9 +109,7 @@ namespace DalreDex.BattleSystem.Unit
 
 		public void DestroyUnit()
 		{
-			// Named only so the assert reads as "must be alive".
-			const bool isAlive = true;
-			Assert.Check(BattleEntityIsAlive == isAlive, "Unit cannot be destroyed when it is already dead");
+			Assert.Check(BattleEntityIsAlive, "Unit cannot be destroyed when it is already dead");
 
 			DestroyEntity();
 		}

@@ -129,9 +129,8 @@ namespace DalreDex.BattleSystem.Unit
 
         private void DeactivateCurrentOrder()
         {
-            bool isActive = true;
             Assert.Check(m_CurrentActiveOrder != null, "Trying to deactivate current order but there is no current order");
-            Assert.Check(m_CurrentActiveOrder.IsActive == isActive, "Trying to deactivate current order which is already deactivated");
+            Assert.Check(m_CurrentActiveOrder.IsActive, "Trying to deactivate current order which is already deactivated");
             // Deactivate is called on the handler before the reference is dropped, so it can clean
             // up.
             m_CurrentActiveOrder.Deactivate();

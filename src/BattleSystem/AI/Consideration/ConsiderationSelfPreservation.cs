@@ -23,7 +23,7 @@ namespace DalreDex.BattleSystem.AI.Consideration
 			float result = 1.0f;
 
 			BattleUnitOrderManager orderManager = a_Context.Target.TargetUnit.OrderManager;
-			if ( orderManager.HasActiveOrder() && (EOrderHandlerType)orderManager.GetCurrentOrder().OrderHandlerType == EOrderHandlerType.AttackMove )
+			if ( orderManager.HasActiveOrder() && orderManager.GetCurrentOrder().OrderHandlerType == EOrderHandlerType.AttackMove )
 			{
 				OrderHandlerAttackMove targetOrder = (OrderHandlerAttackMove)orderManager.GetCurrentOrder();
 				if ( targetOrder.GetAttackAllowances() > 0 )

@@ -345,8 +345,7 @@ namespace DalreDex.BattleSystem.Unit.Movement
 
         public void DeregisterOnMoveFinishedHandler(OnMoveFinishedHandler a_Handler)
         {
-            bool contained = true;
-            Assert.Check(m_MoveFinishedHandlers.Contains(a_Handler) == contained,
+            Assert.Check(m_MoveFinishedHandlers.Contains(a_Handler),
                          "Trying to deregister move finished handler that is not registered"
             );
 
