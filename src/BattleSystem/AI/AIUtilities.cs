@@ -47,14 +47,14 @@ namespace DalreDex.BattleSystem.AI
 								// weights.
 								if( !hints.HasHint( pathNode.GridCoordinates ) )
 								{
-									hints.AddHint( pathNode.GridCoordinates, 4.0f );
+									hints.AddHint( pathNode.GridCoordinates, TilePathingHints.AIPathedPosition );
 								}
 							}
 						}
 					}
 					else if( !hints.HasHint( unit.GridPosition ) )
 					{
-						hints.AddHint( unit.GridPosition, 4.0f );
+						hints.AddHint( unit.GridPosition, TilePathingHints.AIPositionOccupied );
 					}
 				}
 			}

@@ -15,10 +15,10 @@ namespace DalreDex.BattleSystem.Grid {
 		private float m_HighlightTimer;
 		private float m_HighlightDuration = 0.75f;
 		/// <summary>
-		/// Indexed by the int value of ETileHighlightType, so the enum must have no more than five
-		/// values, all from 0 to 4.
+		/// Indexed by the int value of ETileHighlightType, so it holds one entry per type below
+		/// Highlight_Count.
 		/// </summary>
-		private float[] m_HighlightStrength = new float[ 5 ];
+		private float[] m_HighlightStrength = new float[ (int)ETileHighlightType.Highlight_Count ];
 		private List<MaterialEntry> m_HighlightMaterials = new List<MaterialEntry>();
 
 		class MaterialEntry {
@@ -33,8 +33,8 @@ namespace DalreDex.BattleSystem.Grid {
 		public void UpdateHighlights( float a_DeltaTime ) {
 			m_HighlightTimer += a_DeltaTime;
 			
-			// The bound 5 must match the length of m_HighlightStrength.
-			for( int i = 0; i < 5; i++ ) {
+			// The bound is the length of m_HighlightStrength.
+			for( int i = 0; i < m_HighlightStrength.Length; i++ ) {
 				if( i == (int) ETileHighlightType.None ) {
 					m_HighlightStrength[ i ] = 0;
 				} else {

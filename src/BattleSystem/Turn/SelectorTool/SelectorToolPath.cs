@@ -274,7 +274,7 @@ namespace DalreDex.BattleSystem.Turn.SelectorTool
                 {
                     // Tiles the cursor walks through one neighbour at a time get a 0.75 hint, so
                     // the preview follows the drawn route.
-                    m_PathingHints.AddHint(a_NewCoordinate, 0.75f);
+                    m_PathingHints.AddHint(a_NewCoordinate, TilePathingHints.PathSelectorToolPositionHint);
                 }
 
                 //Remove all pathfinding hints that are 'outside' of the tiles of the path.
