@@ -37,7 +37,7 @@ namespace DalreDex.UserInterface
 			for( int i=0; i<21; i++ )
 			{
 				if( a_Data.HasInputEvent( (EInputEvent)i ) && 
-					SendMessageMessageForInputEvent( (EInputEvent)i ) == EInputHandled.Yes )
+					SendMessageForInputEvent( (EInputEvent)i ) == EInputHandled.Yes )
 				{
 					++handledInput;
 				}
@@ -62,7 +62,7 @@ namespace DalreDex.UserInterface
 			}
 		}
 		
-		private EInputHandled SendMessageMessageForInputEvent( EInputEvent a_ButtonType )
+		private EInputHandled SendMessageForInputEvent( EInputEvent a_ButtonType )
 		{
 			bool handled = SignalEvent( new UIInputEvent( a_ButtonType ) );
 			

@@ -73,10 +73,10 @@ namespace DalreDex.UserInterface.Controller
         #region Private Members
 
         /// <summary>
-        /// Despite its name this is a first-in, first-out queue: queued lines are shown in the
+        /// This is a first-in, first-out queue: queued lines are shown in the
         /// order they were added.
         /// </summary>
-        private Queue<DialogEntry> m_DialogStack = new Queue<DialogEntry>();
+        private Queue<DialogEntry> m_DialogQueue = new Queue<DialogEntry>();
         private DialogBoxView m_View;
         private DialogSequenceFinishedAction m_OnDialogSequenceFinished;
 
@@ -100,8 +100,8 @@ namespace DalreDex.UserInterface.Controller
             }
             else
             {
-                // The dialog is already displaying text, add our dialog to the stack
-                m_DialogStack.Enqueue(new DialogEntry(a_Text));
+                // The dialog is already displaying text, add our dialog to the queue
+                m_DialogQueue.Enqueue(new DialogEntry(a_Text));
             }
         }
 
@@ -119,9 +119,9 @@ namespace DalreDex.UserInterface.Controller
         /// </summary>
         private void OnDialogDismissed()
         {
-            if (m_DialogStack.Count > 0)
+            if (m_DialogQueue.Count > 0)
             {
-                DialogEntry entry = m_DialogStack.Dequeue();
+                DialogEntry entry = m_DialogQueue.Dequeue();
 
                 m_View.PushDialogText(new LocalizedText(entry.Label));
             }

@@ -46,8 +46,8 @@ namespace DalreDex.UserInterface.Controller
             {
                 if (a_Selected)
                 {
-                    TextLabel testerLabel = new TextLabel(a_DescriptionLabel);
-                    m_DescriptionView.SetDescriptionLabel(testerLabel);
+                    TextLabel descriptionLabel = new TextLabel(a_DescriptionLabel);
+                    m_DescriptionView.SetDescriptionLabel(descriptionLabel);
                 }
             }, true, string.Empty);
         }
@@ -58,8 +58,8 @@ namespace DalreDex.UserInterface.Controller
             {
                 if (a_Selected)
                 {
-                    TextLabel testerLabel = new TextLabel(a_Ability.StaticData.DisplayDescriptionLabel);
-                    m_DescriptionView.SetDescriptionLabel(testerLabel);
+                    TextLabel descriptionLabel = new TextLabel(a_Ability.StaticData.DisplayDescriptionLabel);
+                    m_DescriptionView.SetDescriptionLabel(descriptionLabel);
                 }
             }, a_IsAvailable, a_Ability.StaticData.CastingCost.ToString());
         }

@@ -30,7 +30,7 @@ public class DialogBoxView : UserInterfaceViewBase, IUpdateable
 
 		// The history and timer are created before CreateFromStaticData, because the layout
 		// callbacks and updates expect them to exist.
-		m_HistoryStack = new Queue<LocalizedText>();
+		m_HistoryQueue = new Queue<LocalizedText>();
 		m_CharAddTimer = new TickedTimer( OnAddCharacters, m_Configuration.TickInterval );
 
 		m_CurrentDisplayText = new LocalizedText( string.Empty );
@@ -106,7 +106,7 @@ public class DialogBoxView : UserInterfaceViewBase, IUpdateable
 	{
 		StringBuilder currentMessage = new StringBuilder();
 
-		foreach( LocalizedText historyText in m_HistoryStack )
+		foreach( LocalizedText historyText in m_HistoryQueue )
 		{
 			currentMessage.Append( historyText.Text );
 			currentMessage.Append( "\n" );
@@ -128,15 +128,15 @@ public class DialogBoxView : UserInterfaceViewBase, IUpdateable
 		m_ReachedEnd = false;
 		m_NumCharactersInDisplay = 0;
 
-		//Only put items in the history stack if there's a need, otherwise just replace the current dialog text
+		//Only put items in the history queue if there's a need, otherwise just replace the current dialog text
 		if( m_CurrentDialogText != null && m_Configuration.NumMessagesInHistory > 0 )
 		{
-			if( m_HistoryStack.Count == m_Configuration.NumMessagesInHistory )
+			if( m_HistoryQueue.Count == m_Configuration.NumMessagesInHistory )
 			{
-				m_HistoryStack.Dequeue( );
+				m_HistoryQueue.Dequeue( );
 			}
 
-			m_HistoryStack.Enqueue( m_CurrentDialogText );
+			m_HistoryQueue.Enqueue( m_CurrentDialogText );
 		}
 
 		m_CurrentDialogText = a_Text;
@@ -197,7 +197,7 @@ public class DialogBoxView : UserInterfaceViewBase, IUpdateable
 	}
 
 	private Controller.DialogBoxController.DialogConfiguration m_Configuration;
-	private Queue<LocalizedText> m_HistoryStack;
+	private Queue<LocalizedText> m_HistoryQueue;
 	private LocalizedText m_CurrentDialogText;
 	private TickedTimer m_CharAddTimer;
 

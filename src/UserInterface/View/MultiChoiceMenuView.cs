@@ -19,7 +19,7 @@ namespace DalreDex.UserInterface.View
         const float BUTTON_HEIGHT = 24.0f;
 
         private GridController m_GridController = new GridController();
-        private List<TextCallbackPair> m_ChoiceList = new List<TextCallbackPair>();
+        private List<ButtonCallbackPair> m_ChoiceList = new List<ButtonCallbackPair>();
 
         public MultiChoiceMenuView() : base()
         {
@@ -38,7 +38,7 @@ namespace DalreDex.UserInterface.View
         {
             // The struct is copied into the list, but it holds the button by reference, so the
             // lambdas and the list refer to the same button.
-            TextCallbackPair entry;
+            ButtonCallbackPair entry;
             entry.m_CallbackID = a_CallbackID;
             entry.m_Button = UIElementFactory.Create("Button_Generic") as UIElementButton;
 
@@ -91,7 +91,7 @@ namespace DalreDex.UserInterface.View
         {
             int result = -1;
             bool callbackFound = false;
-            foreach(TextCallbackPair entry in m_ChoiceList)
+            foreach(ButtonCallbackPair entry in m_ChoiceList)
             {
                 if (entry.m_Button == a_Button)
                 {
@@ -111,7 +111,7 @@ namespace DalreDex.UserInterface.View
             GetController<MultiChoiceMenuController>().OnChoiceSelected(a_ChoiceIndex);
         }
 
-        private struct TextCallbackPair
+        private struct ButtonCallbackPair
         {
             public int m_CallbackID;
             public UIElementButton m_Button;

@@ -82,12 +82,12 @@ namespace DalreDex.UserInterface.Widget {
         private void SetStatisticData(float a_Current, float a_Maximum, ELabelID a_Prefix, UIElementLabel a_Label, UIElementProgressBar a_ProgressBar) {
             // The label reads "<localized name>: <formatted values>"; the bar gets current divided
             // by maximum, and a maximum of 0 gives NaN or infinity.
-            string maxString = UserInterfaceUtility.FormatStatisticText(a_Current, a_Maximum);
+            string statisticsString = UserInterfaceUtility.FormatStatisticText(a_Current, a_Maximum);
 
-            string spText = LocalizationTextManager.GetInstance().GetLocalizedText(new TextLabel(a_Prefix));
-            string spLabel = string.Format("{0}: {1}", spText, maxString);
+            string prefix = LocalizationTextManager.GetInstance().GetLocalizedText(new TextLabel(a_Prefix));
+            string labelText = string.Format("{0}: {1}", prefix, statisticsString);
 
-            a_Label.SetLabel(new LocalizedText(spLabel));
+            a_Label.SetLabel(new LocalizedText(labelText));
             a_ProgressBar.SetProgressUnit(a_Current / a_Maximum);
         }
 
