@@ -33,8 +33,8 @@ namespace DalreDex.UserInterface
         {			
 			int handledInput = 0;
 		
-			// Checks the first 21 values of EInputEvent in order.
-			for( int i=0; i<21; i++ )
+			// Checks every EInputEvent value in order.
+			for( int i=0; i < (int)EInputEvent.InputEvent_Max; i++ )
 			{
 				if( a_Data.HasInputEvent( (EInputEvent)i ) && 
 					SendMessageForInputEvent( (EInputEvent)i ) == EInputHandled.Yes )

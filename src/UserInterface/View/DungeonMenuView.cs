@@ -177,7 +177,7 @@ namespace DalreDex.UserInterface.View
                             m_AbilitySelector.EventHandlingEnabled = _Selected;
                             // Unselected ability list is dimmed to mid-grey, matching the party
                             // selector's Color.gray.
-                            m_AbilitySelector.BlendColor = _Selected ? Color.white : new Color(0.5f, 0.5f, 0.5f, 1.0f);
+                            m_AbilitySelector.BlendColor = _Selected ? Color.white : Color.gray;
                         });
                     break;
 
