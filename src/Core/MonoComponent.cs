@@ -19,14 +19,14 @@ namespace DalreDex.Core {
 		protected TYPE GetRequiredComponent<TYPE>() where TYPE : Component {
 			// Unity's overloaded == makes a destroyed or missing component compare equal to null
 			// here.
-			TYPE type = GetComponent<TYPE>();
-			if(type == null) {
+			TYPE component = GetComponent<TYPE>();
+			if(component == null) {
 				// Throws rather than logging, so a required dependency that is missing stops setup
 				// at once.
 				throw new MissingComponentException(
 					"Required component " + typeof(TYPE).Name + " not found on object " + this.gameObject.name);
 			}
-			return type;
+			return component;
 		}
 	}
 }

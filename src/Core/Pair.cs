@@ -18,11 +18,11 @@ namespace DalreDex.Core {
 		public override bool Equals(object obj) {
 			if(ReferenceEquals(this, obj)) return true;
 			
-			Pair<TYPE1, TYPE2> objAsIntPair = obj as Pair<TYPE1, TYPE2>;
-			if(objAsIntPair == null) return false;
+			Pair<TYPE1, TYPE2> other = obj as Pair<TYPE1, TYPE2>;
+			if(other == null) return false;
 			
-			if( !object.Equals(this.First, objAsIntPair.First) ||
-				!object.Equals(this.Second, objAsIntPair.Second))
+			if( !object.Equals(this.First, other.First) ||
+				!object.Equals(this.Second, other.Second))
 				return false;
 				
 			return true;

@@ -9,9 +9,9 @@ namespace DalreDex.Messages
   {
     private MessageHandler<MESSAGETYPE> m_MessageHandlerDelegate;
 
-    public MessageHandlerStorage(MessageHandler<MESSAGETYPE> a_Message)
+    public MessageHandlerStorage(MessageHandler<MESSAGETYPE> a_MessageHandler)
     {
-      m_MessageHandlerDelegate = a_Message;
+      m_MessageHandlerDelegate = a_MessageHandler;
     }
 
     public void HandleMessage(MessageBase a_Message)

@@ -25,12 +25,12 @@ namespace DalreDex.Saving
         }       
       }
 
-      // Read / Write the path.
-      string tempPath = a_Header.ComponentTypeName;
+      // Read / Write the component type name.
+      string tempTypeName = a_Header.ComponentTypeName;
       // Field order (type name, then version) is the on-disk format and must match between read
       // and write.
-      Serialize(ref tempPath);
-      a_Header.ComponentTypeName = tempPath;
+      Serialize(ref tempTypeName);
+      a_Header.ComponentTypeName = tempTypeName;
 
       // Read / Write the save object version.
       int tempVersion = (int)a_Header.SaveVersionID;

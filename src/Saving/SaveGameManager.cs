@@ -22,15 +22,15 @@ namespace DalreDex.Saving
             saveGame.PartyState = gameStateDungeon.PartySaveData;
             saveGame.PlayerState = gameStateDungeon.PlayerSaveData;
 
-            SaveGameFile fileLocation = new SaveGameFile();
+            SaveGameFile saveFile = new SaveGameFile();
             // The relative path resolves against the process working directory.
-            fileLocation.OpenFileForSaving("SaveGame.sav");
+            saveFile.OpenFileForSaving("SaveGame.sav");
 
-            saveGame.PlayerState.SaveTo(fileLocation.Serializer);
-            saveGame.PartyState.SaveTo(fileLocation.Serializer);
-            saveGame.DungeonState.SaveTo(fileLocation.Serializer);
+            saveGame.PlayerState.SaveTo(saveFile.Serializer);
+            saveGame.PartyState.SaveTo(saveFile.Serializer);
+            saveGame.DungeonState.SaveTo(saveFile.Serializer);
 
-            fileLocation.Close();
+            saveFile.Close();
         }
 
         /// <summary>
@@ -41,8 +41,8 @@ namespace DalreDex.Saving
         {
             SaveGame saveGame = null;
 
-            SaveGameFile fileLocation = new SaveGameFile();
-            bool saveGameOk = fileLocation.OpenFileForLoading("SaveGame.sav");
+            SaveGameFile saveFile = new SaveGameFile();
+            bool saveGameOk = saveFile.OpenFileForLoading("SaveGame.sav");
 
             if (saveGameOk)
             {
@@ -53,12 +53,12 @@ namespace DalreDex.Saving
 
                 // Must match the order used in SaveGame, because chunks are read back to back from
                 // one stream.
-                saveGame.PlayerState.LoadFrom(fileLocation.Serializer);
-                saveGame.PartyState.LoadFrom(fileLocation.Serializer);
-                saveGame.DungeonState.LoadFrom(fileLocation.Serializer);
+                saveGame.PlayerState.LoadFrom(saveFile.Serializer);
+                saveGame.PartyState.LoadFrom(saveFile.Serializer);
+                saveGame.DungeonState.LoadFrom(saveFile.Serializer);
             }
 
-            fileLocation.Close();
+            saveFile.Close();
 
             return saveGame;
         }

@@ -18,7 +18,7 @@ namespace DalreDex.Utility
 		}
 
 		//*****************************
-		/// <returns>Item1: Found type, Item2: Attribute</returns>
+		/// <returns>First: found type, Second: attribute</returns>
 		public static Pair<Type, ATTRIBUTE_TYPE>[]		GetAllClassesWithAttribute<ATTRIBUTE_TYPE>( bool a_SearchAllLoadedAssemblies )
 		{   
 			List<Pair<Type, ATTRIBUTE_TYPE>> l_FoundTypeList	= new List<Pair<Type, ATTRIBUTE_TYPE>>();

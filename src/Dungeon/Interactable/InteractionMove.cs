@@ -142,13 +142,13 @@ namespace DalreDex.Dungeon.Interactable
 			
 				transform.localPosition = SnapPosition( transform.localPosition );
 
-				RaycastHit rcThisUnused;
+				RaycastHit floorHit;
 				// The short upward offset keeps the ray from starting inside the floor the block
 				// rests on.
-				bool hasFloorBelow = Physics.Raycast( transform.position + Vector3.up * RAYCAST_HEIGHT_OFFSET_EPSILON, Vector3.down, out rcThisUnused );
+				bool hasFloorBelow = Physics.Raycast( transform.position + Vector3.up * RAYCAST_HEIGHT_OFFSET_EPSILON, Vector3.down, out floorHit );
 
 				// If the ray hits nothing, the block is unsupported and falls.
-				if( hasFloorBelow && rcThisUnused.distance < MINIMUM_FALL_DISTANCE )
+				if( hasFloorBelow && floorHit.distance < MINIMUM_FALL_DISTANCE )
 				{
 					m_ParentGrid.NotifyObjectMoved();
 				}

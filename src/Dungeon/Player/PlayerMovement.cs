@@ -414,7 +414,7 @@ namespace DalreDex.Dungeon.Player
         {
           float[] raycastOffsets = new float[] { -0.9f, 0.0f, 0.9f };
 
-          bool canJumpToTarget = false;
+          bool isJumpPathBlocked = false;
           Vector3 offsetDirection = Vector3.Cross(alignedMoveDirection, Vector3.up);
           foreach (float offset in raycastOffsets)
           {
@@ -423,12 +423,12 @@ namespace DalreDex.Dungeon.Player
 
             if (worldHit.collider != null)
             {
-              canJumpToTarget = true;
+              isJumpPathBlocked = true;
               break;
             }
           }
 
-          if (!canJumpToTarget)
+          if (!isJumpPathBlocked)
           {
             out_JumpDestination = transform.position + GetCenteredPlatformPosition(alignedMoveDirection * m_JumpDistance);
             canJump = true;

@@ -217,8 +217,8 @@ namespace DalreDex.Dungeon.UtilityAbility
 
             foreach ( InteractableObject interactionObject in m_InteractableList )
             {
-                Vector3 dirToPlayer = interactionObject.transform.position - a_CasterPosition;
-                float dot = Vector3.Dot( dirToPlayer.normalized, a_CasterForward );
+                Vector3 dirToObject = interactionObject.transform.position - a_CasterPosition;
+                float dot = Vector3.Dot( dirToObject.normalized, a_CasterForward );
 
                 if ( dot > bestCandidateDot )
                 {

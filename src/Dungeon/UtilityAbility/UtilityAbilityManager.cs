@@ -35,10 +35,10 @@ namespace DalreDex.Dungeon.UtilityAbility
 
             // Abilities are built once, in the constructor; an ability instance is shared by every
             // cast of that ability.
-            foreach ( UtilityAbilityData dirtyAbility in allAbilities )
+            foreach ( UtilityAbilityData abilityData in allAbilities )
             {
-                UtilityAbilityBase cookedAbility = UtilityAbilityFactory.CreateFromStaticData( dirtyAbility );
-                m_AbilityList.Add( cookedAbility );
+                UtilityAbilityBase ability = UtilityAbilityFactory.CreateFromStaticData( abilityData );
+                m_AbilityList.Add( ability );
             }
         }
         /// <summary>
