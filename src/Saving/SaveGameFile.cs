@@ -78,9 +78,9 @@ namespace DalreDex.Saving
                     CurrentSaveVersionId = (ESaveVersionId)versionId;
                     Debug.Log("Using save version " + CurrentSaveVersionId.ToString());
 
-                    // Any version ID above 0 counts as newer and is refused. This check has to be
-                    // raised whenever a new ESaveVersionId is added.
-                    if ((int)CurrentSaveVersionId > 0)
+                    // Any version ID above SAVE_VERSION_LATEST counts as newer and is refused. The check
+                    // follows SAVE_VERSION_LATEST, so it stays current when that is repointed.
+                    if (CurrentSaveVersionId > ESaveVersionId.SAVE_VERSION_LATEST)
                     {
                         Debug.LogError("Could not load save file. Save game was made with a newer version of the game.");
                         result = false;

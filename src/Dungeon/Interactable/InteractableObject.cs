@@ -7,7 +7,7 @@ namespace DalreDex.Dungeon.Interactable
 {
 	/// <summary>
 	/// Holds at most one interaction per InteractionType, indexed by the enum value; the array
-	/// length of 3 limits the enum to values 0 to 2.
+	/// length of InteractionTypeCount limits the enum to values below InteractionTypeCount.
 	/// </summary>
 	public class InteractableObject : DungeonObjectComponent
 	{
@@ -15,7 +15,7 @@ namespace DalreDex.Dungeon.Interactable
 
 		public InteractableObject()
 		{
-			m_InteractionList = new InteractionBase[3];
+			m_InteractionList = new InteractionBase[(int)InteractionType.InteractionTypeCount];
 		}
 
 		#region serialization
@@ -36,7 +36,7 @@ namespace DalreDex.Dungeon.Interactable
 			// OnComponentDestroyed sends the matching removal.
 			GetComponent<DungeonObject>().AttachedDungeonManager.DungeonMessageSignaller.Signal( new DungeonInteractableObjectCreatedMessage( this ) );
 
-			for( int i = 0; i < 3; ++i )
+			for( int i = 0; i < (int)InteractionType.InteractionTypeCount; ++i )
 			{
 				m_InteractionList[i] = null;
 			}

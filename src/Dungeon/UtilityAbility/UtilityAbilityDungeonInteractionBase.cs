@@ -213,7 +213,7 @@ namespace DalreDex.Dungeon.UtilityAbility
             InteractableObject bestCandidate = null;
             // 0.707 is about cos 45°, so only objects within 45° of the forward vector qualify;
             // ties keep the earlier object.
-            float bestCandidateDot = 0.707f; // Take only stuff within a cone in front of player.
+            float bestCandidateDot = UtilityAbilityManager.AbilityCastSelectionDotWidth; // Take only stuff within a cone in front of player.
 
             foreach ( InteractableObject interactionObject in m_InteractableList )
             {
