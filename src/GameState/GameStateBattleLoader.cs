@@ -32,7 +32,7 @@ namespace DalreDex.GameState
         private const EFactionID PLAYER_PARTY_FACTION_ID = EFactionID.Player;
 
         /// <summary>
-        /// The encounter is looked up by the enum's name, so each EEncounterType value needs static
+        /// The encounter is looked up by the enum's name, so each EEncounterID value needs static
         /// data keyed by that exact text.
         /// </summary>
         public GameStateBattleLoader(GameStateParametersBattleLoader a_Parameters) : base(EGameStateType.BattleLoader)

@@ -189,15 +189,15 @@ namespace DalreDex.StaticData
 
         public override void Deserialize(StaticDataSerializer a_Serializer)
         {
-            object logicType = EffectType;
-            a_Serializer.Serialize(typeof(EEffectType), ref logicType);
-            EffectType = (EEffectType)logicType;
+            object effectType = EffectType;
+            a_Serializer.Serialize(typeof(EEffectType), ref effectType);
+            EffectType = (EEffectType)effectType;
 
             // Attributes are always present in the stream and have no presence flag, unlike
             // visuals and filters.
-            EffectAttributeData propertyArray = new EffectAttributeData();
-            propertyArray.Deserialize(a_Serializer);
-            Attributes = propertyArray;
+            EffectAttributeData attributes = new EffectAttributeData();
+            attributes.Deserialize(a_Serializer);
+            Attributes = attributes;
 
             // Visuals and TargetFilters stay null when their flags are false. That differs from
             // the empty arrays used for the AIActionData lists.

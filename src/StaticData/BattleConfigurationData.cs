@@ -43,11 +43,11 @@ namespace DalreDex.StaticData
             TurnEaseTime = (float)turnEaseTime;
 
             // Game Speeds
-            int numDelays = 0;
+            int numGameSpeeds = 0;
             // A count of 0 gives an empty GameSpeeds array.
-            a_Serializer.Serialize(ref numDelays);
-            GameSpeeds = new float[numDelays];
-            for (int i = 0; i < numDelays; ++i)
+            a_Serializer.Serialize(ref numGameSpeeds);
+            GameSpeeds = new float[numGameSpeeds];
+            for (int i = 0; i < numGameSpeeds; ++i)
             {
                 object speed = GameSpeeds[i];
                 a_Serializer.Serialize(typeof(float), ref speed);

@@ -34,9 +34,9 @@ namespace DalreDex.StaticData
 			Encounters = new EncounterTypes[numEncounters];
 			for( int i = 0; i < numEncounters; ++i )
 			{
-				EncounterTypes attribute = new EncounterTypes();
-				attribute.Deserialize( a_Serializer );
-				Encounters[i] = attribute;								
+				EncounterTypes entry = new EncounterTypes();
+				entry.Deserialize( a_Serializer );
+				Encounters[i] = entry;								
 			}
 		}
 		

@@ -118,7 +118,7 @@ namespace DalreDex.TestCases
             // Calculate difference between target and source position
             Vector3 posDelta = a_TargetPosition - a_SourcePosition;
 
-            // Calculate target velocity by multiplying the direction with its speed (a_TargetVelocity * a_TargetSpeed = "Target Velocity" in m/s)
+            // Calculate target velocity by multiplying the direction with its speed (a_TargetDirection * a_TargetSpeed = "Target Velocity" in m/s)
             Vector3 targetVelocity = a_TargetDirection * a_TargetSpeed; 
 
             // We do not have to take the source velocity into account as we can assume the pursuer

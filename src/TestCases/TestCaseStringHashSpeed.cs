@@ -24,7 +24,7 @@ namespace DalreDex.TestCases
             //********************************************
             // CRC32
             //********************************************
-            byte[] str = Encoding.UTF8.GetBytes(testStr);
+            byte[] testBytes = Encoding.UTF8.GetBytes(testStr);
 
             // The string is turned into UTF-8 bytes once outside the loops, so the CRC timings
             // leave out encoding. DBJ2 takes the string itself.
@@ -36,7 +36,7 @@ namespace DalreDex.TestCases
                 for (int i = 0; i < iterations; ++i)
                 {
                     // Test Start
-                    uint hash = Crc32.Compute(str);
+                    uint hash = Crc32.Compute(testBytes);
                     // The result is used so the hash call is not dropped as dead code.
                     hash++;
                     // Test End
@@ -58,7 +58,7 @@ namespace DalreDex.TestCases
                 for (int i = 0; i < iterations; ++i)
                 {
                     // Test Start
-                    ulong hash = Crc64ECMA.Compute(str);
+                    ulong hash = Crc64ECMA.Compute(testBytes);
                     hash++;
                     // Test End
                 }

@@ -13,7 +13,7 @@ namespace DalreDex.TestCases
     /// </summary>
     public class UserInterfaceDungeonMenuTest : MonoBehaviour
     {
-        private DungeonMenuController m_WidgetTestController;
+        private DungeonMenuController m_DungeonMenuController;
 
         private void Start()
         {
@@ -26,7 +26,7 @@ namespace DalreDex.TestCases
         {
             // The menu is built on the first Update, not in Start, so it comes after the state
             // changes have taken effect.
-            if (m_WidgetTestController == null)
+            if (m_DungeonMenuController == null)
             {
                 CreateMenuController();
             }
@@ -34,19 +34,19 @@ namespace DalreDex.TestCases
 
         private void CreateMenuController()
         {
-            m_WidgetTestController = new DungeonMenuController();
+            m_DungeonMenuController = new DungeonMenuController();
             // The party is the one the game builds by default: from an empty party chunk, which
             // falls back to the configured default members.
             PartyManager partyManager = new PartyManager();
             partyManager.CreateFromSaveChunk(new SaveGameChunkParty());
             // The cast function and the quickbar are null; only the party and the opening page
             // are set.
-            m_WidgetTestController.Config(null, partyManager, null, EDungeonMenu.Ability);
+            m_DungeonMenuController.Config(null, partyManager, null, EDungeonMenu.Ability);
         }
 
         private void DestroyController()
         {
-            m_WidgetTestController.Destroy();
+            m_DungeonMenuController.Destroy();
         }
     }
 }

@@ -30,16 +30,16 @@ namespace DalreDex.TestCases
 
         private void CreateMenuController()
         {
-            MultiChoiceMenuController m_Controller = new MultiChoiceMenuController();
+            MultiChoiceMenuController controller = new MultiChoiceMenuController();
 
-            m_Controller.AddChoice(new TextLabel(ELabelID.Label_Invalid), OnChoice1Selected);
-            m_Controller.AddChoice(new TextLabel(ELabelID.Generic_Back), OnChoice2Selected);
-            m_Controller.AddChoice(new TextLabel(ELabelID.Generic_Continue), OnChoice3Selected);
+            controller.AddChoice(new TextLabel(ELabelID.Label_Invalid), OnChoice1Selected);
+            controller.AddChoice(new TextLabel(ELabelID.Generic_Back), OnChoice2Selected);
+            controller.AddChoice(new TextLabel(ELabelID.Generic_Continue), OnChoice3Selected);
 
             // A new menu takes the current anchor, so it opens where the last S press left it.
-            m_Controller.SetAnchor(m_CurrentMenuAnchor, 0, 0);
+            controller.SetAnchor(m_CurrentMenuAnchor, 0, 0);
 
-            m_MenuControllerstack.Push(m_Controller);
+            m_MenuControllerstack.Push(controller);
         }
 
         private MultiChoiceMenuController GetActiveController()

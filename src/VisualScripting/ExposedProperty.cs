@@ -31,7 +31,7 @@ namespace DalreDex.VisualScripting
             return (TYPE)m_Property.GetValue(OwnerObject, null);
         }
 
-        public override void SetValue<TYPE>(TYPE a_Type)
+        public override void SetValue<TYPE>(TYPE a_Value)
         {
 
             Assert.Check(m_Property.PropertyType == typeof(TYPE) || m_Property.PropertyType.IsSubclassOf(typeof(TYPE)),
@@ -39,7 +39,7 @@ namespace DalreDex.VisualScripting
 
             // Goes through the property setter, so side effects such as volume callback
             // registration run on load.
-            m_Property.SetValue(OwnerObject, a_Type, null);
+            m_Property.SetValue(OwnerObject, a_Value, null);
         }
     }
 }

@@ -46,6 +46,6 @@ namespace DalreDex.VisualScripting
 
         public abstract TYPE GetValue<TYPE>();
 
-        public abstract void SetValue<TYPE>(TYPE a_Type);
+        public abstract void SetValue<TYPE>(TYPE a_Value);
     }
 }

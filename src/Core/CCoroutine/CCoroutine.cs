@@ -7,7 +7,7 @@ namespace DalreDex.Core.CCoroutine {
     // what is allowed
     public class CCoroutine {
         /// <summary>
-        /// Initializing and Paused are never assigned in the shown code; only Running,
+        /// Initializing and Paused are never assigned; only Running,
         /// WaitingForNested and Stopped occur.
         /// </summary>
         private enum CoroutineState {
