@@ -119,10 +119,9 @@ namespace DalreDex.StaticData
                         {
                             // Each element starts from the array default value and is replaced by
                             // what the serializer returns.
-                            Array elementArray = objectArray;
-                            object element = elementArray.GetValue(i);
+                            object element = objectArray.GetValue(i);
                             a_Serializer.Serialize(valueType, ref element);
-                            elementArray.SetValue(element, i);
+                            objectArray.SetValue(element, i);
                         }
                     }
                     else

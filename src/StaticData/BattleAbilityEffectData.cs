@@ -114,10 +114,9 @@ namespace DalreDex.StaticData
                             Array objectArray = (Array)value;
                             for (int i = 0; i < arrayLength; i++)
                             {
-                                Array elementArray = objectArray;
-                                object element = elementArray.GetValue(i);
+                                object element = objectArray.GetValue(i);
                                 a_Serializer.Serialize(valueType, ref element);
-                                elementArray.SetValue(element, i);
+                                objectArray.SetValue(element, i);
                             }
                         }
                         else

@@ -113,7 +113,7 @@ namespace DalreDex.StaticData
 							object[] arrayValue = ( object[] )attributeValue;								
 							for( int j = 0; j < arrayLength; ++j )
 							{
-								arrayValue[j] = ( StaticDataStructure )Activator.CreateInstance( attributeValueType );
+								arrayValue[j] = Activator.CreateInstance( attributeValueType );
 								( ( StaticDataStructure ) arrayValue[j] ).Deserialize( a_Serializer );
 							}																		
 						}

@@ -51,7 +51,7 @@ namespace DalreDex.TestCases
         {
             // The path is relative to a Resources folder and has no file extension. A missing
             // asset logs an error on every OnGUI call.
-            Texture2D tex = (Texture2D)Resources.Load<Texture2D>(a_ImagePath);
+            Texture2D tex = Resources.Load<Texture2D>(a_ImagePath);
             if (tex != null)
             {
                 // The image is drawn as a 128 by 128 square in the top right corner.
