@@ -66,7 +66,7 @@ namespace DalreDex.TestCases
             else if (Input.GetKeyDown(KeyCode.S))
             {
                 // Change menu anchor with each key press
-                m_CurrentMenuAnchor = (EAnchorAlign)(((int)m_CurrentMenuAnchor + 1) % 9);
+                m_CurrentMenuAnchor = (EAnchorAlign)(((int)m_CurrentMenuAnchor + 1) % (int)EAnchorAlign.AnchorPosition_Count);
                 if (GetActiveController() != null)
                 {
                     GetActiveController().SetAnchor(m_CurrentMenuAnchor, 0, 0);
