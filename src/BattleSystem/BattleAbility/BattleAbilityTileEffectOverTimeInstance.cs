@@ -58,6 +58,9 @@ namespace DalreDex.BattleSystem.BattleAbility
         //! Battle units that left the area
         private List<BattleUnit> m_BattleUnitsLeft = new List<BattleUnit>(8);
 
+        //! Net entries minus leaves of each unit in this frame, reused every update
+        private Dictionary<BattleUnit, int> m_NetCounts = new Dictionary<BattleUnit, int>();
+
         //! Constructor
         public BattleAbilityTileEffectOverTimeInstance()
         {
@@ -155,20 +158,19 @@ namespace DalreDex.BattleSystem.BattleAbility
         {
             // Entries and leaves of a unit in one frame are balanced against each other; only the
             // net result registers or deregisters it.
-            Dictionary<BattleUnit, int> netCounts = new Dictionary<BattleUnit, int>();
             foreach (BattleUnit unit in m_BattleUnitsEntered)
             {
                 int count;
-                netCounts.TryGetValue(unit, out count);
-                netCounts[unit] = count + 1;
+                m_NetCounts.TryGetValue(unit, out count);
+                m_NetCounts[unit] = count + 1;
             }
             foreach (BattleUnit unit in m_BattleUnitsLeft)
             {
                 int count;
-                netCounts.TryGetValue(unit, out count);
-                netCounts[unit] = count - 1;
+                m_NetCounts.TryGetValue(unit, out count);
+                m_NetCounts[unit] = count - 1;
             }
-            foreach (KeyValuePair<BattleUnit, int> pair in netCounts)
+            foreach (KeyValuePair<BattleUnit, int> pair in m_NetCounts)
             {
                 if (pair.Value > 0)
                 {
@@ -183,6 +185,7 @@ namespace DalreDex.BattleSystem.BattleAbility
             // Both lists are cleared together once the frame's events have been balanced.
             m_BattleUnitsEntered.Clear();
             m_BattleUnitsLeft.Clear();
+            m_NetCounts.Clear();
         }
 
         void RegisterActiveUnit(BattleUnit a_Unit)
