@@ -154,11 +154,12 @@ namespace DalreDex.BattleSystem
 		}
 		
 		/// <summary>
-		/// Every label rises straight up; DIRECTION_RANDOM_MAX_OFFSET is not applied here.
+		/// Every label rises up with a random sideways drift of at most
+		/// DIRECTION_RANDOM_MAX_OFFSET on x and z, so labels spawned together do not overlap.
 		/// </summary>
 		private Vector3 GetDirectionVector()
 		{
-			return Vector3.up;
+			return Vector3.up + new Vector3(Random.Range(-DIRECTION_RANDOM_MAX_OFFSET, DIRECTION_RANDOM_MAX_OFFSET), 0.0f, Random.Range(-DIRECTION_RANDOM_MAX_OFFSET, DIRECTION_RANDOM_MAX_OFFSET));
 		}
 
 		private Color GetColorForTextType(ETextType a_TextType)

@@ -1,11 +1,14 @@
 using System;
 using System.Linq;
 using DalreDex.BattleSystem;
+using DalreDex.BattleSystem.AI;
+using DalreDex.BattleSystem.AI.Consideration;
 using DalreDex.BattleSystem.BattleAbility;
 using DalreDex.BattleSystem.BattleAbility.Effect;
 using DalreDex.BattleSystem.TargetFilter;
 using DalreDex.BattleSystem.Unit;
 using DalreDex.BattleSystem.Unit.OrderHandler;
+using DalreDex.BattleSystem.Unit.Orders;
 using DalreDex.Core;
 using DalreDex.Core.Factory;
 using DalreDex.StaticData;
@@ -50,7 +53,8 @@ namespace Game.Tests
             TestScene.Run("press Down", "press Down", "press Confirm", "wait 30", "press Down", "press Confirm", "mouse 512 552", "wait 10", "press Confirm");
             Assert.Equal(10.0f, Unit("PlayerCaster").Statistics.GetCurrentMana());
             screen = TestScene.Run("wait 180", "screen");
-            Assert.Contains("\"35 / 60\"", screen);
+            // The seeded 50 % roll burns the bat: 25 from the fireball, then one burn tick of 3.
+            Assert.Contains("\"32 / 60\"", screen);
             Assert.Contains("\"25\" color=(1.00,0.00,0.00,1.00)", screen);
             Assert.True(Unit("CaveCrab").Statistics.GetCurrentHealth() < 80.0f);
         }
@@ -100,6 +104,11 @@ namespace Game.Tests
             Assert.False(caster.Statistics.HasStatusEffect(EStatusEffectType.Poison));
             Assert.Equal(batHurt, bat.Statistics.GetCurrentHealth());
             Assert.True(bat.Statistics.HasStatusEffect(EStatusEffectType.Poison));
+
+            // The caster's damage and heal labels, spawned on it in one frame, drift apart as they rise.
+            string[] screen = TestScene.Run("wait 60", "screen").Split('\n');
+            Func<string, string> rect = label => screen.Single(l => l.Contains(label)).Split(')')[0];
+            Assert.NotEqual(rect("\"50\" color=(1.00,0.00,0.00"), rect("\"30\" color=(0.00,0.90,0.00"));
         }
 
         [Fact]
@@ -119,6 +128,27 @@ namespace Game.Tests
             Assert.Equal(45.0f, bat.Statistics.GetCurrentHealth());
             Assert.False(bat.Statistics.HasStatusEffect(EStatusEffectType.Burn));
             Assert.DoesNotContain("tex=Burn ", TestScene.Run("wait 1", "screen"));
+        }
+
+        /// <summary>
+        /// Alex's RegeneratingDrop being cast on the hurt caster is predicted on the caster's tile,
+        /// its entries adding up to the whole 30, so another drop of 30 there would fill nothing.
+        /// </summary>
+        [Fact]
+        public void AHealBeingCastIsPredictedOnItsTargetTileAndCountsAgainstAnotherHealThere()
+        {
+            StartBattle();
+            BattleUnit caster = Unit("PlayerCaster");
+            BattleAbilityBase drop = Ability(EBattleAbilityID.RegeneratingDrop);
+            caster.Statistics.DealSpellDamage(Unit("Bat"), 30.0f);
+            Unit("Alex").OrderManager.SendOrder(new OrderCastAbility(drop, caster.transform.position), BattleUnitOrderManager.EOrderQueuePlacement.ReplaceQueue);
+            TestScene.Run("wait 1");
+            AIPredictedEffects predicted = new AIPredictedEffects(BattleManager.GetInstance().EntityManager);
+            Assert.Equal(30.0f, predicted.FindTileEntry(caster.GridPosition).GetEffectEntries().Sum(e => e.RawEffects.Heal));
+
+            TargetList units = new TargetList(new TargetEntry(caster.GridPosition, caster));
+            DecisionContext context = new DecisionContext(caster, units.First(), drop, drop.CalculateRawUnitEffects(caster, caster.GridPosition, units), 4.0f, units, predicted);
+            Assert.Equal(0.0f, ConsiderationFactory.CreateFromStaticData(EAIConsiderationID.HealStrengthFriendly).Evaluate(context).BasePriority);
         }
 
         /// <summary>A DestroyProjectile effect of the given group, written and read as static data.</summary>

@@ -11,6 +11,7 @@ using DalreDex.BattleSystem.Unit.Orders;
 using DalreDex.BattleSystem.WinLossCondition;
 using DalreDex.Core.Signal;
 using DalreDex.StaticData;
+using DalreDex.Statistics;
 using static Game.Tests.BattleTests;
 
 namespace Game.Tests
@@ -65,6 +66,19 @@ namespace Game.Tests
             Assert.Equal(28.0f, BattleDamageCalculator.CalculateMeleeDamage(Unit("Alex"), Unit("Bat")));
             Assert.Equal(15.0f, BattleDamageCalculator.CalculateMeleeDamage(Unit("Bat"), Unit("Alex")));
             Assert.Equal(25.0f, BattleDamageCalculator.CalculateSpellDamage(Unit("Alex"), Unit("CaveCrab"), 25.0f));
+
+            // Alex and the bat at 20 strike each other at once: Alex's hit lands first and downs
+            // the bat, whose hit in the same frame then deals nothing.
+            Unit("Bat").Statistics.DealSpellDamage(Unit("Alex"), 40.0f);
+            Unit("Alex").MeleeAttack(Unit("Bat"));
+            Unit("Bat").MeleeAttack(Unit("Alex"));
+            // Alex and the caster wait, so game time runs and both attacks play out.
+            TestScene.Run(PickWait);
+            TestScene.Run("wait 60");
+            TestScene.Run(PickWait);
+            TestScene.Run("wait 60");
+            Assert.True(Unit("Bat").Statistics.HasStatusEffect(EStatusEffectType.Downed));
+            Assert.Equal(100.0f, Unit("Alex").Statistics.GetCurrentHealth());
         }
 
         [Fact]

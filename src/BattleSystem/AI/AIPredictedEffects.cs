@@ -133,14 +133,17 @@ namespace DalreDex.BattleSystem.AI
 
 		private void		AddEntriesForAbility( float a_TimeToEffect, Vector3 a_SourcePosition, Vector3 a_Target, BattleAbilityBase a_Ability )
 		{
-			// Only projectile abilities are recorded; instant casts add no entry.
+			// A cast lands on its target tile when it ends; a projectile only after its flight from
+			// the caster to the target, at its speed.
 			if( a_Ability.StaticData.Projectile != null )
 			{
-				HexGrid grid				= MonoSingleton< BattleManager >.GetInstance().Grid;
-
-				TileEntry targetEntry		= GetOrCreateTileEntry( grid.GetGridPositionForWorldPosition( a_Target ) );
-				AddEffectEntriesForAbility( a_TimeToEffect, targetEntry, a_Ability );
+				a_TimeToEffect				+= ( a_Target - a_SourcePosition ).magnitude / a_Ability.StaticData.Projectile.Speed;
 			}
+
+			HexGrid grid					= MonoSingleton< BattleManager >.GetInstance().Grid;
+
+			TileEntry targetEntry			= GetOrCreateTileEntry( grid.GetGridPositionForWorldPosition( a_Target ) );
+			AddEffectEntriesForAbility( a_TimeToEffect, targetEntry, a_Ability );
 		}
 
 		private void		AddEntriesForProjectileInstance( BattleAbilityInstanceProjectile a_Projectile )

@@ -166,8 +166,8 @@ namespace DalreDex.BattleSystem.Unit
 			attackAnimation.RegisterCallback(() =>
 			{
 				// Damage lands halfway through the animation, and only if the attacker is still
-				// alive then.
-				if (BattleEntityIsAlive == true)
+				// alive (not downed) then.
+				if (BattleEntityIsAlive == true && Statistics.IsAlive())
 				{
 					Assert.Check(a_Target.Faction.GetRelationTo(Faction.FactionID) == EFactionRelation.Enemy, "Trying to attack a friendly or neutral unit");
 

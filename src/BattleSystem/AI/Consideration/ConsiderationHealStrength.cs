@@ -38,13 +38,12 @@ namespace DalreDex.BattleSystem.AI.Consideration
 						if ( effect.EvaluateTarget( context, new TargetEntry( curUnitEffect.Coordinate, curUnitEffect.BattleUnit ) ) )
 						{
 							// Only damage landing before this cast finishes is subtracted; healing
-							// counts whatever its timing. Each matching effect overwrites rather
-							// than adds.
+							// counts whatever its timing. Matching effects add up.
 							if ( effect.TimeToEffect < a_Context.Ability.StaticData.CastTime )
 							{
-								existingDamage = effect.RawEffects.Damage;
+								existingDamage += effect.RawEffects.Damage;
 							}
-							existingHeal = effect.RawEffects.Heal;
+							existingHeal += effect.RawEffects.Heal;
 						}
 					}
 				}
