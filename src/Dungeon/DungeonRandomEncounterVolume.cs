@@ -28,8 +28,8 @@ namespace DalreDex.Dungeon
                 // parse the string value if we have not already done so
                 if (!m_EncounterParsed)
                 {
-                    // The flag is never set, so the name is parsed again on every call.
                     m_EncounterSettingsID = (ERandomEncounterTypeID)StringParser.ParseEnum(typeof(ERandomEncounterTypeID), m_RandomEncounterTypeName);
+                    m_EncounterParsed = true;
                 }
 
                 return m_EncounterSettingsID;

@@ -141,10 +141,9 @@ namespace DalreDex.InputSystem
             // Joystick X past 0.7 gives Right, and past -0.7 gives Left, once per push.
             m_ButtonLinks.Add(new InputButtonLinkAxis(EInputEvent.Right, EInputEvent.Left, "Joy1XAxis", 0.7f));
             m_ButtonLinks.Add(new InputButtonLinkAxis(EInputEvent.Up,    EInputEvent.Down, "Joy1YAxis", 0.7f));
-            // D-pad links pass the events in the opposite order, so positive X gives Left and
-            // positive Y gives Down, the reverse of the stick links.
-            m_ButtonLinks.Add(new InputButtonLinkAxis(EInputEvent.Left, EInputEvent.Right, "JoyDpadXAxis", 0.7f));
-            m_ButtonLinks.Add(new InputButtonLinkAxis(EInputEvent.Down, EInputEvent.Up,    "JoyDpadYAxis", 0.7f));
+            // D-pad links map like the stick links: positive X gives Right and positive Y gives Up.
+            m_ButtonLinks.Add(new InputButtonLinkAxis(EInputEvent.Right, EInputEvent.Left, "JoyDpadXAxis", 0.7f));
+            m_ButtonLinks.Add(new InputButtonLinkAxis(EInputEvent.Up,    EInputEvent.Down, "JoyDpadYAxis", 0.7f));
 
             m_ButtonLinks.Add(new InputButtonLinkButton(EInputEvent.Confirm,    "Confirm"));
             m_ButtonLinks.Add(new InputButtonLinkButton(EInputEvent.Cancel,     "Cancel"));

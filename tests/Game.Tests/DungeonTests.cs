@@ -247,7 +247,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void LoadingASavedLevelKeepsASwitchedOffObjectOffAndRebuildsTheMoveGridCells()
+        public void LoadingASavedLevelKeepsASwitchedOffObjectOffAMeltedBlockUnwalkableAndRebuildsTheMoveGridCells()
         {
             DungeonLevelManager level = StartLoadingLevel("Cave");
 
@@ -262,6 +262,9 @@ namespace Game.Tests
             crate.transform.parent = grid.transform;
             DungeonObject door = new GameObject("Door").AddComponent<DungeonObject>();
             door.transform.parent = chunk.transform;
+            new GameObject("Layers").AddComponent<LayerManager>();
+            InteractionFrost ice = new GameObject("Ice").AddComponent<InteractionFrost>();
+            ice.transform.parent = chunk.transform;
             foreach (DungeonObject placed in chunk.GetComponentsInChildren<DungeonObject>())
             {
                 typeof(SavableGameObject).GetMethod("OnDrawGizmos", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(placed, null);
@@ -269,18 +272,23 @@ namespace Game.Tests
             chunk.AddComponent<DungeonLevelChunk>();
             EngineHost.Frame();
 
-            // In play the crate ends on cell (1,0) and the door is switched off; then the game is saved.
+            // In play the crate ends on cell (1,0), the door is switched off and the ice block stays
+            // melted; then the game is saved.
             crate.transform.position = new Vector3(1, 0, 0);
             grid.NotifyObjectMoved();
             door.SetObjectActiveState(false);
             level.SaveDungeonState(ESaveLoadFlags.SaveAll);
 
-            // The dungeon loader loads the save over the level as its scene holds it (all on, crate on (0,0)).
+            // The dungeon loader loads the save over the level as its scene holds it (all on, crate on
+            // (0,0), the ice block frozen and walkable).
             crate.transform.position = Vector3.zero;
             grid.NotifyObjectMoved();
             level.SetAllObjectsActive(true);
+            typeof(InteractionFrost).GetMethod("SetFrozenState", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ice, new object[] { true });
             level.SavedDungeonObjectManager.LoadAllObjectsInLevel(level.LevelLoader.LoadedLevelChunk, ESaveLoadFlags.SaveAll);
             Assert.False(door.gameObject.activeSelf);
+            Assert.False(ice.IsFrozen);
+            Assert.Equal(MonoSingleton<LayerManager>.GetInstance().NonWalkableLayerId, ice.gameObject.layer);
             Assert.Equal(InteractionMoveGrid.EGridState.Free, grid.GetGridState(0, 0));
             Assert.Equal(InteractionMoveGrid.EGridState.InUse, grid.GetGridState(1, 0));
         }

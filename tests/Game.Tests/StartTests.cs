@@ -21,6 +21,9 @@ namespace Game.Tests
             Assert.Contains("\"Load Game\"", screen);
             Assert.Contains("\"Quit Game\"", screen);
 
+            // The D-pad pushed up moves the highlight up, as the stick does: from Load Game back to New Game.
+            Assert.Contains("Texture (   480,   300,", TestScene.Run("press Down", "hold JoyDpadYAxis 2", "wait 1", "screen"));
+
             TestScene.Run("press Down", "press Down", "press Confirm", "wait 1");
             Assert.True(EngineHost.QuitRequested);
         }

@@ -49,12 +49,9 @@ namespace DalreDex.Dungeon.Interactable
 		{
 			base.OnSaveStateRestored();
 
-			// Only the frozen state is reapplied; a melted object keeps whatever scale and layer
-			// it had before the restore.
-			if( m_IsFrozen )
-			{
-				SetFrozenState( m_IsFrozen );
-			}
+			// The restored state is reapplied, frozen or melted, so scale, layer and pushability
+			// follow it.
+			SetFrozenState( m_IsFrozen );
 		}
 
 		#endregion
