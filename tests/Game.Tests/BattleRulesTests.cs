@@ -68,7 +68,7 @@ namespace Game.Tests
             Assert.Equal(25.0f, BattleDamageCalculator.CalculateSpellDamage(Unit("Alex"), Unit("CaveCrab"), 25.0f));
 
             // Alex and the bat at 20 strike each other at once: Alex's hit lands first and downs
-            // the bat, whose hit in the same frame then deals nothing.
+            // the bat, whose own hit then deals nothing.
             Unit("Bat").Statistics.DealSpellDamage(Unit("Alex"), 40.0f);
             Unit("Alex").MeleeAttack(Unit("Bat"));
             Unit("Bat").MeleeAttack(Unit("Alex"));
