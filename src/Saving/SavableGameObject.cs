@@ -86,8 +86,8 @@ namespace DalreDex.Saving
             {
                 bool isValidComponentHeader = true;
                 SavableComponentHeader componentHeader = null;
-				// On read, each component header is checked against the component at the same
-				// position, so the component set and order must match between save and load.
+				// On read, each component header is checked first against the component at the
+				// same position.
 				if (a_Serializer.SerializationState == ESerializerState.Read)
 				{
 					a_Serializer.Serialize(ref componentHeader);
@@ -100,11 +100,21 @@ namespace DalreDex.Saving
                     a_Serializer.Serialize(ref componentHeader);
                 }
 
-                // A component whose header does not match is skipped, but its data is still in the
-                // stream, so later components would read from the wrong position.
+                // A header that belongs to another of this object's components, saved in another
+                // order, is read into that component, so the stream stays in step. The data of a
+                // component the object no longer holds is still left unread: its length is not
+                // stored.
                 if (isValidComponentHeader)
                 {
                     savableComponent.SerializeComponent(a_Serializer, componentHeader, a_SaveType);
+                }
+                else
+                {
+                    SavableComponent headerComponent = Array.Find(savableComponents, a_Component => componentHeader.IsValidForComponent(a_Component));
+                    if (headerComponent != null)
+                    {
+                        headerComponent.SerializeComponent(a_Serializer, componentHeader, a_SaveType);
+                    }
                 }
             }
         }

@@ -85,6 +85,11 @@ namespace Game.Tests
             Assert.Equal(new[] { bat }, fireball[0].TargetList.Select(t => t.TargetUnit));
             Assert.Equal(new[] { bat }, fireball[1].TargetList.Select(t => t.TargetUnit));
             Assert.Empty(Ability(EBattleAbilityID.Fireball).CalculateRawEffects(alex, caster.GridPosition).GetPredictedEffects().First().TargetList);
+            // Applied by position, each effect still hits each of its tiles once: the burn reaches the bat as the damage does.
+            BattleAbilityBase byPosition = new BattleAbilityBase();
+            byPosition.LoadFromStaticData(Ability(EBattleAbilityID.Fireball).StaticData);
+            typeof(BattleAbilityBase).GetProperty("AbilityEffectApplyType").SetValue(byPosition, EBattleAbilityEffectApplyType.Position);
+            Assert.All(byPosition.CalculateRawEffects(alex, bat.GridPosition).GetPredictedEffects(), e => Assert.Equal(new[] { bat }, e.TargetList.Select(t => t.TargetUnit)));
 
             // PoisonVines covers the crab's tile and its six neighbours, each tile once; the bat is one of them.
             TargetList vines = Ability(EBattleAbilityID.PoisonVines).CalculateRawEffects(caster, crab.GridPosition).GetPredictedEffects().Single().TargetList;

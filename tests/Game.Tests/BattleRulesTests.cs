@@ -57,6 +57,7 @@ namespace Game.Tests
             // A cutoff of 2 cuts the second leg after its first tile.
             TilePathChain cut = paths.GetPath(twoLegs, 2.0f);
             Assert.Equal(new AxialCoordinate(-1, 1), cut.GetNode(cut.GetEnd()).GridCoordinates);
+            Assert.Equal(2.0f, cut.TotalPathingCost);
         }
 
         [Fact]

@@ -127,10 +127,22 @@ namespace Game.Tests
         [Fact]
         public void TimeUtilitiesCountSecondsSinceTheirEpochs()
         {
-            ulong now = (ulong)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-            // Local-time arithmetic: a daylight-saving offset may add an hour.
-            Assert.InRange(TimeUtilities.GetUnixTimestamp(), now - 3605, now + 3605);
-            Assert.InRange((ulong)TimeUtilities.GetTimeSince2010() + 1262304000UL, TimeUtilities.GetUnixTimestamp() - 2, TimeUtilities.GetUnixTimestamp() + 2);
+            // Counted in UTC, even where the local offset today (Apia: +13) is not the one at
+            // either epoch (-11).
+            string zone = Environment.GetEnvironmentVariable("TZ");
+            Environment.SetEnvironmentVariable("TZ", "Pacific/Apia");
+            TimeZoneInfo.ClearCachedData();
+            try
+            {
+                ulong now = (ulong)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+                Assert.InRange(TimeUtilities.GetUnixTimestamp(), now - 2, now + 2);
+                Assert.InRange((ulong)TimeUtilities.GetTimeSince2010() + 1262304000UL, now - 2, now + 2);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", zone);
+                TimeZoneInfo.ClearCachedData();
+            }
         }
 
         [Fact]

@@ -49,6 +49,43 @@ namespace Game.Tests
             return party;
         }
 
+        /// <summary>A component that saves one number.</summary>
+        private class Counter : SavableComponent
+        {
+            public int Value;
+
+            protected override void SerializeData(SavableObjectSerializer a_Serializer)
+            {
+                a_Serializer.Serialize(ref Value);
+            }
+        }
+
+        private class OtherCounter : Counter
+        {
+        }
+
+        [Fact]
+        public void ComponentsSavedInAnotherOrderEachRestoreTheirOwnData()
+        {
+            EngineHost.Reset();
+            GameObject saved = new GameObject("Saved");
+            saved.AddComponent<Counter>().Value = 1;
+            saved.AddComponent<OtherCounter>().Value = 2;
+            MemoryStream stream = new MemoryStream();
+            saved.GetComponent<SavableGameObject>().SaveState(new SavableObjectSerializer(stream, ESerializerState.Write), ESaveType.DungeonPersistent);
+
+            // The object now holds the two the other way round: each still reads its own data.
+            GameObject loaded = new GameObject("Loaded");
+            OtherCounter other = loaded.AddComponent<OtherCounter>();
+            other.Value = 3;
+            Counter counter = loaded.AddComponent<Counter>();
+            counter.Value = 4;
+            stream.Position = 0;
+            loaded.GetComponent<SavableGameObject>().RestoreState(new SavableObjectSerializer(stream, ESerializerState.Read), null, ESaveType.DungeonPersistent);
+            Assert.Equal(2, other.Value);
+            Assert.Equal(1, counter.Value);
+        }
+
         [Fact]
         public void MainMenuLoadEntersTheDungeonLoaderForTheSavedLevel()
         {

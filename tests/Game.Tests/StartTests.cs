@@ -53,6 +53,9 @@ namespace Game.Tests
             BattleWinLossConditionData.ConditionAttributes condition = new BattleWinLossConditionData.ConditionAttributes();
             condition.Deserialize(TestScene.Written(1, "FactionRelation", typeof(int), true, 2, 3, 5));
             Assert.Equal(new[] { 3, 5 }, condition.GetValue<int[]>(EWinLossConditionAttribute.FactionRelation));
+            BattleWinLossConditionData.ConditionAttributes rotation = new BattleWinLossConditionData.ConditionAttributes();
+            rotation.Deserialize(TestScene.Written(1, "FactionRelation", typeof(Quaternion), false, new Quaternion(0, 0.6f, 0, 0.8f)));
+            Assert.Equal(new Quaternion(0, 0.6f, 0, 0.8f), rotation.GetValue<Quaternion>(EWinLossConditionAttribute.FactionRelation));
 
             LocalizationData labels = new LocalizationData();
             labels.Deserialize(TestScene.Written(1, "Label_Invalid", typeof(string), true, 1, "text"));

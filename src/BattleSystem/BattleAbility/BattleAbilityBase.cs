@@ -119,12 +119,12 @@ namespace DalreDex.BattleSystem.BattleAbility
 		{
 			AbilityEffectEffect effect = new AbilityEffectEffect();
 
-			// Shared by every effect, so with Position apply type a tile already hit by an earlier
-			// effect is skipped for later effects.
-			List<AxialCoordinate> affectedPositions = new List<AxialCoordinate>();
-			
 			foreach( EffectBase abilityEffect in GetAbilityEffects())
 			{
+				// Kept per effect, so with Position apply type each effect hits a tile once, and a
+				// tile hit by an earlier effect is still hit by later ones.
+				List<AxialCoordinate> affectedPositions = new List<AxialCoordinate>();
+
 				AbilityEffectEffect.EffectEntry entry = new AbilityEffectEffect.EffectEntry( abilityEffect );
 
 				TargetList list;

@@ -58,6 +58,10 @@ namespace DalreDex.BattleSystem.Pathing {
 			Assert.Check( a_NewSize < m_NodeList.Count, "ShrinkPath new size must be smaller than current size" );
 			
 			var shrinkSize = m_NodeList.Count - a_NewSize;
+			// The removed nodes' costs leave the running total with them.
+			for( int i = a_NewSize; i < m_NodeList.Count; ++i ) {
+				m_TotalMovementCost -= m_NodeList[ i ].MoveCost;
+			}
 			m_NodeList.RemoveRange( m_NodeList.Count - shrinkSize, shrinkSize );
 		}
 	}

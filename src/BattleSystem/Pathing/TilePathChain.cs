@@ -11,8 +11,8 @@ namespace DalreDex.BattleSystem.Pathing
 	public class TilePathChain
 	{
 		/// <summary>
-		/// Sum of the TotalPathingCost of every TilePath passed to AddWaypoint. It is only ever
-		/// added to.
+		/// Sum of the TotalPathingCost of every TilePath in the chain; a truncation sums the
+		/// remaining ones again.
 		/// </summary>
 		private float m_TotalPathingCost;
 		private List<TilePathChainEntry> m_WaypointList = new List<TilePathChainEntry>();
@@ -78,6 +78,12 @@ namespace DalreDex.BattleSystem.Pathing
 			// RemoveRange(0, Count) empties the whole list.
 			int waypointindex = m_WaypointList.FindIndex( delegate(TilePathChainEntry obj) { return obj == a_PathEntry; } );
 			m_WaypointList.RemoveRange(waypointindex + 1, m_WaypointList.Count - waypointindex - 1);
+			// Summed again from what is left, as the kept entry's path may itself have been shrunk.
+			m_TotalPathingCost = 0;
+			foreach (TilePathChainEntry entry in m_WaypointList)
+			{
+				m_TotalPathingCost += entry.m_Path.TotalPathingCost;
+			}
 		}
 		
 		

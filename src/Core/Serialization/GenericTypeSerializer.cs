@@ -115,6 +115,13 @@ namespace DalreDex.Core.Serialization
                 a_Value = value;
             });
 
+            dictionary.Add(typeof(Quaternion), (GenericTypeSerializer a_Serializer, ref object a_Value) =>
+            {
+                Quaternion value = (Quaternion)a_Value;
+                a_Serializer.Serialize(ref value);
+                a_Value = value;
+            });
+
             dictionary.Add(typeof(Color), (GenericTypeSerializer a_Serializer, ref object a_Value) =>
             {
                 Color value = (Color)a_Value;
